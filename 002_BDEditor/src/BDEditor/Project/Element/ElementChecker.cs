@@ -1,0 +1,20 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace BDEditor.Project.Element
+{
+    public static class ElementChecker
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool HasLanguage(BBElement element)
+        {
+            // Only primary audio, secondary audio, presentation and interactive graphics stream
+            // clips report a language; every other element type returns false.
+            if (element.Type == ElementType.ClipPriAudio) { return true; }
+            if (element.Type == ElementType.ClipSecAudio) { return true; }
+            if (element.Type == ElementType.ClipPES) { return true; }
+            if (element.Type == ElementType.ClipIXRARIX) { return true; }
+            return false;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System.ComponentModel;
+
+namespace BDEditor.Project.PlayLists
+{
+	/// <summary>
+	/// 5.3 Types of playback
+	/// </summary>
+	public enum ConnectionCondition
+	{
+		/// <summary>
+		/// Only codes 1, 5 and 6 are defined; other values are not valid connection conditions.
+		/// </summary>
+		[Description("1 - Not seamless")]
+		NotSeamless = 1,
+
+		[Description("5 - Seamless")]
+		Seamless = 5,
+
+		[Description("6 - Seamless concatenated")]
+		SeamlessConcatenated = 6
+	}
+}

@@ -1,0 +1,8 @@
+namespace EasyBD.Project
+{
+    public struct PlayListNameInfo
+    {
+        public string Name;
+        public int PlayListID;
+    }
+}

@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+
+namespace Dorvirel.BdcCompiler
+{
+    [LicenseProvider(typeof(ProductLicenseProvider))]
+    internal static class CommandsParser
+    {
+        /// <summary>
+        /// Gives exactly one entry per line, in order, with null for any line with no command or
+        /// with a failed parse. Indices therefore line up with the line indices stored in Labels.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static HDMVCommand[] Parse(
+          LineTokens[] Lines,
+          Dictionary<string, int> Labels,
+          List<HDMVCompiler.CompileError> errors)
+        {
+            List<HDMVCommand> list = new List<HDMVCommand>();
+            foreach (LineTokens lineTokens in Lines)
+            {
+                HDMVCommand hDMVCommand;
+                bool flag = lineTokens.Label() == null;
+                if (flag)
+                {
+                    list.Add(null);
+                }
+                else
+                {
+                    // Result 0 means an ordinary command name, resolved through the command type
+                    // table. Result 1 means the compare form handled by ncCompare. Any other value
+                    // is an unknown command.
+                    int num = HDMVCompiler.Syntax.ResolveCommandName(lineTokens.Label().Text, out string text);
+                    bool flag2 = num == 0;
+                    if (flag2)
+                    {
+                        Type type = HDMVCommandsAndCodes.GetCommandType(text);
+                        bool flag3 = type == null;
+                        // A resolved name with no matching type adds a null and reports no error
+                        // here.
+                        if (flag3)
+                        {
+                            list.Add(null);
+                            continue;
+                        }
+                        hDMVCommand = (HDMVCommand)Activator.CreateInstance(type);
+                        bool flag4 = hDMVCommand.Parse(lineTokens.Label(), lineTokens.Tokens(), errors, Labels);
+                        if (flag4)
+                        {
+                            list.Add(hDMVCommand);
+                        }
+                        else
+                        {
+                            list.Add(null);
+                        }
+                    }
+                    else
+                    {
+                        bool flag5 = num == 1;
+                        if (flag5)
+                        {
+                            list.Add(ncCompare.Parse(lineTokens.Label(), lineTokens.Tokens(), errors, Labels));
+                        }
+                        else
+                        {
+                            errors.Add(new HDMVCompiler.CompileError(string.Format(HDMVCompiler.CompileError.ceUnknownCommand, lineTokens.Label().Text), lineTokens.Label()));
+                            list.Add(null);
+                        }
+                    }
+                }
+            }
+            HDMVCommand[] result = list.ToArray();
+            return result;
+        }
+    }
+}

@@ -1,0 +1,27 @@
+namespace Dorvirel.BdcCompiler
+{
+    using System.Runtime.CompilerServices;
+
+    /// <summary>
+    /// Switches for script output; the constructor turns every flag on by default.
+    /// </summary>
+    public class DecompileOptions
+    {
+        public bool MakeLabels;
+        public bool SortLabels;
+        public bool IndentCode;
+        public string Indent;
+        public bool LineNumbers;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DecompileOptions()
+        {
+            this.MakeLabels = true;
+            this.SortLabels = true;
+            this.IndentCode = true;
+            // Null means no indent string has been chosen here.
+            this.Indent = null;
+            this.LineNumbers = true;
+        }
+    }
+}

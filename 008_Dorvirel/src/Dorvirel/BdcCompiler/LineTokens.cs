@@ -1,0 +1,143 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using System.Text;
+
+namespace Dorvirel.BdcCompiler
+{
+    /// <summary>
+    /// Holds one source line split into three parts: the label definitions ending in ':' (stored in
+    /// the comments list), the command word, and the command's argument tokens.
+    /// </summary>
+    [LicenseProvider(typeof(ProductLicenseProvider))]
+    internal class LineTokens
+    {
+        private List<StringToken> comments;
+        private StringToken label;
+        private List<StringToken> tokens;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public List<StringToken> Comments() { return comments; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Comments(List<StringToken> value) { comments = value; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public StringToken Label() { return label; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Label(StringToken value) { label = value; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public List<StringToken> Tokens() { return tokens; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Tokens(List<StringToken> value) { tokens = value; }
+
+        /// <summary>
+        /// A line counts as empty only when it has no label definitions, no command word and no
+        /// arguments. The parser removes such lines so that blank and comment-only lines do not
+        /// take up a slot.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool IsEmpty() { return comments.Count == 0 && label == null && tokens.Count == 0; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override string ToString()
+        {
+            StringBuilder stringBuilder = new StringBuilder();
+            bool flag = false;
+            if (Comments().Count > 0)
+            {
+                foreach (StringToken current in Comments())
+                {
+                    if (flag)
+                    {
+                        stringBuilder.Append(EncryptedStrings.Get(24884));
+                    }
+                    stringBuilder.Append(current.Text);
+                    stringBuilder.Append(EncryptedStrings.Get(24890));
+                    stringBuilder.Append(EncryptedStrings.Get(24896));
+                    stringBuilder.Append(current.Line + 1);
+                    stringBuilder.Append(EncryptedStrings.Get(24904));
+                    stringBuilder.Append(current.Column + 1);
+                    stringBuilder.Append(EncryptedStrings.Get(24910));
+                    flag = true;
+                }
+            }
+            if (Label() != null)
+            {
+                if (flag)
+                {
+                    stringBuilder.Append(EncryptedStrings.Get(24918));
+                }
+                stringBuilder.Append(Label().Text);
+                stringBuilder.Append(EncryptedStrings.Get(24924));
+                stringBuilder.Append(Label().Line + 1);
+                stringBuilder.Append(EncryptedStrings.Get(24932));
+                stringBuilder.Append(Label().Column + 1);
+                stringBuilder.Append(EncryptedStrings.Get(24938));
+                flag = true;
+            }
+            if (Tokens().Count > 0)
+            {
+                foreach (StringToken current2 in Tokens())
+                {
+                    if (flag)
+                    {
+                        stringBuilder.Append(EncryptedStrings.Get(24946));
+                    }
+                    stringBuilder.Append(current2.Text);
+                    stringBuilder.Append(EncryptedStrings.Get(24952));
+                    stringBuilder.Append(current2.Line + 1);
+                    stringBuilder.Append(EncryptedStrings.Get(24960));
+                    stringBuilder.Append(current2.Column + 1);
+                    stringBuilder.Append(EncryptedStrings.Get(24966));
+                    flag = true;
+                }
+            }
+            string result = stringBuilder.ToString();
+            return result;
+        }
+
+        /// <summary>
+        /// Compares without regard to case, because labels are stored upper-cased. Only the label
+        /// definitions are searched, not the command word or its arguments. Returns null when
+        /// nothing matches.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public StringToken FindTokenByText(string text)
+        {
+            string cmpVal = text.ToUpper();
+            StringToken result;
+            using (List<StringToken>.Enumerator enumerator = Comments().GetEnumerator())
+            {
+                while (enumerator.MoveNext())
+                {
+                    StringToken t = enumerator.Current;
+                    bool flag = t.Text.ToUpper() == cmpVal;
+                    if (flag)
+                    {
+                        result = t;
+                        return result;
+                    }
+                }
+            }
+            result = null;
+            return result;
+        }
+
+        /// <summary>
+        /// The lists start out empty and not null, so IsEmpty and ToString can read Count without
+        /// checking for null.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public LineTokens()
+        {
+            LicenseManager.Validate(typeof(LineTokens));
+            comments = new List<StringToken>();
+            label = null;
+            tokens = new List<StringToken>();
+        }
+    }
+}

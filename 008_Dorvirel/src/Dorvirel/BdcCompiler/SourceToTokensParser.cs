@@ -1,0 +1,307 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Runtime.CompilerServices;
+using System.Text;
+
+namespace Dorvirel.BdcCompiler
+{
+    [LicenseProvider(typeof(ProductLicenseProvider))]
+    internal static class SourceToTokensParser
+    {
+        /// <summary>
+        /// Sends the token at src[at, at+len) to the right part of curTokens. While isLabel is set,
+        /// a token ending in ':' is a label definition and anything else becomes the command word,
+        /// which ends the label phase.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void TokenAdd(
+          string src,
+          int at,
+          int len,
+          int lineIndex,
+          int lineStartIndex,
+          List<LineTokens> tokensList,
+          LineTokens curTokens,
+          ref bool isLabel,
+          List<HDMVCompiler.CompileError> errors,
+          Dictionary<string, int> labels)
+        {
+            Point point = HDMVCompiler.PosToLnCol(src, at);
+            if (isLabel)
+            {
+                // The label name drops the trailing ':'. For example, "Start:" at at=10 with len=6
+                // gives "Start".
+                if (src[at + len - 1] == ':')
+                {
+                    string text = src.Substring(at, len - 1);
+                    string upper = text.ToUpper();
+                    // A numeric label could not be told apart from a numeric jump target, so it is
+                    // reported. It is still recorded below so that the line's layout is kept.
+                    if (HDMVCompiler.Syntax.IsNumber(text))
+                    {
+                        errors.Add(new HDMVCompiler.CompileError(string.Format(HDMVCompiler.CompileError.ceNumberAsLabel, text), at));
+                    }
+                    else
+                    {
+                        // labels maps each upper-cased label name to the index of the line that
+                        // first defined it. Only that first line is kept. A repeat is reported
+                        // with the earlier position, taken from that line's recorded token.
+                        if (labels.TryGetValue(upper, out int num))
+                        {
+                            StringToken stringToken = tokensList[num].FindTokenByText(text);
+                            bool flag = stringToken != null;
+                            if (flag)
+                            {
+                                errors.Add(new HDMVCompiler.CompileError(string.Format(HDMVCompiler.CompileError.ceRepeatingLabels, text, stringToken.Line + 1, stringToken.Column + 1), at));
+                            }
+                        }
+                        else
+                        {
+                            labels.Add(upper, lineIndex);
+                        }
+                    }
+                    // Label definitions are stored even after an error, so that FindTokenByText
+                    // and the trailing-label check still see them.
+                    curTokens.Comments().Add(new StringToken(text, point.X, point.Y, at));
+                }
+                else
+                {
+                    curTokens.Label(new StringToken(src.Substring(at, len), point.X, point.Y, at));
+                    isLabel = false;
+                }
+            }
+            else
+            {
+                curTokens.Tokens().Add(new StringToken(src.Substring(at, len), point.X, point.Y, at));
+            }
+        }
+
+        /// <summary>
+        /// One line per LineTokens, with the trailing line break and spaces trimmed so that the
+        /// last line has nothing after it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static string LineTokensToString(LineTokens[] lines)
+        {
+            StringBuilder stringBuilder = new StringBuilder();
+            LineTokens[] array = lines;
+            for (int i = 0; i < array.Length; i++)
+            {
+                LineTokens line = array[i];
+                stringBuilder.AppendLine(line.ToString());
+            }
+            char[] trimChars = new char[3]
+            {
+        '\r',
+        '\n',
+        ' '
+            };
+            string result = stringBuilder.ToString().TrimEnd(trimChars);
+            return result;
+        }
+
+        /// <summary>
+        /// Splits the source on spaces and '\n'. Line comments and block comments also end the
+        /// current token. A new LineTokens starts only when a line has reached its command word.
+        /// Lines holding only labels therefore merge with the next line, so a label points at the
+        /// next command.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static LineTokens[] Parse(
+          string source,
+          List<HDMVCompiler.CompileError> errors,
+          out Dictionary<string, int> labels)
+        {
+            labels = new Dictionary<string, int>();
+            List<LineTokens> list = new List<LineTokens>();
+            LineTokens lineTokens = new LineTokens();
+            list.Add(lineTokens);
+            int at = 0;
+            int i = 0;
+            int lineIndex = 0;
+            int lineStartIndex = 0;
+            // Every line starts in the label phase. Only ':' and the first non-label token can end
+            // it.
+            bool isLabel = true;
+            while (i < source.Length)
+            {
+                switch (source[i])
+                {
+                    case '\n':
+                    case ' ':
+                        {
+                            bool flag = at != i;
+                            if (flag)
+                            {
+                                TokenAdd(source, at, i - at, lineIndex, lineStartIndex, list, lineTokens, ref isLabel, errors, labels);
+                                // After the first token of a line, even a label, later tokens are
+                                // not checked for a trailing ':' through TokenAdd's label branch.
+                                // The ':' case below catches labels that come later.
+                                isLabel = false;
+                            }
+                            bool flag2 = source[i] == '\n';
+                            if (flag2)
+                            {
+                                // If the line is still in the label phase (nothing yet, or only
+                                // labels), it is not closed. It stays open so that its labels
+                                // attach to the next command. lineIndex counts only closed lines
+                                // and matches positions in the list.
+                                bool flag3 = !isLabel;
+                                if (flag3)
+                                {
+                                    bool flag4 = lineTokens.IsEmpty();
+                                    if (flag4)
+                                    {
+                                        // A line with no content is replaced instead of kept, so
+                                        // lineIndex can get ahead of list positions here. Label
+                                        // indices recorded by TokenAdd follow lineIndex.
+                                        list.Remove(lineTokens);
+                                    }
+                                    lineTokens = new LineTokens();
+                                    list.Add(lineTokens);
+                                    lineIndex++;
+                                    lineStartIndex = i + 1;
+                                }
+                                isLabel = true;
+                            }
+                            i++;
+                            at = i;
+                            break;
+                        }
+                    // In the label phase, a ':' ends a label token even without a following space,
+                    // so "A:B:" gives two labels. Later on the line, ':' is an ordinary character
+                    // inside the token.
+                    case ':':
+                        {
+                            bool flag9 = isLabel;
+                            if (flag9)
+                            {
+                                TokenAdd(source, at, i - at + 1, lineIndex, lineStartIndex, list, lineTokens, ref isLabel, errors, labels);
+                                i++;
+                                at = i;
+                            }
+                            else
+                            {
+                                i++;
+                            }
+                            break;
+                        }
+                    case '/':
+                        {
+                            // A '/' in the last position cannot start a comment and is treated as
+                            // part of a token.
+                            bool flag10 = i >= source.Length - 1;
+                            if (flag10)
+                            {
+                                i++;
+                            }
+                            else
+                            {
+                                switch (source[i + 1])
+                                {
+                                    case '*':
+                                        {
+                                            bool flag11 = at != i;
+                                            if (flag11)
+                                            {
+                                                TokenAdd(source, at, i - at, lineIndex, lineStartIndex, list, lineTokens, ref isLabel, errors, labels);
+                                                at = i;
+                                                isLabel = false;
+                                            }
+                                            bool flag12 = i >= source.Length - 3;
+                                            if (flag12)
+                                            {
+                                                i = source.Length - 1;
+                                            }
+                                            else
+                                            {
+                                                i = source.IndexOf(EncryptedStrings.Get(24974), i + 2);
+                                                bool flag13 = i == -1;
+                                                if (flag13)
+                                                {
+                                                    i = source.Length - 1;
+                                                }
+                                                else
+                                                {
+                                                    // i ends up on the second character of the
+                                                    // terminator. The i++ after it moves past the
+                                                    // terminator.
+                                                    i++;
+                                                }
+                                            }
+                                            i++;
+                                            at = i;
+                                            break;
+                                        }
+                                    case '/':
+                                        {
+                                            bool flag14 = at != i;
+                                            if (flag14)
+                                            {
+                                                TokenAdd(source, at, i - at, lineIndex, lineStartIndex, list, lineTokens, ref isLabel, errors, labels);
+                                                at = i;
+                                                isLabel = false;
+                                            }
+                                            bool flag15 = i >= source.Length - 2;
+                                            if (flag15)
+                                            {
+                                                i = source.Length - 1;
+                                            }
+                                            else
+                                            {
+                                                // A line comment stops just before the '\n' (i--
+                                                // then i++), so the newline case still runs and
+                                                // closes the line.
+                                                i = source.IndexOf('\n', i + 2);
+                                                bool flag16 = i == -1;
+                                                if (flag16)
+                                                {
+                                                    i = source.Length - 1;
+                                                }
+                                                else
+                                                {
+                                                    i--;
+                                                }
+                                            }
+                                            i++;
+                                            at = i;
+                                            break;
+                                        }
+                                    default:
+                                        i++;
+                                        break;
+                                }
+                            }
+                            break;
+                        }
+                    default:
+                        i++;
+                        break;
+                }
+            }
+            // Flushes the last token when the source does not end with a space or newline.
+            bool flag17 = at != i;
+            if (flag17)
+            {
+                TokenAdd(source, at, i - at, lineIndex, lineStartIndex, list, lineTokens, ref isLabel, errors, labels);
+                isLabel = false;
+            }
+            bool flag18 = lineTokens.IsEmpty();
+            if (flag18)
+            {
+                list.Remove(lineTokens);
+            }
+            LineTokens[] array = list.ToArray();
+            // A final line that has labels but no command word means those labels have nothing to
+            // point at. The error is reported at the first such label.
+            bool flag19 = array.Length != 0 && array[array.Length - 1].Label() == null && array[array.Length - 1].Comments().Count > 0;
+            if (flag19)
+            {
+                StringToken at2 = array[array.Length - 1].Comments()[0];
+                errors.Add(new HDMVCompiler.CompileError(HDMVCompiler.CompileError.ceLabelsAfterEnd, at2));
+            }
+            return array;
+        }
+    }
+}

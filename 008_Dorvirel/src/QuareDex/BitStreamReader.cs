@@ -1,0 +1,332 @@
+using QuareDex;
+using Dorvirel.ObjectEditorAttributes;
+using System;
+using System.Linq;
+using System.IO;
+
+namespace QuareDex
+{
+    /// <summary>
+    /// Provides methods to read bits from a stream.
+    /// </summary>
+    public class BitStreamReader : BitReader
+    {
+        /// <summary>
+        /// Size of the refill window in bytes; the buffer holds this many bytes plus 8 more, so a
+        /// multi-byte read near the end of the window can run past it without a refill.
+        /// </summary>
+        const int BufferOffset = 65536;
+        FileStream FileStream;
+        byte[] Buffer;
+        long BufferPosition;
+        int BufferOffset2; //current position in buffer
+        int BufferPosition2;//number of valid bytes in buffer
+        byte BufferPosition3;
+
+        private ulong NextBit2(byte count)
+        {
+            int pos = BufferOffset2;
+            byte pos2 = BufferPosition3;
+
+            // Buffer2 moves the byte and bit positions; they are saved first and restored after so
+            // the read leaves the position unchanged.
+            ulong ret = Buffer2(count);
+
+            BufferOffset2 = pos;
+            BufferPosition3 = pos2;
+
+            return ret;
+        }
+
+        /// <summary>
+        /// Reads <paramref name="count"/> bits from buffer
+        /// </summary>
+        /// <param name="count">The number of bits to read.</param>
+        /// <returns>The read bits</returns>
+        private ulong Buffer2(byte count)
+        {
+            ulong ret;
+
+            if (BufferOffset2 >= BufferPosition2) throw new UeofException();
+
+            //read "count" bits that fit in the current byte
+            if (count <= 8 - BufferPosition3)
+            {
+                // Shifting left by the bit offset and casting to byte drops the bits already
+                // consumed; shifting right by 8 - count keeps the top count bits. Example: byte
+                // 0xB4, offset 2, count 3 gives (0xB4<<2) as byte 0xD0, then >>5 = 6.
+                ret = (ulong)(byte)(Buffer[BufferOffset2] << BufferPosition3) >> (8 - count);
+                BufferPosition3 += count;
+
+                if (BufferPosition3 == 8)
+                {
+                    BufferOffset2++;
+                    BufferPosition3 = 0;
+                }
+
+                return ret;
+            }
+
+        
+            // From here the read spans bytes: take what is left of the current byte, then whole
+            // bytes, then the high bits of a final byte.
+            count -= (byte)(8 - BufferPosition3);
+            ret = (byte)(Buffer[BufferOffset2] << BufferPosition3);
+
+            // Places the leftover bits of the first byte so that the bits still to come fill the
+            // low count positions below them.
+            if (count < BufferPosition3)
+            {
+                ret >>= BufferPosition3 - count;
+            }
+            else
+            {
+                ret <<= count - BufferPosition3;
+            }
+
+            BufferOffset2++;
+
+            while (count >= 8)
+            {
+                if (BufferOffset2 >= BufferPosition2) throw new UeofException();
+
+                count -= 8;
+                ret |= (ulong)Buffer[BufferOffset2] << count;
+                BufferOffset2++;
+            }
+
+            // Only touch the final byte when bits are still needed from it; with count zero the
+            // read ends on a byte boundary.
+            if (count != 0 && BufferOffset2 >= BufferPosition2) throw new UeofException();
+
+            ret |= (ulong)Buffer[BufferOffset2] >> (8 - count);
+            // The bit offset becomes the number of bits taken from the final byte, which is not
+            // yet consumed, so BufferOffset2 stays on it.
+            BufferPosition3 = count; //bit read pos
+
+
+
+            
+            return ret;
+        }
+
+        private void FillBuffer()
+        {
+            // The file offset of Buffer[0] is eight bytes before the read position, because the
+            // eight carried-over bytes come first.
+            BufferPosition = (FileStream.Position - 8);
+
+
+            //keep the last 8 bytes at the front of the buffer
+            for (int idx = 0; idx < 8; ++idx)
+                Buffer[idx] = Buffer[BufferOffset + idx];
+
+            int count = FileStream.Read(Buffer, 8, BufferOffset);
+
+           
+            // Moves the in-buffer offset back by the window size, which lines it up with the
+            // carried bytes now at the front.
+            BufferOffset2 -= BufferOffset;
+
+            // Valid bytes are the eight carried bytes plus whatever this read returned; at end of
+            // file this is fewer than the full buffer.
+            BufferPosition2 = count + 8;
+         
+            
+        }
+
+        /// <summary>
+        /// Creates a new instance of the <see cref="BitStreamReader"/> class using the underlying stream.
+        /// </summary>
+        /// <param name="stream">The stream from which to read.</param>
+        public BitStreamReader(FileStream stream)
+        {
+            //ininitalise class vars
+            Buffer = new byte[BufferOffset + 8];
+            BufferPosition = 0;
+            BufferOffset2 = 0;
+            BufferPosition3 = 0;
+            BufferPosition2 = BufferOffset + 8;
+
+            FileStream = stream;
+            //first read, treat it as 'fill buffer'
+            int count = stream.Read(Buffer, 0, BufferPosition2);
+            BufferPosition2 = count;
+        }
+
+        /// <summary>
+        /// Gets or sets the current position in the stream.
+        /// </summary>
+        public Int64 Position
+        {
+            get
+            {
+                // The byte position only; a partly read byte counts as not yet consumed.
+                return BufferPosition + BufferOffset2;
+            }
+
+            set
+            {
+                // A partly read byte is finished first, so setting the position also realigns to a
+                // byte boundary.
+                if (BufferPosition3 != 0)
+                {
+                    BufferPosition3 = 0;
+                    BufferOffset2++;
+
+                    if (BufferOffset2 >= BufferPosition2) throw new UeofException();
+                    if (BufferOffset2 >= BufferOffset) FillBuffer();
+                }
+
+                
+                //move to position
+                if ((value >= BufferPosition) && (value < BufferPosition + BufferOffset))
+                {
+                    BufferOffset2 = (int)(value - BufferPosition);
+                    return;
+                }
+
+                FileStream.Position = value;
+                BufferPosition = value;
+                int count = FileStream.Read(Buffer, 0, BufferOffset + 8);
+          
+                BufferOffset2 = 0;
+                BufferPosition2 = count; 
+            }
+        }
+
+        /// <summary>
+        /// Gets the length of the stream.
+        /// </summary>
+        public Int64 Length
+        {
+            get { return FileStream.Length; }
+        }
+
+        /// <summary>
+        /// Gets the file name of the stream.
+        /// </summary>
+        public string FileName
+        {
+            get { return FileStream.Name; }
+        }
+
+        /// <summary>
+        /// Gets a value indicating whether whether the end of stream has been reached.
+        /// </summary>
+        public bool Eof
+        {
+            // True once the read offset reaches the count of valid bytes, which after a refill
+            // near end of file can be fewer than the buffer size.
+            get { return BufferOffset2 >= BufferPosition2; }
+        }
+
+        /// <summary>
+        /// Gets a value indicating whether whether the current position is byte-aligned.
+        /// </summary>
+        public bool ByteAligned
+        {
+            get { return BufferPosition3 == 0; }
+        }
+
+        /// <summary>
+        /// Reads <paramref name="count"/> bits without moving the position.
+        /// </summary>
+        /// <param name="count">The number of bits to read.</param>
+        /// <returns>The read bits.</returns>
+        public override UInt64 NextBits(byte count)
+        {
+            return NextBit2(count);
+        }
+
+        /// <summary>
+        /// Reads <paramref name="count"/> bits and moves the position.
+        /// </summary>
+        /// <param name="count">The number of bits to read.</param>
+        /// <returns>The read bits.</returns>
+        public override UInt64 GetBits(byte count)
+        {
+            ulong ret = Buffer2(count);
+
+            //refill buffer when its end has been reached
+            if (BufferOffset2 >= BufferOffset)
+                FillBuffer();
+
+            return ret;
+        }
+
+
+        /// <summary>
+        /// Closes the stream.
+        /// </summary>
+        public void Close()
+        {
+            FileStream.Close();
+        }
+
+		//added this function for reading in complete files
+		public void SkipBytes(long Length)
+		{
+			if (BufferPosition3 != 0)
+			{
+				BufferPosition3 = 0;
+				BufferOffset2++;
+
+				if (BufferOffset2 >= BufferPosition2) throw new UeofException();
+				if (BufferOffset2 >= BufferOffset) FillBuffer();
+			}
+
+			// A skip that stays inside the window only moves the offset; a longer one reseeks the
+			// file and reloads the buffer from the new position.
+			if (BufferOffset2 + Length < BufferOffset)
+			{
+                
+				BufferOffset2 += (int)Length;
+			}
+			else
+			{
+                //skip after buffer
+				BufferPosition += BufferOffset2 + Length;
+				FileStream.Position = BufferPosition;
+				BufferPosition2 = FileStream.Read(Buffer, 0, BufferOffset + 8);
+				BufferOffset2 = 0;
+				BufferPosition3 = 0;
+			}
+
+            
+		}
+
+		//added this function for reading in complete files
+		public void ReadBytes(byte[] array, int offset, int count)
+		{
+			if (BufferPosition3 != 0)
+			{
+				BufferPosition3 = 0;
+				BufferOffset2++;
+
+				if (BufferOffset2 >= BufferPosition2) throw new UeofException();
+				if (BufferOffset2 >= BufferOffset) FillBuffer();
+			}
+
+			// Short reads that fit in the window are copied from the buffer; longer ones read
+			// straight from the file and then reload the buffer after them.
+			if (BufferOffset2 + count < BufferOffset)
+			{
+				//we have enough data in buffer
+                //fill array with data in buffer
+				Array.Copy(Buffer, BufferOffset2, array, offset, count);
+				BufferOffset2 += count;
+			}
+			else
+			{
+				FileStream.Position = BufferPosition + BufferOffset2;
+				// A read from the file that returns fewer bytes than asked counts as end of file.
+				if (FileStream.Read(array, offset, count) < count) throw new UeofException();
+				BufferPosition = FileStream.Position;
+				BufferPosition2 = FileStream.Read(Buffer, 0, BufferOffset + 8);
+				BufferOffset2 = 0;
+				BufferPosition3 = 0;
+			}
+		}
+    }
+}
