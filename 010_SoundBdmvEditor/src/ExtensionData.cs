@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using Dorvirel.ObjectEditorAttributes;
 
 namespace SoundBdmvEditor {
   [TypeConverter(typeof(PropertySorter))]
@@ -45,6 +46,34 @@ namespace SoundBdmvEditor {
         bw.AddBuffer(ede.Data);
       }
       bw.WriteSize("IndexTableFileExtensionData");
+    }
+
+    /// <summary>
+    /// Reads the block that Mux writes, starting at the given file position; the addresses in it
+    /// count from that position.
+    /// </summary>
+    public static ExtensionDataEntry[] Demux(BitStreamReader br, long start) {
+      br.Position = start;
+      // The block length, the data block address and the 24 reserved bits.
+      br.GetBits(32);
+      br.GetBits(32);
+      br.GetBits(24);
+      var entries = new ExtensionDataEntry[br.GetBits(8)];
+      var addresses = new long[entries.Length];
+      var lengths = new long[entries.Length];
+      for (int i = 0; i < entries.Length; i++) {
+        entries[i] = new ExtensionDataEntry { ID1 = (ushort)br.GetBits(16), ID2 = (ushort)br.GetBits(16) };
+        addresses[i] = start + (long)br.GetBits(32);
+        lengths[i] = (long)br.GetBits(32);
+      }
+      for (int i = 0; i < entries.Length; i++) {
+        if (addresses[i] + lengths[i] > br.Length)
+          throw new UeofException();
+        br.Position = addresses[i];
+        entries[i].Data = new byte[lengths[i]];
+        br.ReadBytes(entries[i].Data, 0, entries[i].Data.Length);
+      }
+      return entries;
     }
 
   }

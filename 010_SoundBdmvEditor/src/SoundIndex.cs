@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using Dorvirel.ObjectEditorAttributes;
 
 namespace SoundBdmvEditor {
   [TypeConverter(typeof(PropertySorter))]

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using Dorvirel.ObjectEditorAttributes;
 using System.IO;
 using System.Text;
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.Collections;
 using System.Collections.Specialized;
 using System.ComponentModel;
+using Dorvirel.ObjectEditorAttributes;
 using System.Xml;
 using System.Xml.Serialization;
 
@@ -607,10 +608,12 @@ namespace SoundBdmvEditor {
                 throw new Exception("Incorrect file format.");
             }
 
-            br.GetBits(32);
+            byte[] version_number = new byte[4];
+            br.ReadBytes(version_number, 0, 4);
+            sb.version_number = System.Text.Encoding.ASCII.GetString(version_number);
 
             UInt32 SoundData = (UInt32)br.GetBits(32);
-            br.GetBits(32);
+            UInt32 ExtensionDataAddress = (UInt32)br.GetBits(32);
 
             // The header so far is a 4-byte indicator, a 4-byte version, the SoundData address,
             // the extension address, and then 24 reserved bytes. This is the same order that Mux
@@ -659,6 +662,14 @@ namespace SoundBdmvEditor {
                     br.ReadBytes(sb.SoundIndexes.Sound_entries[i].sound_data, 0, (int)sound_data_sizes[i]);
                 }
 
+            }
+
+            // Mux writes the address whenever ExtensionData is set, also for a block with no
+            // entries, which then points at the end of the file.
+            if (ExtensionDataAddress != 0) {
+                sb.ExtensionData = new ExtensionData();
+                if (ExtensionDataAddress < br.Length)
+                    sb.ExtensionData.Entries = ExtensionData.Demux(br, ExtensionDataAddress);
             }
 
             return sb;
