@@ -71,9 +71,9 @@ namespace BDCommands.SyntaxHighlightingTextBox
             {
                 Point res = new Point(0,0);
                 String text = this.Text;
-                Win32.POINT point;
-                Win32.GetCaretPos(out point);
-                int ind = GetCharIndexFromPosition(new Point(point.x, point.y));
+                // The caret stands at the start of the selection. Going through its pixel position
+                // (GetCaretPos, then GetCharIndexFromPosition) can land one character off.
+                int ind = SelectionStart;
                 for (int i = 0; i < ind; i++)
                     if (text[i] == '\n')
                     {
@@ -977,15 +977,15 @@ namespace BDCommands.SyntaxHighlightingTextBox
                 }
             }
 
-            // Emits the last word when the text does not end with a separator, then closes the
-            // paragraph and the RTF group that fontString opened.
+            // Emits the last word when the text does not end with a separator, then closes the RTF
+            // group that fontString opened. No closing \par: Mono keeps it as an extra line.
             if (i != startIndex)
             {
                 InsertWord(value, startIndex, i - startIndex, sb, colors);
                 sol = false;
             }
                         
-            sb.Append((@"\par" + "\n" +@"}"+"\n"));
+            sb.Append("\n" + @"}" + "\n");
         }
 
         /// <summary>
