@@ -1,4 +1,3 @@
-using MESManager;
 using System;
 using System.Drawing;
 using System.Windows.Forms;

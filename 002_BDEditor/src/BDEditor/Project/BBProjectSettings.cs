@@ -1,4 +1,3 @@
-using BDEditor.InfoParser;
 using BDEditor.Properties;
 using System.Xml.Serialization;
 

@@ -5,10 +5,6 @@ using BDEditor.Project.Java;
 using BDEditor.Project.PlayLists;
 using System;
 using System.Windows.Forms;
-using BDEditor.DTD;
-using BDEditor.Sound;
-using ExtensionMethods;
-using BDEditor.Subtitle;
 
 namespace BDEditor.UndoRedo
 {

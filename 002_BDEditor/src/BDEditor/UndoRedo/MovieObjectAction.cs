@@ -3,14 +3,8 @@ using BDEditor.Project;
 using BDEditor.Project.Index;
 using BDEditor.Project.Java;
 using BDEditor.Project.PlayLists;
-using BDEditor.Project.Trampoline;
 using System;
 using System.Windows.Forms;
-using BDEditor.DTD;
-using BDEditor.Sound;
-using ExtensionMethods;
-using BDEditor.Subtitle;
-using BDEditor.CodeControl;
 
 namespace BDEditor.UndoRedo
 {

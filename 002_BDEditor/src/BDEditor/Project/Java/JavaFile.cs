@@ -1,11 +1,9 @@
 using BDEditor.Properties;
-using BDEditor.Tool;
 using System;
 using System.CodeDom;
 using System.Windows.Forms;
 using System.Xml.Schema;
 using BDEditor.Project.Element;
-using BDEditor.Project.Element.Menu;
 using BDEditor.Project.Java;
 using System.Runtime.CompilerServices;
 

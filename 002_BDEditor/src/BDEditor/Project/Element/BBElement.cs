@@ -1,0 +1,10 @@
+namespace BDEditor.Project.Element
+{
+    /// <summary>
+    /// The base of every element of a project; its type says what kind of element it is.
+    /// </summary>
+    public class BBElement
+    {
+        public ElementType Type;
+    }
+}

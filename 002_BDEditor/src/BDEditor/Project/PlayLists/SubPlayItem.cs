@@ -1,0 +1,19 @@
+using BDEditor.Project.Element;
+
+namespace BDEditor.Project.PlayLists
+{
+    /// <summary>
+    /// A sub play item, numbered BDID in its sub path: it plays the clip whose ClipID is given.
+    /// </summary>
+    public class SubPlayItem : VLElement
+    {
+        public string Name = "";
+        public int BDID;
+        public int ClipID = -1;
+
+        public SubPlayItem()
+        {
+            Type = ElementType.SubPlayItem;
+        }
+    }
+}

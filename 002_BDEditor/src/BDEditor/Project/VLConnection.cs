@@ -1,0 +1,21 @@
+namespace BDEditor.Project
+{
+    /// <summary>
+    /// An arrow of the schema, from the element with ID FromID to the one with ID ToID.
+    /// </summary>
+    public class VLConnection
+    {
+        public long FromID;
+        public long ToID;
+
+        public VLConnection()
+        {
+        }
+
+        public VLConnection(long fromID, long toID)
+        {
+            FromID = fromID;
+            ToID = toID;
+        }
+    }
+}
