@@ -51,24 +51,19 @@ namespace BDEditor
             EnableAll(false);
         }
 
-        internal mainForm Editor
+        public mainForm Editor
         {
             get { return SlaEJWNZHL; }
         }
 
-        internal SandDockManager DockManager
+        public SandDockManager DockManager
         {
             get { return wSRE3D6B4f; }
         }
 
-        internal TreeView WindowsTree
+        public TreeView WindowsTree
         {
             get { return khc2NO8g37; }
-        }
-
-        internal IEnumerable<DockControl> DockWindows
-        {
-            get { return wSRE3D6B4f.Windows; }
         }
 
         void InitializeComponent()

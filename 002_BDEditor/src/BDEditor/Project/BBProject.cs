@@ -18,7 +18,7 @@ namespace BDEditor.Project
         public BBProjectSettings Settings = new BBProjectSettings();
         public long LastID;
         public IndexTitle FirstPlay = new IndexTitle { Name = "First Playback" };
-        public IndexTitle TopMenu = new IndexTitle { Name = "Top Menu" };
+        public IndexTitle TopMenu = new IndexTitle { Name = "Top Menu", Left = 140 };
         public List<IndexTitle> Titles = new List<IndexTitle>();
         public List<MovieObject> MovieObjects = new List<MovieObject>();
         public List<PlayList> PlayLists = new List<PlayList>();
