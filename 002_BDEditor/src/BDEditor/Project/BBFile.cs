@@ -7,6 +7,6 @@ namespace BDEditor.Project
     /// </summary>
     public class BBFile : BBElement
     {
-        public string FileName;
+        public string FileName { get; set; }
     }
 }

@@ -15,18 +15,18 @@ namespace BDEditor.Project
     /// </summary>
     public class BBProject
     {
-        public BBProjectSettings Settings = new BBProjectSettings();
-        public long LastID;
-        public IndexTitle FirstPlay = new IndexTitle { Name = "First Playback" };
-        public IndexTitle TopMenu = new IndexTitle { Name = "Top Menu", Left = 140 };
-        public List<IndexTitle> Titles = new List<IndexTitle>();
-        public List<MovieObject> MovieObjects = new List<MovieObject>();
-        public List<PlayList> PlayLists = new List<PlayList>();
-        public List<Clip> Clips = new List<Clip>();
-        public List<BBFile> Assets = new List<BBFile>();
-        public List<BDJOFile> JavaObjects = new List<BDJOFile>();
-        public List<JavaFile> Jars = new List<JavaFile>();
-        public List<JavaFile> JavaFiles = new List<JavaFile>();
+        public BBProjectSettings Settings { get; set; } = new BBProjectSettings();
+        public long LastID { get; set; }
+        public IndexTitle FirstPlay { get; set; } = new IndexTitle { Name = "First Playback" };
+        public IndexTitle TopMenu { get; set; } = new IndexTitle { Name = "Top Menu", Left = 140 };
+        public List<IndexTitle> Titles { get; set; } = new List<IndexTitle>();
+        public List<MovieObject> MovieObjects { get; set; } = new List<MovieObject>();
+        public List<PlayList> PlayLists { get; set; } = new List<PlayList>();
+        public List<Clip> Clips { get; set; } = new List<Clip>();
+        public List<BBFile> Assets { get; set; } = new List<BBFile>();
+        public List<BDJOFile> JavaObjects { get; set; } = new List<BDJOFile>();
+        public List<JavaFile> Jars { get; set; } = new List<JavaFile>();
+        public List<JavaFile> JavaFiles { get; set; } = new List<JavaFile>();
 
         static readonly XmlSerializer serializer = new XmlSerializer(typeof(BBProject));
 

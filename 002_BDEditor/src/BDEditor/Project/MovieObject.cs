@@ -1,3 +1,5 @@
+using System.ComponentModel;
+using Dorvirel.ObjectEditorAttributes;
 using BDEditor.Project.Element;
 
 namespace BDEditor.Project
@@ -7,10 +9,13 @@ namespace BDEditor.Project
     /// </summary>
     public class MovieObject : VLElement
     {
-        public string Commands = "";
-        public MOResumeFlags ResumeIntention = MOResumeFlags.Discarded;
-        public MOFlags MenuCallMask = MOFlags.Enabled;
-        public MOFlags TitleSearchMask = MOFlags.Enabled;
+        public string Commands { get; set; } = "";
+        [TypeConverter(typeof(EnumTypeConverter))]
+        public MOResumeFlags ResumeIntention { get; set; } = MOResumeFlags.Discarded;
+        [TypeConverter(typeof(EnumTypeConverter))]
+        public MOFlags MenuCallMask { get; set; } = MOFlags.Enabled;
+        [TypeConverter(typeof(EnumTypeConverter))]
+        public MOFlags TitleSearchMask { get; set; } = MOFlags.Enabled;
 
         public MovieObject()
         {

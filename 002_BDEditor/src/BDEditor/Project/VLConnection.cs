@@ -5,8 +5,8 @@ namespace BDEditor.Project
     /// </summary>
     public class VLConnection
     {
-        public long FromID;
-        public long ToID;
+        public long FromID { get; set; }
+        public long ToID { get; set; }
 
         public VLConnection()
         {

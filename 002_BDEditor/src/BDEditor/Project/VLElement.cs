@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Xml.Serialization;
 using BDEditor.Project.Element;
 using BDEditor.StructureEditor;
@@ -10,14 +11,15 @@ namespace BDEditor.Project
     /// </summary>
     public class VLElement : BBElement
     {
-        public long ID;
-        public int Left;
-        public int Top;
-        public int Width = 120;
-        public int Height = 40;
-        public VLConnection[] Connections = new VLConnection[0];
+        public long ID { get; set; }
+        public int Left { get; set; }
+        public int Top { get; set; }
+        public int Width { get; set; } = 120;
+        public int Height { get; set; } = 40;
+        public VLConnection[] Connections { get; set; } = new VLConnection[0];
 
         [XmlIgnore]
-        public STPanel Panel;
+        [Browsable(false)]
+        public STPanel Panel { get; set; }
     }
 }

@@ -5,7 +5,7 @@ using System.Globalization;
 
 namespace Dorvirel.ObjectEditorAttributes
 {
-    internal class EnumTypeConverter : EnumConverter
+    public class EnumTypeConverter : EnumConverter
     {
         private Type _enumType;
 

@@ -1,3 +1,5 @@
+using System.ComponentModel;
+using Dorvirel.ObjectEditorAttributes;
 using System.Collections.Generic;
 using BDEditor.Project.Element;
 
@@ -8,10 +10,11 @@ namespace BDEditor.Project.Clips
     /// </summary>
     public class Clip : VLElement
     {
-        public int ClipID;
-        public string Name = "";
-        public ClipApplicationType ApplicationType = ClipApplicationType.Type1;
-        public List<ClipStream> Streams = new List<ClipStream>();
+        public int ClipID { get; set; }
+        public string Name { get; set; } = "";
+        [TypeConverter(typeof(EnumTypeConverter))]
+        public ClipApplicationType ApplicationType { get; set; } = ClipApplicationType.Type1;
+        public List<ClipStream> Streams { get; set; } = new List<ClipStream>();
 
         public Clip()
         {

@@ -8,10 +8,10 @@ namespace BDEditor.Project.Clips
     /// </summary>
     public class ClipStream : BBFile
     {
-        public long Cut;
-        public long Offset;
-        public long DurationPTS;
-        public double FrameRate;
+        public long Cut { get; set; }
+        public long Offset { get; set; }
+        public long DurationPTS { get; set; }
+        public double FrameRate { get; set; }
 
         public void SetTimes(long cut, long offset, long durationPTS, double frameRate)
         {

@@ -1,3 +1,5 @@
+using System.ComponentModel;
+using Dorvirel.ObjectEditorAttributes;
 namespace BDEditor.Project.Element
 {
     /// <summary>
@@ -5,6 +7,7 @@ namespace BDEditor.Project.Element
     /// </summary>
     public class BBElement
     {
-        public ElementType Type;
+        [TypeConverter(typeof(EnumTypeConverter))]
+        public ElementType Type { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using System.ComponentModel;
+using Dorvirel.ObjectEditorAttributes;
 using BDEditor.Project.Element;
 
 namespace BDEditor.Project.Index
@@ -7,11 +9,14 @@ namespace BDEditor.Project.Index
     /// </summary>
     public class IndexTitle : VLElement
     {
-        public string Name = "";
-        public ObjectType ObjectType = ObjectType.MovieObject;
-        public int Object = -1;
-        public PlaybackType PlaybackType = PlaybackType.Movie;
-        public TitleAccessFlag AccessFlag = TitleAccessFlag.SearchPermittedVisible;
+        public string Name { get; set; } = "";
+        [TypeConverter(typeof(EnumTypeConverter))]
+        public ObjectType ObjectType { get; set; } = ObjectType.MovieObject;
+        public int Object { get; set; } = -1;
+        [TypeConverter(typeof(EnumTypeConverter))]
+        public PlaybackType PlaybackType { get; set; } = PlaybackType.Movie;
+        [TypeConverter(typeof(EnumTypeConverter))]
+        public TitleAccessFlag AccessFlag { get; set; } = TitleAccessFlag.SearchPermittedVisible;
 
         public IndexTitle()
         {

@@ -1,3 +1,5 @@
+using System.ComponentModel;
+using Dorvirel.ObjectEditorAttributes;
 using BDEditor.Project.Element;
 
 namespace BDEditor.Project.PlayLists
@@ -7,11 +9,13 @@ namespace BDEditor.Project.PlayLists
     /// </summary>
     public class PlayItem : VLElement
     {
-        public string Name = "";
-        public int ClipID = -1;
-        public ConnectionCondition ConnectionCondition = ConnectionCondition.NotSeamless;
-        public StillMode StillMode = StillMode.NotStill;
-        public int StillTime;
+        public string Name { get; set; } = "";
+        public int ClipID { get; set; } = -1;
+        [TypeConverter(typeof(EnumTypeConverter))]
+        public ConnectionCondition ConnectionCondition { get; set; } = ConnectionCondition.NotSeamless;
+        [TypeConverter(typeof(EnumTypeConverter))]
+        public StillMode StillMode { get; set; } = StillMode.NotStill;
+        public int StillTime { get; set; }
 
         public PlayItem()
         {

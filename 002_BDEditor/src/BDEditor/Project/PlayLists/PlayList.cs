@@ -1,3 +1,5 @@
+using System.ComponentModel;
+using Dorvirel.ObjectEditorAttributes;
 using System.Collections.Generic;
 using System.Linq;
 using BDEditor.PlayListImport;
@@ -11,14 +13,15 @@ namespace BDEditor.Project.PlayLists
     /// </summary>
     public class PlayList : VLElement
     {
-        public int PlayListID;
-        public string Name = "";
-        public PLPlaybackType PlaybackType = PLPlaybackType.Sequential;
-        public UOPTable1 UserOperations;
-        public List<PlayItem> PlayItems = new List<PlayItem>();
-        public List<SubPath> SubPaths = new List<SubPath>();
-        public List<PlayMark> Marks = new List<PlayMark>();
-        public List<STNStream> STN = new List<STNStream>();
+        public int PlayListID { get; set; }
+        public string Name { get; set; } = "";
+        [TypeConverter(typeof(EnumTypeConverter))]
+        public PLPlaybackType PlaybackType { get; set; } = PLPlaybackType.Sequential;
+        public UOPTable1 UserOperations { get; set; }
+        public List<PlayItem> PlayItems { get; set; } = new List<PlayItem>();
+        public List<SubPath> SubPaths { get; set; } = new List<SubPath>();
+        public List<PlayMark> Marks { get; set; } = new List<PlayMark>();
+        public List<STNStream> STN { get; set; } = new List<STNStream>();
 
         public PlayList()
         {

@@ -1,3 +1,5 @@
+using System.ComponentModel;
+using Dorvirel.ObjectEditorAttributes;
 using BDEditor.Project.Element;
 
 namespace BDEditor.Project.PlayLists
@@ -7,10 +9,11 @@ namespace BDEditor.Project.PlayLists
     /// </summary>
     public class PlayMark : BBElement
     {
-        public long Time;
-        public int MarkID;
-        public string Name = "";
-        public TimeMarkType MarkType = TimeMarkType.EntryMark;
+        public long Time { get; set; }
+        public int MarkID { get; set; }
+        public string Name { get; set; } = "";
+        [TypeConverter(typeof(EnumTypeConverter))]
+        public TimeMarkType MarkType { get; set; } = TimeMarkType.EntryMark;
 
         public PlayMark()
         {

@@ -8,9 +8,9 @@ namespace BDEditor.Project.PlayLists
     /// </summary>
     public class SubPath : VLElement
     {
-        public string Name = "";
-        public int SubPathID;
-        public List<SubPlayItem> Items = new List<SubPlayItem>();
+        public string Name { get; set; } = "";
+        public int SubPathID { get; set; }
+        public List<SubPlayItem> Items { get; set; } = new List<SubPlayItem>();
 
         public SubPath()
         {

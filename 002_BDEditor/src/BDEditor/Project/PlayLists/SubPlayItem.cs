@@ -7,9 +7,9 @@ namespace BDEditor.Project.PlayLists
     /// </summary>
     public class SubPlayItem : VLElement
     {
-        public string Name = "";
-        public int BDID;
-        public int ClipID = -1;
+        public string Name { get; set; } = "";
+        public int BDID { get; set; }
+        public int ClipID { get; set; } = -1;
 
         public SubPlayItem()
         {

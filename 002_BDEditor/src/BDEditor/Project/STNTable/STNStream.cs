@@ -1,3 +1,5 @@
+using System.ComponentModel;
+using Dorvirel.ObjectEditorAttributes;
 namespace BDEditor.Project.STNTable
 {
     /// <summary>
@@ -6,8 +8,9 @@ namespace BDEditor.Project.STNTable
     /// </summary>
     public class STNStream
     {
-        public STNStreamType StreamType = STNStreamType.Type1;
-        public int SubPathID;
-        public int StreamIndex;
+        [TypeConverter(typeof(EnumTypeConverter))]
+        public STNStreamType StreamType { get; set; } = STNStreamType.Type1;
+        public int SubPathID { get; set; }
+        public int StreamIndex { get; set; }
     }
 }
