@@ -32,52 +32,22 @@ namespace BDEditor.Tests
             Directory.Delete(dir, true);
         }
 
-        string SampleProject()
-        {
-            var project = new BBProject();
-            project.MovieObjects.Add(new MovieObject { ID = project.GetID(), Commands = "PlayPL 1", Left = 10, Top = 100 });
-            var title = new IndexTitle { ID = project.GetID(), Name = "Main", Object = 0, Left = 300 };
-            title.Connections = new[] { new VLConnection(title.ID, project.MovieObjects[0].ID) };
-            project.Titles.Add(title);
-            var clip = new Clip { ID = project.GetID(), ClipID = 1, Name = "movie" };
-            clip.Streams.Add(new ClipStream { FileName = "movie.m2ts", DurationPTS = 45000 * 60 });
-            project.Clips.Add(clip);
-            var subPath = new SubPath { ID = project.GetID(), Name = "audio" };
-            subPath.Items.Add(new SubPlayItem { ID = project.GetID(), Name = "commentary", ClipID = 1 });
-            var playList = new PlayList { ID = project.GetID(), PlayListID = 1, Left = 10, Top = 200 };
-            playList.PlayItems.Add(new PlayItem { ID = project.GetID(), Name = "00001", ClipID = 1 });
-            playList.SubPaths.Add(subPath);
-            playList.Marks.Add(new PlayMark { Time = 45000 * 90 });
-            project.PlayLists.Add(playList);
-            project.JavaObjects.Add(new BDJOFile { ID = project.GetID(), FileName = "00000.bdjo" });
-            project.Jars.Add(new JavaFile { FileName = "00000.jar" });
-            project.JavaFiles.Add(new JavaFile { FileName = "Main.java", Folder = "src" });
-            string path = Path.Combine(dir, "sample.bbproj");
-            project.Save(path);
-            return path;
-        }
-
-        static string[] Texts(TreeNodeCollection nodes)
-        {
-            return nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
-        }
-
         [Fact]
         public void AnOpenedProjectShowsInEveryView()
         {
-            Editor.OpenProject(SampleProject());
+            Editor.OpenProject(SampleProject.Write(dir));
 
-            Assert.Equal(new[] { "First Playback", "Top Menu", "Title 1 Main" }, Texts(Editor.treeTitles.Nodes));
+            Assert.Equal(new[] { "First Playback", "Top Menu", "Title 1 Main" }, SampleProject.Texts(Editor.treeTitles.Nodes));
             Assert.Equal(new object[] { "Movie object 0" }, Editor.m_lstMOList.Items.Cast<object>());
             var playList = Editor.treePlayLists.Nodes[0];
             Assert.Equal("PlayList 00001", playList.Text);
-            Assert.Equal(new[] { "PlayItem 00001", "SubPath audio", "Mark 00:01:30.000", "操作列表" }, Texts(playList.Nodes));
-            Assert.Equal(new[] { "SubPlayItem commentary" }, Texts(playList.Nodes[1].Nodes));
-            Assert.Equal(new[] { "00001 movie" }, Texts(Editor.treeClips.Nodes));
-            Assert.Equal(new[] { "movie.m2ts" }, Texts(Editor.treeClips.Nodes[0].Nodes));
-            Assert.Equal(new[] { "BD-J objects", "Jars", "src" }, Texts(Editor.treeView1.Nodes));
-            Assert.Equal(new[] { "Main.java" }, Texts(Editor.treeView1.Nodes[2].Nodes));
-            Assert.Equal(new[] { "00000.jar" }, Texts(Editor.treeView1.Nodes[1].Nodes));
+            Assert.Equal(new[] { "PlayItem 00001", "SubPath audio", "Mark 00:01:30.000", "操作列表" }, SampleProject.Texts(playList.Nodes));
+            Assert.Equal(new[] { "SubPlayItem commentary" }, SampleProject.Texts(playList.Nodes[1].Nodes));
+            Assert.Equal(new[] { "00001 movie" }, SampleProject.Texts(Editor.treeClips.Nodes));
+            Assert.Equal(new[] { "movie.m2ts" }, SampleProject.Texts(Editor.treeClips.Nodes[0].Nodes));
+            Assert.Equal(new[] { "BD-J objects", "Jars", "src" }, SampleProject.Texts(Editor.treeView1.Nodes));
+            Assert.Equal(new[] { "Main.java" }, SampleProject.Texts(Editor.treeView1.Nodes[2].Nodes));
+            Assert.Equal(new[] { "00000.jar" }, SampleProject.Texts(Editor.treeView1.Nodes[1].Nodes));
 
             var boxes = Editor.schemaPanel.Controls.OfType<STPanel>().ToDictionary(p => p.Text);
             Assert.Equal(9, boxes.Count);
@@ -88,7 +58,7 @@ namespace BDEditor.Tests
         [Fact]
         public void AChangedProjectIsSavedOnCloseAndOpensAgainTheSame()
         {
-            string path = SampleProject();
+            string path = SampleProject.Write(dir);
             Editor.OpenProject(path);
             var added = new MovieObject { Commands = "Nop" };
             var step = new AddMovieObjectAction(Editor, added, 1);
@@ -110,7 +80,7 @@ namespace BDEditor.Tests
         [Fact]
         public void CancelOnCloseKeepsTheWindowAndNoKeepsTheFile()
         {
-            string path = SampleProject();
+            string path = SampleProject.Write(dir);
             byte[] saved = File.ReadAllBytes(path);
             Editor.OpenProject(path);
             Editor.Project.MovieObjects[0].Commands = "Nop";
@@ -130,7 +100,7 @@ namespace BDEditor.Tests
         [Fact]
         public void AFileThatIsNoProjectIsRefusedAndTheProjectStays()
         {
-            Editor.OpenProject(SampleProject());
+            Editor.OpenProject(SampleProject.Write(dir));
             var project = Editor.Project;
             string other = Path.Combine(dir, "other.bbproj");
             File.WriteAllText(other, "PlayPL 1");
@@ -153,7 +123,7 @@ namespace BDEditor.Tests
         [Fact]
         public void ARecordedStepUndoesAndRedoes()
         {
-            Editor.OpenProject(SampleProject());
+            Editor.OpenProject(SampleProject.Write(dir));
             var title = Editor.Project.Titles[0];
             var step = new DelTitleAction(Editor, title, Editor.treeTitles.Nodes[2], 0);
             step.Redo();

@@ -5,19 +5,9 @@ namespace BDEditor
 {
     public partial class mainForm
     {
-        public void changeAttachedObjectForTopMenuToolStripMenuItem_Click(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Titles: the top-menu title plays a chosen movie object (issue 6).
-        }
-
         public void toolStripButton28_Click_1(object sender, EventArgs e, Panel schema)
         {
             // Waits for its job: A toolbar step of the schema (issue 10).
-        }
-
-        public void AddMovieObject_Click(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Movie objects: add one (issue 6).
         }
 
         public void GeneratePlayListFromClip_Click(object sender, EventArgs e, Panel schema)
@@ -25,119 +15,9 @@ namespace BDEditor
             // Waits for its job: Assets: a playlist playing the selected clip (issue 9).
         }
 
-        public void DeleteFromBDSchema_Title(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Titles: delete the schema box's title (issue 6).
-        }
-
-        public void ChangeAttachedMOBDSchema_Title(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Titles: the title plays a chosen movie object (issue 6).
-        }
-
-        public void AddMOtoTitleBDSchema_Title(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Titles: the title plays a chosen movie object (issue 6).
-        }
-
-        public void DeleteMovieObjectBDschema(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Movie objects: delete the schema box's movie object (issue 6).
-        }
-
-        public void ChangeAttachedPLBDSchema_MovieObject(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Links: the movie object plays a chosen playlist (issue 6).
-        }
-
-        public void CreateAndAttachPLForMovieObject(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Links: a new playlist that the movie object plays (issue 6).
-        }
-
-        public void DeletePlayList_BDSchema(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Playlists: delete the schema box's playlist (issue 6).
-        }
-
-        public void AddPlayItemToPlayList_BDSchema(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Playlists: add a play item (issue 6).
-        }
-
-        public void AddPlayItemInPlayItem_BDSchema(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Playlists: add a play item after the selected one (issue 6).
-        }
-
-        public void DeletePlayItemFromPlayList_BDSchema(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Playlists: delete the play item (issue 6).
-        }
-
-        public void AlignBDSchema_Title(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Schema layout: align the titles (issue 6).
-        }
-
-        public void AlignBDSchema_MovieObject(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Schema layout: align the movie objects (issue 6).
-        }
-
-        public void changeClipAtPlayItem_Click(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Playlists: the play item plays another clip (issue 6).
-        }
-
-        public void changeClipAtPlayItemBDSchema_Click(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Playlists: the play item plays another clip (issue 6).
-        }
-
-        public void AlignBDSchema_PlayList(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Schema layout: align the playlists (issue 6).
-        }
-
-        public void AddSubPath_BDSchema(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Sub paths: add one (issue 6).
-        }
-
-        public void DeleteSubPathFromPlayList_BDSchema(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Sub paths: delete one (issue 6).
-        }
-
-        public void AddSubPlayItemToSubPath_BDSchema(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Sub paths: add a sub play item (issue 6).
-        }
-
-        public void AlignBDSchema_SubPath(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Schema layout: align the sub paths (issue 6).
-        }
-
-        public void DeleteSubPlayItemPlayList_BDSchema(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Sub paths: delete a sub play item (issue 6).
-        }
-
         public void toolStripButton27_Click_1(object sender, EventArgs e)
         {
             // Waits for its job: A toolbar step (issue 10).
-        }
-
-        public void m_lstMOList_SelectedIndexChanged(object sender, EventArgs e)
-        {
-            // Waits for its job: Movie objects: show the selected object's commands (issue 6).
-        }
-
-        public void attachPlayListOrPlayItemToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            // Waits for its job: Links: the selected movie object plays a chosen playlist (issue 6).
         }
 
         public void addFolderToolStripMenuItem_Click(object sender, EventArgs e)
@@ -213,11 +93,6 @@ namespace BDEditor
         public void OpenWithIGEditor_Click(object sender, EventArgs e)
         {
             // Waits for its job: Assets: open the selected IG asset with the IG editor (issue 9).
-        }
-
-        public void GoToCommandsMO_Click(object sender, EventArgs e)
-        {
-            // Waits for its job: Movie objects: select the schema box's movie object (issue 6).
         }
 
         public void toolStripButton37_Click(object sender, EventArgs e)
@@ -335,21 +210,6 @@ namespace BDEditor
             // Waits for its job: A toolbar step (issue 10).
         }
 
-        public void DeleteSelectedMovieObject(Panel schema)
-        {
-            // Waits for its job: Movie objects: delete the selected one (issue 6).
-        }
-
-        public void ZoomBigger(Panel schema)
-        {
-            // Waits for its job: Schema layout: zoom in (issue 6).
-        }
-
-        public void ZoomSmaller(Panel schema)
-        {
-            // Waits for its job: Schema layout: zoom out (issue 6).
-        }
-
         public void GenerateClipFromSelectedAssets()
         {
             // Waits for its job: Assets: a clip from the selected assets (issue 9).
@@ -365,11 +225,6 @@ namespace BDEditor
             // Waits for its job: Assets: check the assets' files again (issue 9).
         }
 
-        public void AlignStructure(Panel schema, ToolStripStatusLabel status)
-        {
-            // Waits for its job: Schema layout: align every box (issue 6).
-        }
-
         public void ShowOptionsWindow()
         {
             // Waits for its job: Options: the options dialog (issue 9).
@@ -380,19 +235,9 @@ namespace BDEditor
             // Waits for its job: Assets: every stream file of a folder (issue 9).
         }
 
-        public void ShowMOCommandsConnections(int movieObject)
-        {
-            // Waits for its job: Links: the movie object's arrows to what its commands name (issue 6).
-        }
-
         public void toolStripButton26_Click(object sender, bool flag)
         {
             // Waits for its job: A toolbar step that takes a flag (issue 10).
-        }
-
-        public void propertyGrid1_PropertyValueChanged(object sender, PropertyValueChangedEventArgs e)
-        {
-            // Waits for its job: Grid edits show in the trees and the schema (issue 6).
         }
     }
 }

@@ -77,9 +77,9 @@ namespace BDEditor
                 clipEditor.Columns.Add(column, column);
             clipEditor.Columns[0].ReadOnly = true;
             schemaPanel.Paint += schemaPanel_Paint;
-            m_lstMOList.SelectedIndexChanged += (s, e) => ShowSelection(SelectedMovieObject);
+            m_lstMOList.SelectedIndexChanged += (s, e) => Select(SelectedMovieObject);
             foreach (var tree in new[] { treeAssets, treeClips, treePlayLists, treeView1, treeTitles })
-                tree.AfterSelect += (s, e) => ShowSelection(e.Node.Tag);
+                tree.AfterSelect += (s, e) => Select(e.Node.Tag);
             LogOutput += WriteLog;
             HistoryChanged += (s, e) =>
             {
@@ -285,7 +285,11 @@ namespace BDEditor
             treePlayLists.BeginUpdate();
             treePlayLists.Nodes.Clear();
             foreach (var playList in Project.PlayLists)
-                treePlayLists.Nodes.Add(PlayListNode(playList));
+            {
+                TreeNode node = PlayListNode(playList);
+                node.Nodes.Add(new TreeNode("操作列表") { Tag = playList.UserOperations, ImageIndex = 5, SelectedImageIndex = 5 });
+                treePlayLists.Nodes.Add(node);
+            }
             treePlayLists.EndUpdate();
         }
 
@@ -303,7 +307,6 @@ namespace BDEditor
             }
             foreach (var mark in playList.Marks)
                 node.Nodes.Add(MarkNode(mark));
-            node.Nodes.Add(new TreeNode("操作列表") { Tag = playList.UserOperations, ImageIndex = 5, SelectedImageIndex = 5 });
             return node;
         }
 
@@ -443,34 +446,38 @@ namespace BDEditor
             ContextMenuStrip menu;
             if (SchemaMenus.TryGetValue(element.Key.Type, out menu))
                 panel.ContextMenuStrip = menu;
-            panel.OnSelect += p => ShowSelection(p.BaseElement);
+            panel.OnSelect += p => Select(p.BaseElement);
             panel.OnMoved += p => Record(new MoveElementSchemaAction(this, p, p.DragStartLocation.X, p.DragStartLocation.Y, p.DragStartBaseLocation.X, p.DragStartBaseLocation.Y));
             panel.Move += (s, e) => schemaPanel.Invalidate();
             schemaPanel.Controls.Add(panel);
             return panel;
         }
 
+        /// <summary>
+        /// Draws the arrows: a playlist's to its play items and sub paths, a sub path's to its
+        /// items, and each element's Connections. The boxes' texts follow their elements.
+        /// </summary>
         void schemaPanel_Paint(object sender, PaintEventArgs e)
         {
-            var panels = schemaPanel.Controls.OfType<STPanel>().ToDictionary(p => p.BaseElement.ID);
+            foreach (var element in SchemaElements())
+                if (element.Key.Panel != null && element.Key.Panel.Text != element.Value)
+                    element.Key.Panel.Text = element.Value;
+            var arrows = Project.PlayLists.SelectMany(p => p.PlayItems.Cast<VLElement>().Concat(p.SubPaths).Select(c => new { From = (VLElement)p, To = c }))
+                .Concat(Project.PlayLists.SelectMany(p => p.SubPaths).SelectMany(s => s.Items.Select(i => new { From = (VLElement)s, To = (VLElement)i })));
+            var panels = schemaPanel.Controls.OfType<STPanel>().Where(p => p.Visible).ToDictionary(p => p.BaseElement.ID);
+            arrows = arrows.Concat(panels.Values.SelectMany(p => p.BaseElement.Connections.Select(c => new { From = p.BaseElement, To = panels.ContainsKey(c.ToID) ? panels[c.ToID].BaseElement : null })));
             using (var pen = new Pen(Color.SteelBlue, 1.5f))
             {
-                foreach (var from in panels.Values)
-                    foreach (var connection in from.BaseElement.Connections)
-                    {
-                        STPanel to;
-                        if (!panels.TryGetValue(connection.ToID, out to))
-                            continue;
-                        var start = new PointF(from.Left + from.Width / 2f, from.Bottom);
-                        var end = new PointF(to.Left + to.Width / 2f, to.Top);
-                        DrawUtils.DrawArrow(e.Graphics, pen, start, end, 8, false, true);
-                    }
+                foreach (var arrow in arrows)
+                {
+                    STPanel from, to;
+                    if (arrow.To == null || !panels.TryGetValue(arrow.From.ID, out from) || !panels.TryGetValue(arrow.To.ID, out to))
+                        continue;
+                    var start = new PointF(from.Left + from.Width / 2f, from.Bottom);
+                    var end = new PointF(to.Left + to.Width / 2f, to.Top);
+                    DrawUtils.DrawArrow(e.Graphics, pen, start, end, 8, false, true);
+                }
             }
-        }
-
-        void ShowSelection(object element)
-        {
-            propertyGrid1.SelectedObject = element;
         }
 
         string TitleText(int index)

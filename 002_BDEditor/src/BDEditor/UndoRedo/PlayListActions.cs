@@ -1,5 +1,6 @@
 using BDEditor.Project.Clips;
 using BDEditor.Project.PlayLists;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace BDEditor.UndoRedo
@@ -219,13 +220,16 @@ namespace BDEditor.UndoRedo
 				// A node without a parent goes back to the top level of treePlayLists.
 				form.treePlayLists.Nodes.Insert(oldIndex, node);
 			}
-			// A fresh operations child node is added on every re-add; DelPlayList never removes
-			// it, so repeated undo and redo stack up duplicate children.
-			TreeNode treeNode = new TreeNode("操作列表");
-			treeNode.ImageIndex = 5;
-			treeNode.SelectedImageIndex = 5;
-			treeNode.Tag = playList.UserOperations;
-			node.Nodes.Add(treeNode);
+			// The operations child node (image 5) is added once: DelPlayList keeps it with the
+			// node, so a node that undo or redo puts back already has it.
+			if (node.Nodes.Cast<TreeNode>().All(n => n.ImageIndex != 5))
+			{
+				TreeNode treeNode = new TreeNode("操作列表");
+				treeNode.ImageIndex = 5;
+				treeNode.SelectedImageIndex = 5;
+				treeNode.Tag = playList.UserOperations;
+				node.Nodes.Add(treeNode);
+			}
 		}
 
 		public void DelPlayList(mainForm form)

@@ -1,0 +1,222 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using BDEditor.Project;
+using BDEditor.Project.PlayLists;
+using Xunit;
+
+namespace BDEditor.Tests
+{
+    /// <summary>
+    /// The disc-structure commands, each through mainForm as FormDockMain calls it, then undone
+    /// and redone.
+    /// </summary>
+    public class StructureTests : IDisposable
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), "bde-" + Guid.NewGuid().ToString("N"));
+        readonly FormDockMain form = new FormDockMain();
+        readonly mainForm editor;
+        readonly Panel schema;
+
+        public StructureTests()
+        {
+            Directory.CreateDirectory(dir);
+            form.Show();
+            editor = form.Editor;
+            schema = editor.schemaPanel;
+            editor.OpenProject(SampleProject.Write(dir));
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
+            Directory.Delete(dir, true);
+        }
+
+        PlayList PlayList { get { return editor.Project.PlayLists[0]; } }
+
+        void UndoRedo(Action check, Action checkUndone)
+        {
+            check();
+            Assert.True(editor.Undo());
+            checkUndone();
+            Assert.True(editor.Redo());
+            check();
+        }
+
+        [Fact]
+        public void MovieObjectsAreAddedDeletedAndTheirCommandsShown()
+        {
+            editor.AddMovieObject_Click(null, EventArgs.Empty, schema);
+            var added = editor.Project.MovieObjects[1];
+            UndoRedo(() =>
+            {
+                Assert.Equal(2, editor.m_lstMOList.Items.Count);
+                Assert.Same(schema, added.Panel.Parent);
+            }, () =>
+            {
+                Assert.Single(editor.Project.MovieObjects);
+                Assert.Null(added.Panel.Parent);
+            });
+
+            editor.m_lstMOList.SelectedIndex = 0;
+            Assert.Equal("PlayPL 1", editor.syntaxHighlightingTextBox1.Text);
+            editor.DeleteSelectedMovieObject(schema);
+            UndoRedo(() => Assert.Same(added, editor.Project.MovieObjects.Single()),
+                () => Assert.Equal("PlayPL 1", editor.Project.MovieObjects[0].Commands));
+
+            editor.Select(added);
+            editor.GoToCommandsMO_Click(null, EventArgs.Empty);
+            Assert.Equal(0, editor.m_lstMOList.SelectedIndex);
+        }
+
+        [Fact]
+        public void TitlesAreLinkedAndDeleted()
+        {
+            editor.AddMovieObject_Click(null, EventArgs.Empty, schema);
+            var title = editor.Project.Titles[0];
+            editor.Choose = (caption, items) => 1;
+            editor.Select(title);
+            editor.ChangeAttachedMOBDSchema_Title(null, EventArgs.Empty, schema);
+            UndoRedo(() => Assert.Equal(editor.Project.MovieObjects[1].ID, title.Connections.Single().ToID),
+                () => Assert.Equal(editor.Project.MovieObjects[0].ID, title.Connections.Single().ToID));
+
+            editor.changeAttachedObjectForTopMenuToolStripMenuItem_Click(null, EventArgs.Empty, schema);
+            Assert.Equal(1, editor.Project.TopMenu.Object);
+
+            editor.Select(title);
+            editor.DeleteFromBDSchema_Title(null, EventArgs.Empty, schema);
+            UndoRedo(() => Assert.Equal(2, editor.treeTitles.Nodes.Count), () => Assert.Same(title, editor.Project.Titles.Single()));
+
+            editor.Select(editor.Project.FirstPlay);
+            editor.DeleteFromBDSchema_Title(null, EventArgs.Empty, schema);
+            Assert.Equal("Delete title: 1", editor.UndoText);
+        }
+
+        [Fact]
+        public void MovieObjectsPlayPlaylistsThroughTheirCommands()
+        {
+            editor.AddMovieObject_Click(null, EventArgs.Empty, schema);
+            var movieObject = editor.Project.MovieObjects[1];
+            editor.Choose = (caption, items) => Array.IndexOf(items, "PlayPLatPI 1 0");
+            editor.attachPlayListOrPlayItemToolStripMenuItem_Click(null, EventArgs.Empty);
+            UndoRedo(() =>
+            {
+                Assert.Equal("PlayPLatPI 1 0", movieObject.Commands);
+                Assert.Equal(PlayList.ID, movieObject.Connections.Single().ToID);
+            }, () => Assert.Empty(movieObject.Connections));
+
+            editor.CreateAndAttachPLForMovieObject(null, EventArgs.Empty, schema);
+            Assert.Equal("PlayPLatPI 1 0\nPlayPL 2", movieObject.Commands);
+            Assert.Equal(2, movieObject.Connections.Length);
+            editor.Undo();
+            editor.Undo();
+            Assert.Single(editor.Project.PlayLists);
+            Assert.Equal("PlayPLatPI 1 0", movieObject.Commands);
+
+            editor.Choose = (caption, items) => 0;
+            editor.Select(editor.Project.MovieObjects[0]);
+            editor.ChangeAttachedPLBDSchema_MovieObject(null, EventArgs.Empty, schema);
+            Assert.Equal("PlayPL 1", editor.Project.MovieObjects[0].Commands);
+        }
+
+        [Fact]
+        public void PlayItemsAreAddedDeletedAndPlayOtherClips()
+        {
+            editor.Choose = (caption, items) => 0;
+            editor.Select(PlayList);
+            editor.AddPlayItemToPlayList_BDSchema(null, EventArgs.Empty, schema);
+            var added = PlayList.PlayItems[1];
+            var node = editor.treePlayLists.Nodes[0];
+            UndoRedo(() => Assert.Equal(new[] { "PlayItem 00001", "PlayItem 00001", "SubPath audio", "Mark 00:01:30.000", "操作列表" }, SampleProject.Texts(node.Nodes)),
+                () => Assert.Single(PlayList.PlayItems));
+
+            editor.Select(PlayList.PlayItems[0]);
+            editor.DeletePlayItemFromPlayList_BDSchema(null, EventArgs.Empty, schema);
+            UndoRedo(() => Assert.Same(added, PlayList.PlayItems.Single()), () => Assert.Equal(2, PlayList.PlayItems.Count));
+
+            added.ClipID = 9;
+            editor.Select(added);
+            editor.changeClipAtPlayItem_Click(null, EventArgs.Empty, schema);
+            Assert.Equal(1, added.ClipID);
+
+            editor.Select(PlayList);
+            editor.DeletePlayList_BDSchema(null, EventArgs.Empty, schema);
+            UndoRedo(() => Assert.Empty(editor.treePlayLists.Nodes), () => Assert.Equal(4, editor.treePlayLists.Nodes[0].Nodes.Count));
+        }
+
+        [Fact]
+        public void SubPathsAndTheirItemsAreAddedAndDeleted()
+        {
+            editor.Choose = (caption, items) => 0;
+            editor.Select(PlayList);
+            editor.AddSubPath_BDSchema(null, EventArgs.Empty, schema);
+            var subPath = PlayList.SubPaths[1];
+            UndoRedo(() => Assert.Equal(1, subPath.SubPathID), () => Assert.Single(PlayList.SubPaths));
+
+            editor.Select(subPath);
+            editor.AddSubPlayItemToSubPath_BDSchema(null, EventArgs.Empty, schema);
+            var item = subPath.Items.Single();
+            UndoRedo(() => Assert.Equal("SubPlayItem 00001", editor.treePlayLists.Nodes[0].Nodes[2].Nodes[0].Text), () => Assert.Empty(subPath.Items));
+
+            editor.Select(item);
+            editor.DeleteSubPlayItemPlayList_BDSchema(null, EventArgs.Empty, schema);
+            UndoRedo(() => Assert.Empty(subPath.Items), () => Assert.Same(item, subPath.Items.Single()));
+
+            editor.Select(PlayList.SubPaths[0]);
+            editor.DeleteSubPathFromPlayList_BDSchema(null, EventArgs.Empty, schema);
+            UndoRedo(() => Assert.Equal(0, subPath.SubPathID), () => Assert.Equal(2, PlayList.SubPaths.Count));
+        }
+
+        [Fact]
+        public void TheSchemaIsAlignedAndZoomed()
+        {
+            var status = new ToolStripStatusLabel();
+            editor.AlignStructure(schema, status);
+            UndoRedo(() =>
+            {
+                Assert.Equal(new[] { 10, 160, 310 }, new VLElement[] { editor.Project.FirstPlay, editor.Project.TopMenu, editor.Project.Titles[0] }.Select(t => t.Left));
+                Assert.Equal(new[] { 210, 310, 410, 510 }, new VLElement[] { PlayList, PlayList.PlayItems[0], PlayList.SubPaths[0], PlayList.SubPaths[0].Items[0] }.Select(t => t.Top));
+                Assert.Equal(new System.Drawing.Point(10, 610), editor.Project.JavaObjects[0].Panel.Location);
+            }, () => Assert.Equal(200, PlayList.Top));
+
+            editor.ZoomBigger(schema);
+            UndoRedo(() => Assert.Equal(150, PlayList.Panel.Width), () => Assert.Equal(120, PlayList.Panel.Width));
+            editor.ZoomSmaller(schema);
+            Assert.Equal(120, PlayList.Width);
+            Assert.Equal("Zoom (-)", editor.UndoText);
+
+            editor.Project.MovieObjects[0].Top = 0;
+            editor.AlignBDSchema_MovieObject(null, EventArgs.Empty, schema);
+            Assert.Equal(110, editor.Project.MovieObjects[0].Panel.Top);
+        }
+
+        [Fact]
+        public void AGridEditShowsInTheTreesAndTheSchema()
+        {
+            editor.Select(PlayList);
+            PlayList.PlayListID = 7;
+            PlayList.Left = 400;
+            editor.propertyGrid1_PropertyValueChanged(editor.propertyGrid1, null);
+            Assert.Equal("PlayList 00007", editor.treePlayLists.Nodes[0].Text);
+            Assert.Equal("PlayList 00007", PlayList.Panel.Text);
+            Assert.Equal(400, PlayList.Panel.Left);
+            Assert.True(editor.Changed);
+        }
+
+        [Fact]
+        public void CommandsWithoutASelectionSaySoAndChangeNothing()
+        {
+            editor.Select(null);
+            editor.DeleteSelectedMovieObject(schema);
+            editor.DeletePlayList_BDSchema(null, EventArgs.Empty, schema);
+            editor.AddSubPlayItemToSubPath_BDSchema(null, EventArgs.Empty, schema);
+            Assert.Single(editor.Project.MovieObjects);
+            Assert.Single(editor.Project.PlayLists);
+            Assert.False(editor.CanUndo);
+            Assert.Contains("Select a movie object first.", editor.logView.Text);
+            Assert.Contains("Select a sub path first.", editor.logView.Text);
+        }
+    }
+}
