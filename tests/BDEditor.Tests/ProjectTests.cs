@@ -41,7 +41,7 @@ namespace BDEditor.Tests
             Assert.Equal(new object[] { "Movie object 0" }, Editor.m_lstMOList.Items.Cast<object>());
             var playList = Editor.treePlayLists.Nodes[0];
             Assert.Equal("PlayList 00001", playList.Text);
-            Assert.Equal(new[] { "PlayItem 00001", "SubPath audio", "Mark 00:01:30.000", "操作列表" }, SampleProject.Texts(playList.Nodes));
+            Assert.Equal(new[] { "PlayItem 00001", "SubPath audio", "Mark 00:00:30.000", "操作列表" }, SampleProject.Texts(playList.Nodes));
             Assert.Equal(new[] { "SubPlayItem commentary" }, SampleProject.Texts(playList.Nodes[1].Nodes));
             Assert.Equal(new[] { "00001 movie" }, SampleProject.Texts(Editor.treeClips.Nodes));
             Assert.Equal(new[] { "movie.m2ts" }, SampleProject.Texts(Editor.treeClips.Nodes[0].Nodes));
@@ -72,7 +72,7 @@ namespace BDEditor.Tests
                 again.Editor.OpenProject(path);
                 Assert.Equal(new[] { "PlayPL 1", "Nop" }, again.Editor.Project.MovieObjects.Select(m => m.Commands));
                 Assert.Equal("src", again.Editor.Project.JavaFiles[0].Folder);
-                Assert.Equal(45000 * 90, again.Editor.Project.PlayLists[0].Marks[0].Time);
+                Assert.Equal(45000 * 30, again.Editor.Project.PlayLists[0].Marks[0].Time);
                 Assert.False(again.Editor.Changed);
             }
         }

@@ -29,7 +29,7 @@ namespace BDEditor.Tests
             var playList = new PlayList { ID = project.GetID(), PlayListID = 1, Left = 10, Top = 200 };
             playList.PlayItems.Add(new PlayItem { ID = project.GetID(), Name = "00001", ClipID = 1 });
             playList.SubPaths.Add(subPath);
-            playList.Marks.Add(new PlayMark { Time = 45000 * 90 });
+            playList.Marks.Add(new PlayMark { Time = 45000 * 30 });
             project.PlayLists.Add(playList);
             project.JavaObjects.Add(new BDJOFile { ID = project.GetID(), FileName = "00000.bdjo" });
             project.Jars.Add(new JavaFile { FileName = "00000.jar" });

@@ -129,7 +129,7 @@ namespace BDEditor.Tests
             editor.AddPlayItemToPlayList_BDSchema(null, EventArgs.Empty, schema);
             var added = PlayList.PlayItems[1];
             var node = editor.treePlayLists.Nodes[0];
-            UndoRedo(() => Assert.Equal(new[] { "PlayItem 00001", "PlayItem 00001", "SubPath audio", "Mark 00:01:30.000", "操作列表" }, SampleProject.Texts(node.Nodes)),
+            UndoRedo(() => Assert.Equal(new[] { "PlayItem 00001", "PlayItem 00001", "SubPath audio", "Mark 00:00:30.000", "操作列表" }, SampleProject.Texts(node.Nodes)),
                 () => Assert.Single(PlayList.PlayItems));
 
             editor.Select(PlayList.PlayItems[0]);

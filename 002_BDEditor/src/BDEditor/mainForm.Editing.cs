@@ -50,46 +50,6 @@ namespace BDEditor
             // Waits for its job: Navigation: import the commands from a table (issue 8).
         }
 
-        public void AddFromCSVFile_Click(object sender, EventArgs e)
-        {
-            // Waits for its job: Chapters: marks from a CSV file (issue 7).
-        }
-
-        public void SaveChaptersToCSVFile_Click(object sender, EventArgs e)
-        {
-            // Waits for its job: Chapters: marks to a CSV file (issue 7).
-        }
-
-        public void LoadChaptersFromTXT_Click(object sender, EventArgs e)
-        {
-            // Waits for its job: Chapters: marks from a chapter text file (issue 7).
-        }
-
-        public void SaveChaptersToTXTFile_Click(object sender, EventArgs e)
-        {
-            // Waits for its job: Chapters: marks to a chapter text file (issue 7).
-        }
-
-        public void AddChaptersUsingInterval_Click(object sender, EventArgs e)
-        {
-            // Waits for its job: Chapters: marks every interval (issue 7).
-        }
-
-        public void AddChaptersUsingNumber_Click(object sender, EventArgs e)
-        {
-            // Waits for its job: Chapters: a number of marks spread evenly (issue 7).
-        }
-
-        public void ClearAllChapters(object sender, EventArgs e)
-        {
-            // Waits for its job: Chapters: remove every mark (issue 7).
-        }
-
-        public void AddChaptersFromPlayList_Click(object sender, EventArgs e)
-        {
-            // Waits for its job: Chapters: the marks of another playlist (issue 7).
-        }
-
         public void OpenWithIGEditor_Click(object sender, EventArgs e)
         {
             // Waits for its job: Assets: open the selected IG asset with the IG editor (issue 9).

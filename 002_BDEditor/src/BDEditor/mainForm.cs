@@ -312,7 +312,7 @@ namespace BDEditor
 
         public TreeNode MarkNode(PlayMark mark)
         {
-            return new TreeNode("Mark " + TimeSpan.FromMilliseconds(mark.Time / 45.0).ToString(@"hh\:mm\:ss\.fff")) { Tag = mark, ImageIndex = 4, SelectedImageIndex = 4 };
+            return new TreeNode("Mark " + FormatTime(mark.Time)) { Tag = mark, ImageIndex = 4, SelectedImageIndex = 4 };
         }
 
         public void ClipsToTree()
