@@ -30,26 +30,6 @@ namespace BDEditor
             // Waits for its job: Java: add Java files or a jar (issue 9).
         }
 
-        public void NavigationExportText(object sender, EventArgs e)
-        {
-            // Waits for its job: Navigation: export the commands as text (issue 8).
-        }
-
-        public void NavigationExportScenarist(object sender, EventArgs e)
-        {
-            // Waits for its job: Navigation: export the commands as a table (issue 8).
-        }
-
-        public void NavigationImportText(object sender, EventArgs e)
-        {
-            // Waits for its job: Navigation: import the commands from text (issue 8).
-        }
-
-        public void NavigationImportScenarist(object sender, EventArgs e)
-        {
-            // Waits for its job: Navigation: import the commands from a table (issue 8).
-        }
-
         public void OpenWithIGEditor_Click(object sender, EventArgs e)
         {
             // Waits for its job: Assets: open the selected IG asset with the IG editor (issue 9).

@@ -149,13 +149,6 @@ namespace BDEditor
                 Do(new DelMovieObjectAction(this, movieObject, Project.MovieObjects.IndexOf(movieObject)));
         }
 
-        public void m_lstMOList_SelectedIndexChanged(object sender, EventArgs e)
-        {
-            DisableSyntaxEvents = true;
-            syntaxHighlightingTextBox1.Text = SelectedMovieObject != null ? SelectedMovieObject.Commands : "";
-            DisableSyntaxEvents = false;
-        }
-
         public void GoToCommandsMO_Click(object sender, EventArgs e)
         {
             var movieObject = Selected<MovieObject>(sender, "movie object");

@@ -81,6 +81,7 @@ namespace BDEditor
             foreach (var tree in new[] { treeAssets, treeClips, treePlayLists, treeView1, treeTitles })
                 tree.AfterSelect += (s, e) => Select(e.Node.Tag);
             LogOutput += WriteLog;
+            syntaxHighlightingTextBox1.TextChanged += syntaxHighlightingTextBox1_TextChanged;
             HistoryChanged += (s, e) =>
             {
                 historyList.Items.Clear();
@@ -134,7 +135,9 @@ namespace BDEditor
             undoList.RemoveAt(0);
             redoStack.Push(action);
             Changed = true;
+            walkingHistory = true;
             bool done = action.Undo();
+            walkingHistory = false;
             HistoryChanged?.Invoke(this, EventArgs.Empty);
             return done;
         }
@@ -146,7 +149,9 @@ namespace BDEditor
             var action = redoStack.Pop();
             undoList.Insert(0, action);
             Changed = true;
+            walkingHistory = true;
             bool done = action.Redo();
+            walkingHistory = false;
             HistoryChanged?.Invoke(this, EventArgs.Empty);
             return done;
         }
@@ -190,6 +195,7 @@ namespace BDEditor
 
         public void SaveProject(string fileName)
         {
+            CompileCommands();
             Project.Save(fileName);
             FileName = fileName;
             Changed = false;
@@ -230,6 +236,7 @@ namespace BDEditor
         {
             Project = project;
             FileName = fileName;
+            editedMovieObject = null;
             undoList.Clear();
             redoStack.Clear();
             Changed = false;
