@@ -10,29 +10,9 @@ namespace BDEditor
             // Waits for its job: A toolbar step of the schema (issue 10).
         }
 
-        public void GeneratePlayListFromClip_Click(object sender, EventArgs e, Panel schema)
-        {
-            // Waits for its job: Assets: a playlist playing the selected clip (issue 9).
-        }
-
         public void toolStripButton27_Click_1(object sender, EventArgs e)
         {
             // Waits for its job: A toolbar step (issue 10).
-        }
-
-        public void addFolderToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            // Waits for its job: Java: add a folder (issue 9).
-        }
-
-        public void addFileToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            // Waits for its job: Java: add Java files or a jar (issue 9).
-        }
-
-        public void OpenWithIGEditor_Click(object sender, EventArgs e)
-        {
-            // Waits for its job: Assets: open the selected IG asset with the IG editor (issue 9).
         }
 
         public void toolStripButton37_Click(object sender, EventArgs e)
@@ -148,31 +128,6 @@ namespace BDEditor
         public void toolStripButton59_Click(object sender, EventArgs e)
         {
             // Waits for its job: A toolbar step (issue 10).
-        }
-
-        public void GenerateClipFromSelectedAssets()
-        {
-            // Waits for its job: Assets: a clip from the selected assets (issue 9).
-        }
-
-        public void GeneratePlayListFromSelectedAssets(Panel schema)
-        {
-            // Waits for its job: Assets: a clip and a playlist from the selected assets (issue 9).
-        }
-
-        public void UpdateTheFiles()
-        {
-            // Waits for its job: Assets: check the assets' files again (issue 9).
-        }
-
-        public void ShowOptionsWindow()
-        {
-            // Waits for its job: Options: the options dialog (issue 9).
-        }
-
-        public void AddAllFileFromFolder()
-        {
-            // Waits for its job: Assets: every stream file of a folder (issue 9).
         }
 
         public void toolStripButton26_Click(object sender, bool flag)

@@ -25,7 +25,7 @@ namespace BDEditor
     public partial class mainForm
     {
         public readonly Panel schemaPanel = new Panel { AutoScroll = true, BackColor = Color.White, Dock = DockStyle.Fill };
-        public readonly TreeView treeAssets = new TreeView { Dock = DockStyle.Fill, HideSelection = false };
+        public readonly TreeView treeAssets = new TreeView { Dock = DockStyle.Fill, HideSelection = false, CheckBoxes = true };
         public readonly TreeView treeClips = new TreeView { Dock = DockStyle.Fill, HideSelection = false };
         public readonly TreeView treePlayLists = new TreeView { Dock = DockStyle.Fill, HideSelection = false };
         public readonly TreeView treeView1 = new TreeView { Dock = DockStyle.Fill, HideSelection = false };
@@ -82,6 +82,12 @@ namespace BDEditor
                 tree.AfterSelect += (s, e) => Select(e.Node.Tag);
             LogOutput += WriteLog;
             syntaxHighlightingTextBox1.TextChanged += syntaxHighlightingTextBox1_TextChanged;
+            clipEditor.CellValueChanged += clipEditor_CellValueChanged;
+            treeClips.AfterSelect += (s, e) =>
+            {
+                if (e.Node.Tag is Clip)
+                    ShowClipEditor((Clip)e.Node.Tag);
+            };
             HistoryChanged += (s, e) =>
             {
                 historyList.Items.Clear();
@@ -352,7 +358,11 @@ namespace BDEditor
             treeAssets.BeginUpdate();
             treeAssets.Nodes.Clear();
             foreach (var asset in Project.Assets)
-                treeAssets.Nodes.Add(new TreeNode(Path.GetFileName(asset.FileName)) { Tag = asset });
+                treeAssets.Nodes.Add(new TreeNode((asset.Missing ? "(missing) " : "") + Path.GetFileName(asset.FileName))
+                {
+                    Tag = asset,
+                    ForeColor = asset.Missing ? Color.Red : treeAssets.ForeColor
+                });
             treeAssets.EndUpdate();
         }
 

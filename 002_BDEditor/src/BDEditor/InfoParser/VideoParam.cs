@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using Dorvirel.ObjectEditorAttributes;
 
 namespace BDEditor.InfoParser
 {

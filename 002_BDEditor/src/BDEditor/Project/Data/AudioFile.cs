@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using Dorvirel.ObjectEditorAttributes;
 using System.Xml.Serialization;
 using BDEditor.InfoParser;
 

@@ -1,5 +1,6 @@
 using BDEditor.InfoParser;
 using System.ComponentModel;
+using Dorvirel.ObjectEditorAttributes;
 using System.Xml.Serialization;
 
 namespace BDEditor.Project.Data
