@@ -20,6 +20,7 @@ namespace BDEditor
         MenuStrip menuStrip;
         ToolStrip toolStrip;
         StatusStrip statusStrip;
+        ToolStripItem undoButton, redoButton;
 
         /// <summary>
         /// The layout taken when the window is first shown; resetLayout_Click puts it back.
@@ -168,24 +169,35 @@ namespace BDEditor
             toolStrip.Items.Add(Button("Add movie object", addMovieObjectButton_Click));
             toolStrip.Items.Add(Button("Delete movie object", deleteMovieObjectButton_Click));
             toolStrip.Items.Add(new ToolStripSeparator());
-            var steps = new Dictionary<string, EventHandler>
+            var steps = new[]
             {
-                { "26", toolStripButton26_Click }, { "27", toolStripButton27_Click_1 }, { "28", toolStripButton28_Click_1 },
-                { "37", toolStripButton37_Click }, { "38", toolStripButton38_Click }, { "39", toolStripButton39_Click },
-                { "40", toolStripButton40_Click }, { "41", toolStripButton41_Click }, { "42", toolStripButton42_Click },
-                { "43", toolStripButton43_Click }, { "44", toolStripButton44_Click }, { "45", toolStripButton45_Click },
-                { "46", toolStripButton46_Click }, { "47", toolStripButton47_Click }, { "48", toolStripButton48_Click },
-                { "49", toolStripButton49_Click }, { "50", toolStripButton50_Click }, { "51", toolStripButton51_Click },
-                { "52", toolStripButton52_Click }, { "53", toolStripButton53_Click }, { "54", toolStripButton54_Click },
-                { "55", toolStripButton55_Click }, { "56", toolStripButton56_Click }, { "57", toolStripButton57_Click },
-                { "58", toolStripButton58_Click }, { "59", toolStripButton59_Click }
+                Step("Save", "Save the project under its name", toolStripButton26_Click),
+                Step("Save as", "Save the project under a new name", toolStripButton27_Click_1),
+                Step("Add title", "Add a title to the index and the schema", toolStripButton28_Click_1),
+                undoButton = Step("Undo", "Undo", toolStripButton37_Click),
+                redoButton = Step("Redo", "Redo", toolStripButton38_Click),
+                Step("Add playlist", "Add an empty playlist", toolStripButton39_Click),
+                Step("Delete clip", "Delete the selected clip", toolStripButton40_Click),
+                Step("Remove asset", "Remove the selected stream from its clip", toolStripButton41_Click),
+                Step("Empty clip", "Remove every stream of the selected clip", toolStripButton42_Click),
+                Step("Add BD-J object", "Add a BD-J object", toolStripButton43_Click),
+                Step("Delete BD-J object", "Delete the selected BD-J object", toolStripButton44_Click),
+                Step("Delete jar", "Delete the selected jar", toolStripButton45_Click),
+                Step("Delete Java file", "Delete the selected Java file", toolStripButton46_Click),
+                Step("Delete Java folder", "Delete the selected Java folder and its files", toolStripButton47_Click),
+                Step("Apply commands", "Keep the commands editor's text as the movie object's commands", toolStripButton48_Click)
             };
-            foreach (var step in steps)
+            toolStrip.Items.AddRange(steps);
+            editItems.Remove(undoButton);
+            editItems.Remove(redoButton);
+            SlaEJWNZHL.HistoryChanged += (s, e) =>
             {
-                var button = Button(step.Key, step.Value);
-                button.Name = "toolStripButton" + step.Key;
-                toolStrip.Items.Add(button);
-            }
+                undoButton.Enabled = SlaEJWNZHL.CanUndo;
+                undoButton.ToolTipText = "Undo " + SlaEJWNZHL.UndoText;
+                redoButton.Enabled = SlaEJWNZHL.CanRedo;
+                redoButton.ToolTipText = "Redo " + SlaEJWNZHL.RedoText;
+            };
+            undoButton.Enabled = redoButton.Enabled = false;
             toolStrip.ItemClicked += (s, e) => emptyHandler2(s, e);
 
             eg = new ToolStripStatusLabel("No project");
@@ -273,6 +285,16 @@ namespace BDEditor
             if (needsProject)
                 editItems.Add(item);
             return item;
+        }
+
+        /// <summary>
+        /// A toolbar button of a step, its caption and tooltip saying what it does.
+        /// </summary>
+        ToolStripItem Step(string text, string toolTip, EventHandler handler)
+        {
+            ToolStripItem button = Button(text, handler);
+            button.ToolTipText = toolTip;
+            return button;
         }
 
         ToolStripItem Button(string text, EventHandler handler)
