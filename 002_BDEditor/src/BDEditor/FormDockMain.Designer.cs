@@ -165,7 +165,7 @@ namespace BDEditor
                 Item("Collapse windows tr&ee", collapseAll_Click, false)));
             menuStrip.MenuActivate += emptyHandler1;
 
-            toolStrip = new ToolStrip();
+            toolStrip = new ToolStrip { LayoutStyle = ToolStripLayoutStyle.Flow };
             toolStrip.Items.Add(Button("Add movie object", addMovieObjectButton_Click));
             toolStrip.Items.Add(Button("Delete movie object", deleteMovieObjectButton_Click));
             toolStrip.Items.Add(new ToolStripSeparator());

@@ -49,9 +49,17 @@ namespace BDEditor
 
         public void AddAllFileFromFolder()
         {
-            using (var dialog = new FolderBrowserDialog())
+            using (var dialog = FolderDialog())
                 if (dialog.ShowDialog(Owner) == DialogResult.OK)
                     AddAssetsFromFolder(dialog.SelectedPath);
+        }
+
+        /// <summary>
+        /// A folder dialog that starts in the project's folder.
+        /// </summary>
+        FolderBrowserDialog FolderDialog()
+        {
+            return new FolderBrowserDialog { SelectedPath = FileName != null ? Path.GetDirectoryName(Path.GetFullPath(FileName)) : "" };
         }
 
         /// <summary>
@@ -209,7 +217,7 @@ namespace BDEditor
 
         public void addFolderToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            using (var dialog = new FolderBrowserDialog())
+            using (var dialog = FolderDialog())
                 if (dialog.ShowDialog(Owner) == DialogResult.OK)
                     AddJavaFolder(dialog.SelectedPath);
         }

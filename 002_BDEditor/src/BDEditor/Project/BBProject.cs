@@ -18,8 +18,8 @@ namespace BDEditor.Project
     {
         public BBProjectSettings Settings { get; set; } = new BBProjectSettings();
         public long LastID { get; set; }
-        public IndexTitle FirstPlay { get; set; } = new IndexTitle { Name = "First Playback" };
-        public IndexTitle TopMenu { get; set; } = new IndexTitle { Name = "Top Menu", Left = 140 };
+        public IndexTitle FirstPlay { get; set; } = new IndexTitle { Name = "First Playback", Left = 10, Top = 10 };
+        public IndexTitle TopMenu { get; set; } = new IndexTitle { Name = "Top Menu", Left = 160, Top = 10 };
         public List<IndexTitle> Titles { get; set; } = new List<IndexTitle>();
         public List<MovieObject> MovieObjects { get; set; } = new List<MovieObject>();
         public List<PlayList> PlayLists { get; set; } = new List<PlayList>();
