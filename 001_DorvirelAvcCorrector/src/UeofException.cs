@@ -5,6 +5,12 @@ namespace Dorvirel.AvcCorrector
 {
 	internal partial class UeofException : Exception
 	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public UeofException()
+			: base("Unexpected end of file.")
+		{
+		}
+
 		/// <summary>
 		/// Thrown by the reader when a read or skip would run past the end of data.
 		/// </summary>
