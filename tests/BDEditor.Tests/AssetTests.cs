@@ -9,28 +9,17 @@ using Xunit;
 
 namespace BDEditor.Tests
 {
-    public class AssetTests : IDisposable
+    public class AssetTests : EditorTests
     {
-        readonly string dir = Path.Combine(Path.GetTempPath(), "bde-" + Guid.NewGuid().ToString("N"));
         readonly string streams;
-        readonly FormDockMain form = new FormDockMain();
-        readonly mainForm editor;
 
         public AssetTests()
         {
             streams = Directory.CreateDirectory(Path.Combine(dir, "streams")).FullName;
             foreach (var name in new[] { "movie.m2ts", "video.h264", "audio.ac3", "subs.sup", "menu.ies", "notes.txt" })
-                File.WriteAllText(Path.Combine(streams, name), name);
-            form.Show();
-            editor = form.Editor;
+                System.IO.File.WriteAllText(Path.Combine(streams, name), name);
             editor.OpenProject(Path.Combine(dir, "assets.bbproj"));
             editor.AddAssetsFromFolder(streams);
-        }
-
-        public void Dispose()
-        {
-            form.Dispose();
-            Directory.Delete(dir, true);
         }
 
         BBFile Asset(string name)
@@ -106,8 +95,8 @@ namespace BDEditor.Tests
         [Fact]
         public void UpdateTheFilesFindsMissingAndChangedFiles()
         {
-            File.Delete(Path.Combine(streams, "subs.sup"));
-            File.WriteAllText(Path.Combine(streams, "audio.ac3"), "a longer audio file");
+            System.IO.File.Delete(Path.Combine(streams, "subs.sup"));
+            System.IO.File.WriteAllText(Path.Combine(streams, "audio.ac3"), "a longer audio file");
             editor.UpdateTheFiles();
             Assert.True(Asset("subs.sup").Missing);
             Assert.Equal(19, Asset("audio.ac3").FileSize);
@@ -119,8 +108,8 @@ namespace BDEditor.Tests
         public void JavaFilesAndJarsJoinTheJavaTree()
         {
             string java = Directory.CreateDirectory(Path.Combine(dir, "xlet")).FullName;
-            File.WriteAllText(Path.Combine(java, "Main.java"), "class Main {}");
-            File.WriteAllText(Path.Combine(java, "00000.jar"), "jar");
+            System.IO.File.WriteAllText(Path.Combine(java, "Main.java"), "class Main {}");
+            System.IO.File.WriteAllText(Path.Combine(java, "00000.jar"), "jar");
             editor.AddJavaFolder(java);
             Assert.Equal("xlet", editor.Project.JavaFiles.Single().Folder);
             Assert.Equal(new[] { "00000.jar" }, SampleProject.Texts(editor.treeView1.Nodes[1].Nodes));
@@ -147,7 +136,7 @@ namespace BDEditor.Tests
                 Assert.Contains(menu.FileName, process.StartInfo.Arguments);
                 process.Kill();
             }
-            File.Delete(menu.FileName);
+            System.IO.File.Delete(menu.FileName);
             Assert.Null(editor.OpenWithIGEditor(menu));
         }
     }

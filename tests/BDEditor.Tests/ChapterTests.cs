@@ -10,26 +10,14 @@ namespace BDEditor.Tests
     /// <summary>
     /// Chapters of the sample playlist: one play item of a 60 s clip, a mark at 30 s.
     /// </summary>
-    public class ChapterTests : IDisposable
+    public class ChapterTests : EditorTests
     {
         const long Second = 45000;
-        readonly string dir = Path.Combine(Path.GetTempPath(), "bde-" + Guid.NewGuid().ToString("N"));
-        readonly FormDockMain form = new FormDockMain();
-        readonly mainForm editor;
 
         public ChapterTests()
         {
-            Directory.CreateDirectory(dir);
-            form.Show();
-            editor = form.Editor;
             editor.OpenProject(SampleProject.Write(dir));
             editor.Select(PlayList);
-        }
-
-        public void Dispose()
-        {
-            form.Dispose();
-            Directory.Delete(dir, true);
         }
 
         PlayList PlayList { get { return editor.Project.PlayLists[0]; } }
@@ -37,13 +25,6 @@ namespace BDEditor.Tests
         long[] Times(PlayList playList)
         {
             return playList.Marks.Select(m => m.Time).ToArray();
-        }
-
-        string File(string name, string text)
-        {
-            string path = Path.Combine(dir, name);
-            System.IO.File.WriteAllText(path, text);
-            return path;
         }
 
         PlayList SecondPlayList()

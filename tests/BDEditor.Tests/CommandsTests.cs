@@ -6,38 +6,18 @@ using Xunit;
 
 namespace BDEditor.Tests
 {
-    public class CommandsTests : IDisposable
+    public class CommandsTests : EditorTests
     {
-        readonly string dir = Path.Combine(Path.GetTempPath(), "bde-" + Guid.NewGuid().ToString("N"));
-        readonly FormDockMain form = new FormDockMain();
-        readonly mainForm editor;
-
         public CommandsTests()
         {
-            Directory.CreateDirectory(dir);
-            form.Show();
-            editor = form.Editor;
             editor.OpenProject(SampleProject.Write(dir));
             editor.AddMovieObject_Click(null, EventArgs.Empty, editor.schemaPanel);
             editor.Project.MovieObjects[1].Commands = "Move GPR(0) 1\nJumpTitle 1";
         }
 
-        public void Dispose()
-        {
-            form.Dispose();
-            Directory.Delete(dir, true);
-        }
-
         string[] Commands()
         {
             return editor.Project.MovieObjects.Select(m => m.Commands).ToArray();
-        }
-
-        string File(string name, string text)
-        {
-            string path = Path.Combine(dir, name);
-            System.IO.File.WriteAllText(path, text);
-            return path;
         }
 
         [Fact]

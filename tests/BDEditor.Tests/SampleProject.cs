@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -6,9 +7,53 @@ using BDEditor.Project.Clips;
 using BDEditor.Project.Index;
 using BDEditor.Project.Java;
 using BDEditor.Project.PlayLists;
+using Xunit;
 
 namespace BDEditor.Tests
 {
+    /// <summary>
+    /// A shown BDEditor window and a folder of its own for each test.
+    /// </summary>
+    public abstract class EditorTests : IDisposable
+    {
+        protected readonly string dir = Path.Combine(Path.GetTempPath(), "bde-" + Guid.NewGuid().ToString("N"));
+        protected readonly FormDockMain form = new FormDockMain();
+        protected readonly mainForm editor;
+
+        protected EditorTests()
+        {
+            Directory.CreateDirectory(dir);
+            form.Show();
+            Application.DoEvents();
+            editor = form.Editor;
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
+            Directory.Delete(dir, true);
+        }
+
+        protected string File(string name, string text)
+        {
+            string path = Path.Combine(dir, name);
+            System.IO.File.WriteAllText(path, text);
+            return path;
+        }
+
+        /// <summary>
+        /// Checks the step's change, then that undo takes it back and redo makes it again.
+        /// </summary>
+        protected void UndoRedo(Action check, Action checkUndone)
+        {
+            check();
+            Assert.True(editor.Undo());
+            checkUndone();
+            Assert.True(editor.Redo());
+            check();
+        }
+    }
+
     static class SampleProject
     {
         /// <summary>

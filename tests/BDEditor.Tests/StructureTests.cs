@@ -12,38 +12,17 @@ namespace BDEditor.Tests
     /// The disc-structure commands, each through mainForm as FormDockMain calls it, then undone
     /// and redone.
     /// </summary>
-    public class StructureTests : IDisposable
+    public class StructureTests : EditorTests
     {
-        readonly string dir = Path.Combine(Path.GetTempPath(), "bde-" + Guid.NewGuid().ToString("N"));
-        readonly FormDockMain form = new FormDockMain();
-        readonly mainForm editor;
         readonly Panel schema;
 
         public StructureTests()
         {
-            Directory.CreateDirectory(dir);
-            form.Show();
-            editor = form.Editor;
             schema = editor.schemaPanel;
             editor.OpenProject(SampleProject.Write(dir));
         }
 
-        public void Dispose()
-        {
-            form.Dispose();
-            Directory.Delete(dir, true);
-        }
-
         PlayList PlayList { get { return editor.Project.PlayLists[0]; } }
-
-        void UndoRedo(Action check, Action checkUndone)
-        {
-            check();
-            Assert.True(editor.Undo());
-            checkUndone();
-            Assert.True(editor.Redo());
-            check();
-        }
 
         [Fact]
         public void MovieObjectsAreAddedDeletedAndTheirCommandsShown()

@@ -10,39 +10,18 @@ namespace BDEditor.Tests
     /// <summary>
     /// The toolbar's steps through their mainForm members, on the sample project.
     /// </summary>
-    public class ToolbarTests : IDisposable
+    public class ToolbarTests : EditorTests
     {
-        readonly string dir = Path.Combine(Path.GetTempPath(), "bde-" + Guid.NewGuid().ToString("N"));
-        readonly FormDockMain form = new FormDockMain();
-        readonly mainForm editor;
         readonly EventArgs none = EventArgs.Empty;
 
         public ToolbarTests()
         {
-            Directory.CreateDirectory(dir);
-            form.Show();
-            editor = form.Editor;
             editor.OpenProject(SampleProject.Write(dir));
-        }
-
-        public void Dispose()
-        {
-            form.Dispose();
-            Directory.Delete(dir, true);
         }
 
         ToolStripItem Button(string text)
         {
             return form.Controls.OfType<ToolStrip>().Single(t => !(t is MenuStrip) && !(t is StatusStrip)).Items.Cast<ToolStripItem>().Single(i => i.Text == text);
-        }
-
-        void UndoRedo(Action check, Action checkUndone)
-        {
-            check();
-            Assert.True(editor.Undo());
-            checkUndone();
-            Assert.True(editor.Redo());
-            check();
         }
 
         [Fact]
