@@ -149,7 +149,11 @@ namespace SoundBdmvEditor {
       UpdateTitle();
     }
 
+    /// <summary>
+    /// The selected clip stays selected while it exists.
+    /// </summary>
     void RefreshClips() {
+      int selected = SelectedIndex;
       clipList.BeginUpdate();
       clipList.Items.Clear();
       var entries = document.SoundIndexes.Sound_entries;
@@ -164,6 +168,8 @@ namespace SoundBdmvEditor {
           entry.GetDuration().ToString()
         }));
       }
+      if (selected >= 0 && selected < entries.Length)
+        clipList.Items[selected].Selected = true;
       clipList.EndUpdate();
       ShowSelection();
     }
