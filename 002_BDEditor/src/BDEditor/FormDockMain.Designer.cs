@@ -103,30 +103,30 @@ namespace BDEditor
                     wSRE3D6B4f.Tabs(area).SelectedIndex = 0;
 
             menuStrip = new MenuStrip();
-            menuStrip.Items.Add(Menu("&File",
+            menuStrip.Items.Add(DropDown("&File",
                 Item("&Open project...", openProject_Click, false),
                 Item("O&ptions...", options_Click),
                 Item("&Update files", updateFiles_Click),
                 new ToolStripSeparator(),
                 Item("E&xit", (s, e) => Close(), false)));
-            menuStrip.Items.Add(Menu("&Movie object",
+            menuStrip.Items.Add(DropDown("&Movie object",
                 Item("&Add movie object", AddMovieObject_Click),
                 Item("&Delete movie object", DeleteMovieObject_Click),
                 Item("A&ttach playlist or play item...", attachPlayListOrPlayItemToolStripMenuItem_Click)));
-            menuStrip.Items.Add(Menu("&Title",
+            menuStrip.Items.Add(DropDown("&Title",
                 Item("Change attached object for &top menu...", changeAttachedObjectForTopMenuToolStripMenuItem_Click)));
-            menuStrip.Items.Add(Menu("&PlayList",
+            menuStrip.Items.Add(DropDown("&PlayList",
                 Item("Generate playlist from &clip", generatePlayListFromClip_Click),
                 Item("Change clip at &play item...", changeClipAtPlayItem_Click)));
-            menuStrip.Items.Add(Menu("&Assets",
+            menuStrip.Items.Add(DropDown("&Assets",
                 Item("Add all files from &folder...", addAllFilesFromFolder_Click),
                 Item("Generate &clip from selected assets", generateClipFromSelectedAssets_Click),
                 Item("Generate &playlist from selected assets", generatePlayListFromSelectedAssets_Click),
                 Item("Open with &IG editor", openWithIGEditor_Click)));
-            menuStrip.Items.Add(Menu("&Java",
+            menuStrip.Items.Add(DropDown("&Java",
                 Item("Add &folder...", addFolderToolStripMenuItem_Click),
                 Item("Add f&ile...", addFileToolStripMenuItem_Click)));
-            menuStrip.Items.Add(Menu("&Chapters",
+            menuStrip.Items.Add(DropDown("&Chapters",
                 Item("Add chapters from &CSV file...", addChaptersFromCSVFile_Click),
                 Item("&Save chapters to CSV file...", saveChaptersToCSVFile_Click),
                 Item("&Load chapters from TXT file...", loadChaptersFromTXT_Click),
@@ -135,16 +135,16 @@ namespace BDEditor
                 Item("Add chapters using &number...", addChaptersUsingNumber_Click),
                 Item("Add chapters from &playlist...", addChaptersFromPlayList_Click),
                 Item("Clear &all chapters", clearAllChapters_Click)));
-            menuStrip.Items.Add(Menu("&Navigation",
+            menuStrip.Items.Add(DropDown("&Navigation",
                 Item("&Export as text...", navigationExportText_Click),
                 Item("Export as &table...", navigationExportScenarist_Click),
                 Item("&Import from text...", navigationImportText_Click),
                 Item("Import from t&able...", navigationImportScenarist_Click)));
-            menuStrip.Items.Add(Menu("&Schema",
+            menuStrip.Items.Add(DropDown("&Schema",
                 Item("&Align structure", alignStructure_Click),
                 Item("Zoom &in", zoomIn_Click),
                 Item("Zoom &out", zoomOut_Click)));
-            menuStrip.Items.Add(Menu("&Windows",
+            menuStrip.Items.Add(DropDown("&Windows",
                 Item("&Schema", showFirstDocument_Click, false),
                 Item("&Clip editor", showSecondDocument_Click, false),
                 Item("&Assets", showDockWindow1_Click, false),
@@ -262,7 +262,7 @@ namespace BDEditor
             return window;
         }
 
-        static ToolStripMenuItem Menu(string text, params ToolStripItem[] items)
+        static ToolStripMenuItem DropDown(string text, params ToolStripItem[] items)
         {
             var menu = new ToolStripMenuItem(text);
             menu.DropDownItems.AddRange(items);
