@@ -85,7 +85,7 @@ namespace BDEditor.Tests
             var stream = clip.Streams[0];
             editor.EditStreamTimes(clip, stream, 450, 900, 45000 * 60);
             Assert.Equal(new object[] { 450L, 900L, 45000L * 60 }, editor.clipEditor.Rows[0].Cells.Cast<DataGridViewCell>().Skip(1).Select(c => c.Value));
-            Assert.Equal(45000 * 60, editor.PlayListDuration(editor.GeneratePlayList(clip)));
+            Assert.Equal(45000 * 60, editor.PlayListDuration(editor.AddPlayList(clip)));
             editor.Undo();
             editor.Undo();
             Assert.Equal(0, stream.DurationPTS);

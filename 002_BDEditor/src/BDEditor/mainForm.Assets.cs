@@ -108,14 +108,14 @@ namespace BDEditor
         {
             var assets = SelectedAssets();
             if (assets.Count > 0)
-                GeneratePlayList(GenerateClip(assets));
+                AddPlayList(GenerateClip(assets));
         }
 
         public void GeneratePlayListFromClip_Click(object sender, EventArgs e, Panel schema)
         {
             var clip = Selected<Clip>(sender, "clip");
             if (clip != null)
-                GeneratePlayList(clip);
+                AddPlayList(clip);
         }
 
         /// <summary>
@@ -138,25 +138,6 @@ namespace BDEditor
             ClipToNode(clip, node);
             Record(step);
             return clip;
-        }
-
-        /// <summary>
-        /// A new playlist whose one play item plays the clip.
-        /// </summary>
-        public PlayList GeneratePlayList(Clip clip)
-        {
-            var playList = new PlayList { PlayListID = Project.PlayLists.Count == 0 ? 0 : Project.PlayLists.Max(p => p.PlayListID) + 1 };
-            Place(playList, 2, PlayListText(playList));
-            var playItem = new PlayItem { Name = clip.ClipID.ToString("00000"), ClipID = clip.ClipID };
-            Place(playItem, 3, "PlayItem " + playItem.Name);
-            playItem.Left = playList.Left;
-            playItem.Panel.Left = playList.Panel.Left;
-            playList.PlayItems.Add(playItem);
-            int index = Project.PlayLists.Count;
-            Do(Detached(treePlayLists.Nodes, index, PlayListNode(playList), () => new AddPlayListAction(this, playList, treePlayLists.Nodes[index], index)));
-            playItem.Panel.Parent = schemaPanel;
-            playItem.Panel.Visible = true;
-            return playList;
         }
 
         /// <summary>

@@ -67,14 +67,22 @@ namespace BDEditor
         /// </summary>
         T Selected<T>(object sender, string what) where T : class
         {
-            var panel = ((sender as ToolStripItem)?.Owner as ContextMenuStrip)?.SourceControl as STPanel;
-            object element = panel != null ? panel.BaseElement : propertyGrid1.SelectedObject;
-            if (panel == null && typeof(T) == typeof(MovieObject) && SelectedMovieObject != null)
+            STPanel box = SchemaBox(sender);
+            object element = box != null ? box.BaseElement : propertyGrid1.SelectedObject;
+            if (box == null && typeof(T) == typeof(MovieObject) && SelectedMovieObject != null)
                 element = SelectedMovieObject;
             T result = element as T;
             if (result == null)
                 Log(Constants.Log.WARN, "Select a " + what + " first.");
             return result;
+        }
+
+        /// <summary>
+        /// The schema box whose context menu the command came from, if it came from one.
+        /// </summary>
+        static STPanel SchemaBox(object sender)
+        {
+            return ((sender as ToolStripItem)?.Owner as ContextMenuStrip)?.SourceControl as STPanel;
         }
 
         static TreeNode FindNode(TreeNodeCollection nodes, object tag)
@@ -276,14 +284,25 @@ namespace BDEditor
         #region Playlists
 
         /// <summary>
-        /// A new empty playlist, numbered after the last one.
+        /// A new playlist, numbered after the last one: empty, or with one play item that plays
+        /// the clip.
         /// </summary>
-        public PlayList AddPlayList()
+        public PlayList AddPlayList(Clip clip = null)
         {
             var playList = new PlayList { PlayListID = Project.PlayLists.Count == 0 ? 0 : Project.PlayLists.Max(p => p.PlayListID) + 1 };
             Place(playList, 2, PlayListText(playList));
+            if (clip != null)
+            {
+                var playItem = new PlayItem { Name = clip.ClipID.ToString("00000"), ClipID = clip.ClipID };
+                Place(playItem, 3, "PlayItem " + playItem.Name);
+                playItem.Left = playList.Left;
+                playItem.Panel.Left = playList.Panel.Left;
+                playList.PlayItems.Add(playItem);
+            }
             int index = Project.PlayLists.Count;
             Do(Detached(treePlayLists.Nodes, index, PlayListNode(playList), () => new AddPlayListAction(this, playList, treePlayLists.Nodes[index], index)));
+            foreach (var playItem in playList.PlayItems)
+                playItem.Panel.Visible = true;
             return playList;
         }
 
@@ -378,8 +397,7 @@ namespace BDEditor
 
         public void AddSubPlayItemToSubPath_BDSchema(object sender, EventArgs e, Panel schema)
         {
-            var panel = ((sender as ToolStripItem)?.Owner as ContextMenuStrip)?.SourceControl as STPanel;
-            object element = panel != null ? panel.BaseElement : propertyGrid1.SelectedObject;
+            object element = SchemaBox(sender)?.BaseElement ?? propertyGrid1.SelectedObject;
             SubPath subPath = element as SubPath ?? Project.PlayLists.SelectMany(p => p.SubPaths).FirstOrDefault(s => s.Items.Contains(element as SubPlayItem));
             if (subPath == null)
             {
@@ -524,8 +542,7 @@ namespace BDEditor
 
         void UpdatePanels()
         {
-            foreach (var element in SchemaElements().Where(p => p.Key.Panel != null))
-                element.Key.Panel.Text = element.Value;
+            UpdatePanelTexts();
             foreach (var panel in schemaPanel.Controls.OfType<STPanel>())
             {
                 VLElement element = panel.BaseElement;
@@ -542,11 +559,7 @@ namespace BDEditor
         {
             Changed = true;
             object selected = propertyGrid1.SelectedObject;
-            RefreshTitlesTree();
-            MOtoList();
-            PlayListsToTree();
-            ClipsToTree();
-            AssetsToTree();
+            RefreshTrees();
             UpdatePanels();
             schemaPanel.Invalidate();
             propertyGrid1.SelectedObject = selected;

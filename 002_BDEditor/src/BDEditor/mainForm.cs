@@ -259,15 +259,23 @@ namespace BDEditor
         /// </summary>
         public void RefreshAll()
         {
+            RefreshTrees();
+            BuildSchema();
+            ClearClipEditor();
+            propertyGrid1.SelectedObject = null;
+        }
+
+        /// <summary>
+        /// Shows the project in the trees and the movie object list.
+        /// </summary>
+        public void RefreshTrees()
+        {
             RefreshTitlesTree();
             MOtoList();
             PlayListsToTree();
             ClipsToTree();
             AssetsToTree();
             MetaToTree();
-            BuildSchema();
-            ClearClipEditor();
-            propertyGrid1.SelectedObject = null;
         }
 
         public void RefreshTitlesTree()
@@ -449,6 +457,16 @@ namespace BDEditor
                 yield return Pair(javaObject, "BD-J object " + Path.GetFileName(javaObject.FileName));
         }
 
+        /// <summary>
+        /// Each box shows the text of its element.
+        /// </summary>
+        void UpdatePanelTexts()
+        {
+            foreach (var element in SchemaElements())
+                if (element.Key.Panel != null && element.Key.Panel.Text != element.Value)
+                    element.Key.Panel.Text = element.Value;
+        }
+
         static KeyValuePair<VLElement, string> Pair(VLElement element, string text)
         {
             return new KeyValuePair<VLElement, string>(element, text);
@@ -476,9 +494,7 @@ namespace BDEditor
         /// </summary>
         void schemaPanel_Paint(object sender, PaintEventArgs e)
         {
-            foreach (var element in SchemaElements())
-                if (element.Key.Panel != null && element.Key.Panel.Text != element.Value)
-                    element.Key.Panel.Text = element.Value;
+            UpdatePanelTexts();
             var arrows = Project.PlayLists.SelectMany(p => p.PlayItems.Cast<VLElement>().Concat(p.SubPaths).Select(c => new { From = (VLElement)p, To = c }))
                 .Concat(Project.PlayLists.SelectMany(p => p.SubPaths).SelectMany(s => s.Items.Select(i => new { From = (VLElement)s, To = (VLElement)i })));
             var panels = schemaPanel.Controls.OfType<STPanel>().Where(p => p.Visible).ToDictionary(p => p.BaseElement.ID);
