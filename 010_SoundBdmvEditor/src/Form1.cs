@@ -95,7 +95,10 @@ namespace SoundBdmvEditor {
     }
 
     public void ImportXml(string path) {
-      ShowDocument(SoundBdmv.LoadFromXML(path), null);
+      var imported = SoundBdmv.LoadFromXML(path);
+      if (imported.SoundIndexes != null)
+        CheckClipCount(imported.SoundIndexes.Sound_entries.Length);
+      ShowDocument(imported, null);
     }
 
     public void ExportXml(string path) {
@@ -131,8 +134,7 @@ namespace SoundBdmvEditor {
     }
 
     void AddWav(string path, int index) {
-      if (document.SoundIndexes.Sound_entries.Length >= MaxClips)
-        throw new InvalidOperationException("A sound.bdmv holds at most " + MaxClips + " clips.");
+      CheckClipCount(document.SoundIndexes.Sound_entries.Length + 1);
       bool stereo;
       byte[] data = WavReader.GetWavData(path, out stereo);
       document.SoundIndexes.InsertEntry(data, stereo, index);
@@ -140,11 +142,20 @@ namespace SoundBdmvEditor {
       clipList.Items[index < 0 ? clipList.Items.Count - 1 : index].Selected = true;
     }
 
+    static void CheckClipCount(int count) {
+      if (count > MaxClips)
+        throw new InvalidOperationException("A sound.bdmv holds at most " + MaxClips + " clips.");
+    }
+
+    /// <summary>
+    /// A newly shown document starts with no clip selected.
+    /// </summary>
     void ShowDocument(SoundBdmv soundBdmv, string path) {
       if (soundBdmv.SoundIndexes == null)
         soundBdmv.SoundIndexes = new SoundIndex();
       document = soundBdmv;
       fileName = path;
+      clipList.Items.Clear();
       RefreshClips();
       UpdateTitle();
     }

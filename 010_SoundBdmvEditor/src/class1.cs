@@ -426,9 +426,12 @@ namespace SoundBdmvEditor {
 
         public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destType) {
 
-            // Shows the DescriptionAttribute text when the field has one, and the enum name
-            // otherwise.
-            System.Reflection.FieldInfo fi = _enumType.GetField(Enum.GetName(_enumType, value));
+            // Shows the DescriptionAttribute text when the field has one, the enum name
+            // otherwise, and the number of a value that the enum doesn't name.
+            string name = Enum.GetName(_enumType, value);
+            if (name == null)
+                return value.ToString();
+            System.Reflection.FieldInfo fi = _enumType.GetField(name);
             DescriptionAttribute dna = (DescriptionAttribute)Attribute.GetCustomAttribute(fi, typeof(DescriptionAttribute));
 
             if (dna != null) {

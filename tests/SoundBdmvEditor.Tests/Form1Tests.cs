@@ -159,6 +159,26 @@ namespace SoundBdmvEditor.Tests {
         form.Document.SoundIndexes.InsertEntry(new byte[4], false, -1);
       Assert.Throws<InvalidOperationException>(() => form.AddWav(wav));
       Assert.Equal(255, form.Document.SoundIndexes.Sound_entries.Length);
+
+      form.Document.SoundIndexes.InsertEntry(new byte[4], false, -1);
+      form.ExportXml(PathOf("256.xml"));
+      form.NewDocument();
+      var document = form.Document;
+      Assert.Throws<InvalidOperationException>(() => form.ImportXml(PathOf("256.xml")));
+      Assert.Same(document, form.Document);
+    }
+
+    [Fact]
+    public void AClipCodeThatNoNameDescribesOpensShowsAndSavesUnchanged() {
+      form.AddWav(Wav("mono.wav", 1, 10));
+      form.Document.SoundIndexes.Sound_entries[0].channel_configuration = (Sound_entry.ChannelConfigurationType)4;
+      form.SaveFile(PathOf("first.bdmv"));
+      form.NewDocument();
+      form.OpenFile(PathOf("first.bdmv"));
+
+      Assert.Equal("4", form.ClipList.Items[0].SubItems[1].Text);
+      form.SaveFile(PathOf("second.bdmv"));
+      Assert.Equal(File.ReadAllBytes(PathOf("first.bdmv")), File.ReadAllBytes(PathOf("second.bdmv")));
     }
   }
 }
