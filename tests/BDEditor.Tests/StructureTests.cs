@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using BDEditor.Project;
+using BDEditor.Project.Index;
 using BDEditor.Project.PlayLists;
 using Xunit;
 
@@ -63,6 +64,8 @@ namespace BDEditor.Tests
 
             editor.changeAttachedObjectForTopMenuToolStripMenuItem_Click(null, EventArgs.Empty, schema);
             Assert.Equal(1, editor.Project.TopMenu.Object);
+            editor.Undo();
+            Assert.Equal(ObjectType.MovieObject, editor.Project.TopMenu.ObjectType);
 
             editor.Select(title);
             editor.DeleteFromBDSchema_Title(null, EventArgs.Empty, schema);
@@ -116,13 +119,54 @@ namespace BDEditor.Tests
             UndoRedo(() => Assert.Same(added, PlayList.PlayItems.Single()), () => Assert.Equal(2, PlayList.PlayItems.Count));
 
             added.ClipID = 9;
+            added.Name = "00009";
             editor.Select(added);
+            editor.propertyGrid1_PropertyValueChanged(editor.propertyGrid1, null);
             editor.changeClipAtPlayItem_Click(null, EventArgs.Empty, schema);
             Assert.Equal(1, added.ClipID);
+            Assert.Equal("PlayItem 00001", editor.treePlayLists.Nodes[0].Nodes[0].Text);
+            Assert.Equal("PlayItem 00001", added.Panel.Text);
 
             editor.Select(PlayList);
             editor.DeletePlayList_BDSchema(null, EventArgs.Empty, schema);
             UndoRedo(() => Assert.Empty(editor.treePlayLists.Nodes), () => Assert.Equal(4, editor.treePlayLists.Nodes[0].Nodes.Count));
+        }
+
+        [Fact]
+        public void ADeletedPlaylistOrSubPathTakesTheBoxesOfItsChildrenWithIt()
+        {
+            var subPath = PlayList.SubPaths[0];
+            var elements = new VLElement[] { PlayList, PlayList.PlayItems[0], subPath, subPath.Items[0] };
+            editor.Select(PlayList);
+            editor.DeletePlayList_BDSchema(null, EventArgs.Empty, schema);
+            UndoRedo(() => Assert.All(elements, e => Assert.Null(e.Panel.Parent)), () => Assert.All(elements, e => Assert.Same(schema, e.Panel.Parent)));
+
+            editor.Undo();
+            editor.Select(subPath);
+            editor.DeleteSubPathFromPlayList_BDSchema(null, EventArgs.Empty, schema);
+            UndoRedo(() => Assert.Null(subPath.Items[0].Panel.Parent), () => Assert.Same(schema, subPath.Items[0].Panel.Parent));
+        }
+
+        [Fact]
+        public void NewBoxesGoRightOfTheRightmostBoxOfTheirRow()
+        {
+            editor.AddMovieObject_Click(null, EventArgs.Empty, schema);
+            editor.AddMovieObject_Click(null, EventArgs.Empty, schema);
+            editor.m_lstMOList.SelectedIndex = 1;
+            editor.DeleteSelectedMovieObject(schema);
+            editor.AddMovieObject_Click(null, EventArgs.Empty, schema);
+            Assert.Equal(new[] { 160, 310 }, editor.Project.MovieObjects.Skip(1).Select(m => m.Left));
+        }
+
+        [Fact]
+        public void AttachingKeepsTheCommandsTypedBefore()
+        {
+            editor.m_lstMOList.SelectedIndex = 0;
+            editor.syntaxHighlightingTextBox1.Text = "JumpTitle 1";
+            editor.Choose = (caption, items) => Array.IndexOf(items, "PlayPLatPI 1 0");
+            editor.attachPlayListOrPlayItemToolStripMenuItem_Click(null, EventArgs.Empty);
+            Assert.Equal("JumpTitle 1\nPlayPLatPI 1 0", editor.Project.MovieObjects[0].Commands);
+            Assert.Equal("JumpTitle 1\nPlayPLatPI 1 0", editor.syntaxHighlightingTextBox1.Text);
         }
 
         [Fact]
@@ -182,6 +226,22 @@ namespace BDEditor.Tests
             Assert.Equal("PlayList 00007", PlayList.Panel.Text);
             Assert.Equal(400, PlayList.Panel.Left);
             Assert.True(editor.Changed);
+
+            editor.AddMovieObject_Click(null, EventArgs.Empty, schema);
+            var title = editor.Project.Titles[0];
+            editor.Select(title);
+            title.Object = 1;
+            editor.propertyGrid1_PropertyValueChanged(editor.propertyGrid1, null);
+            Assert.Equal(editor.Project.MovieObjects[1].ID, title.Connections.Single().ToID);
+
+            var added = editor.AddPlayList();
+            editor.Select(added);
+            added.Name = "extra";
+            editor.propertyGrid1_PropertyValueChanged(editor.propertyGrid1, null);
+            Assert.True(editor.Undo());
+            Assert.Equal(new[] { "PlayList 00007" }, SampleProject.Texts(editor.treePlayLists.Nodes));
+            Assert.True(editor.Redo());
+            Assert.Equal(new[] { "PlayList 00007", "PlayList 00008 extra" }, SampleProject.Texts(editor.treePlayLists.Nodes));
         }
 
         [Fact]

@@ -117,7 +117,7 @@ namespace BDEditor
         {
             element.ID = Project.GetID();
             element.Top = 10 + row * RowHeight;
-            element.Left = 10 + ColumnWidth * SchemaElements().Count(p => p.Key.Top == element.Top && p.Key != element);
+            element.Left = SchemaElements().Where(p => p.Key.Top == element.Top && p.Key != element).Select(p => p.Key.Left + ColumnWidth).DefaultIfEmpty(10).Max();
             element.Panel = AddPanel(new KeyValuePair<VLElement, string>(element, text));
             element.Panel.Visible = false;
         }
@@ -234,6 +234,7 @@ namespace BDEditor
 
         public void attachPlayListOrPlayItemToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            CompileCommands();
             var movieObject = Selected<MovieObject>(sender, "movie object");
             if (movieObject == null)
                 return;
@@ -251,6 +252,7 @@ namespace BDEditor
         /// </summary>
         public void ChangeAttachedPLBDSchema_MovieObject(object sender, EventArgs e, Panel schema)
         {
+            CompileCommands();
             var movieObject = Selected<MovieObject>(sender, "movie object");
             if (movieObject == null)
                 return;
@@ -266,6 +268,7 @@ namespace BDEditor
 
         public void CreateAndAttachPLForMovieObject(object sender, EventArgs e, Panel schema)
         {
+            CompileCommands();
             var movieObject = Selected<MovieObject>(sender, "movie object");
             if (movieObject == null)
                 return;
@@ -301,8 +304,6 @@ namespace BDEditor
             }
             int index = Project.PlayLists.Count;
             Do(Detached(treePlayLists.Nodes, index, PlayListNode(playList), () => new AddPlayListAction(this, playList, treePlayLists.Nodes[index], index)));
-            foreach (var playItem in playList.PlayItems)
-                playItem.Panel.Visible = true;
             return playList;
         }
 
@@ -360,7 +361,9 @@ namespace BDEditor
             if (clipID < 0)
                 return;
             playItem.ClipID = clipID;
+            playItem.Name = clipID.ToString("00000");
             Changed = true;
+            UpdateTexts();
             propertyGrid1.Refresh();
         }
 
@@ -553,16 +556,19 @@ namespace BDEditor
         #endregion
 
         /// <summary>
-        /// A grid edit shows at once in the trees and the schema.
+        /// A grid edit shows at once in the trees and the schema; a title's arrow follows its
+        /// object.
         /// </summary>
         public void propertyGrid1_PropertyValueChanged(object sender, PropertyValueChangedEventArgs e)
         {
             Changed = true;
-            object selected = propertyGrid1.SelectedObject;
-            RefreshTrees();
+            var title = propertyGrid1.SelectedObject as IndexTitle;
+            bool movieObject = title != null && title.ObjectType == ObjectType.MovieObject;
+            if (title != null)
+                ChangeUpdateObjectRef(movieObject ? title.Object : -1, movieObject ? -1 : title.Object, title, title == Project.FirstPlay, schemaPanel);
+            UpdateTexts();
             UpdatePanels();
             schemaPanel.Invalidate();
-            propertyGrid1.SelectedObject = selected;
         }
     }
 }

@@ -333,7 +333,12 @@ namespace BDEditor
 
         public TreeNode MarkNode(PlayMark mark)
         {
-            return new TreeNode("Mark " + FormatTime(mark.Time)) { Tag = mark, ImageIndex = 4, SelectedImageIndex = 4 };
+            return new TreeNode(MarkText(mark)) { Tag = mark, ImageIndex = 4, SelectedImageIndex = 4 };
+        }
+
+        static string MarkText(PlayMark mark)
+        {
+            return "Mark " + FormatTime(mark.Time);
         }
 
         public void ClipsToTree()
@@ -354,11 +359,16 @@ namespace BDEditor
         /// </summary>
         public void ClipToNode(Clip clip, TreeNode node)
         {
-            node.Text = clip.ClipID.ToString("00000") + " " + clip.Name;
+            node.Text = ClipText(clip);
             node.Tag = clip;
             node.Nodes.Clear();
             foreach (var stream in clip.Streams)
                 node.Nodes.Add(new TreeNode(Path.GetFileName(stream.FileName)) { Tag = stream });
+        }
+
+        static string ClipText(Clip clip)
+        {
+            return clip.ClipID.ToString("00000") + " " + clip.Name;
         }
 
         public void AssetsToTree()
@@ -465,6 +475,56 @@ namespace BDEditor
             foreach (var element in SchemaElements())
                 if (element.Key.Panel != null && element.Key.Panel.Text != element.Value)
                     element.Key.Panel.Text = element.Value;
+        }
+
+        /// <summary>
+        /// The nodes of the trees and the boxes show the texts of their elements. No node is made
+        /// or dropped, so the nodes that recorded steps hold stay in the trees.
+        /// </summary>
+        public void UpdateTexts()
+        {
+            UpdatePanelTexts();
+            var texts = SchemaElements().ToDictionary(p => (object)p.Key, p => p.Value);
+            foreach (var clip in Project.Clips)
+                texts[clip] = ClipText(clip);
+            foreach (var mark in Project.PlayLists.SelectMany(p => p.Marks))
+                texts[mark] = MarkText(mark);
+            foreach (var tree in new[] { treeTitles, treePlayLists, treeClips })
+                UpdateNodeTexts(tree.Nodes, texts);
+        }
+
+        static void UpdateNodeTexts(TreeNodeCollection nodes, Dictionary<object, string> texts)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                string text;
+                if (node.Tag != null && texts.TryGetValue(node.Tag, out text) && node.Text != text)
+                    node.Text = text;
+                UpdateNodeTexts(node.Nodes, texts);
+            }
+        }
+
+        /// <summary>
+        /// Puts the boxes of the element and of its children (a playlist's play items and sub
+        /// paths, a sub path's items) on the schema, or takes them off it, and redraws the arrows.
+        /// </summary>
+        public void ShowBoxes(VLElement element, bool shown)
+        {
+            foreach (var box in WithChildren(element).Select(e => e.Panel).Where(b => b != null))
+            {
+                box.Parent = shown ? schemaPanel : null;
+                box.Visible = shown;
+            }
+            schemaPanel.Invalidate();
+        }
+
+        static IEnumerable<VLElement> WithChildren(VLElement element)
+        {
+            var playList = element as PlayList;
+            var subPath = element as SubPath;
+            var children = playList != null ? playList.PlayItems.Cast<VLElement>().Concat(playList.SubPaths.SelectMany(WithChildren))
+                : subPath != null ? subPath.Items.Cast<VLElement>() : Enumerable.Empty<VLElement>();
+            return new[] { element }.Concat(children);
         }
 
         static KeyValuePair<VLElement, string> Pair(VLElement element, string text)
@@ -654,7 +714,8 @@ namespace BDEditor
         /// </summary>
         public void ChangeUpdateObjectRef(int movieObject, int javaObject, IndexTitle title, bool firstPlay, Panel schema)
         {
-            title.ObjectType = movieObject >= 0 ? ObjectType.MovieObject : ObjectType.JavaObject;
+            if (movieObject >= 0 || javaObject >= 0)
+                title.ObjectType = movieObject >= 0 ? ObjectType.MovieObject : ObjectType.JavaObject;
             title.Object = movieObject >= 0 ? movieObject : javaObject;
             VLElement target = movieObject >= 0
                 ? (VLElement)Project.MovieObjects.ElementAtOrDefault(movieObject)

@@ -204,13 +204,9 @@ namespace BDEditor.UndoRedo
 		public void AddPlayList(mainForm form)
 		{
 			form.InsertPlayList(playList, projectIndex);
-			// The panel is reattached to the layout surface and shown, since DelPlayList only
-			// detaches it and never disposes it.
-			if (playList.Panel != null)
-			{
-				playList.Panel.Parent = form.schemaPanel;
-				playList.Panel.Visible = true;
-			}
+			// The panels of the play list and its children are reattached to the layout surface
+			// and shown, since DelPlayList only detaches them and never disposes them.
+			form.ShowBoxes(playList, true);
 			if (oldParentNode != null)
 			{
 				oldParentNode.Nodes.Insert(oldIndex, node);
@@ -234,11 +230,8 @@ namespace BDEditor.UndoRedo
 
 		public void DelPlayList(mainForm form)
 		{
-			if (playList.Panel != null)
-			{
-				// Detaching before the model delete keeps the panel alive for a later re-add.
-				playList.Panel.Parent = null;
-			}
+			// Detaching before the model delete keeps the panels alive for a later re-add.
+			form.ShowBoxes(playList, false);
 			form.DeletePlayList(playList.PlayListID);
 			node.Remove();
 		}
@@ -734,11 +727,7 @@ namespace BDEditor.UndoRedo
 			playList.InsertSubPath(subPath, projectIndex);
 			playList.RecalcSubPathIDs();
 			playList.CopySTN(playListForUndo);
-			if (subPath.Panel != null)
-			{
-				subPath.Panel.Parent = form.schemaPanel;
-				subPath.Panel.Visible = true;
-			}
+			form.ShowBoxes(subPath, true);
 			if (parentNode != null)
 			{
 				parentNode.Nodes.Insert(oldIndex, node);
@@ -748,10 +737,7 @@ namespace BDEditor.UndoRedo
 
 		public void DelSubPath(mainForm form)
 		{
-			if (subPath.Panel != null)
-			{
-				subPath.Panel.Parent = null;
-			}
+			form.ShowBoxes(subPath, false);
 			// Deletes by the sub-path's current ID, which RecalcSubPathIDs may have changed since
 			// the step was recorded.
 			playList.DeleteSubPath(subPath.ID);
