@@ -1348,6 +1348,16 @@ namespace BDCommands.SyntaxHighlightingTextBox
         }
 
         /// <summary>
+        /// Starts the history afresh at the current text: nothing before it can be undone.
+        /// </summary>
+        public new void ClearUndo()
+        {
+            mUndoList.Clear();
+            mRedoStack.Clear();
+            mLastInfo = new UndoRedoInfo(Text, GetScrollPos(), SelectionStart);
+        }
+
+        /// <summary>
         /// Index 0 is the newest entry, so trimming from mMaxUndoRedoSteps upward drops the oldest
         /// ones. With the default of 50, a 51st entry removes the one at index 50.
         /// </summary>

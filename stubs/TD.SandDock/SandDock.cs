@@ -164,10 +164,14 @@ namespace TD.SandDock
         {
             var tabs = new TabControl { Dock = dock };
             var menu = new ContextMenuStrip();
+            TabPage clicked = null;
+            // The tab under the mouse, since a right-click need not select it.
+            menu.Opening += (s, e) => clicked = Enumerable.Range(0, tabs.TabCount)
+                .Where(i => tabs.GetTabRect(i).Contains(tabs.PointToClient(Cursor.Position))).Select(i => tabs.TabPages[i]).FirstOrDefault() ?? tabs.SelectedTab;
             menu.Items.Add("Close", null, (s, e) =>
             {
-                if (tabs.SelectedTab != null)
-                    ((DockControl)tabs.SelectedTab.Controls[0]).Close();
+                if (clicked != null)
+                    ((DockControl)clicked.Controls[0]).Close();
             });
             tabs.ContextMenuStrip = menu;
             areas.Add(area, tabs);

@@ -84,12 +84,12 @@ namespace BDEditor.Tests
             var clip = editor.GenerateClip(editor.Project.Assets.Where(a => a.Type == ElementType.VideoIndep).ToList());
             var stream = clip.Streams[0];
             editor.EditStreamTimes(clip, stream, 450, 900, 45000 * 60);
-            Assert.Equal(new object[] { 450L, 900L, 45000L * 60 }, editor.clipEditor.Rows[0].Cells.Cast<DataGridViewCell>().Skip(1).Select(c => c.Value));
+            Assert.Equal(new object[] { "450", "900", "2700000" }, editor.clipEditor.Rows[0].Cells.Cast<DataGridViewCell>().Skip(1).Select(c => c.Value));
             Assert.Equal(45000 * 60, editor.PlayListDuration(editor.AddPlayList(clip)));
             editor.Undo();
             editor.Undo();
             Assert.Equal(0, stream.DurationPTS);
-            Assert.Equal(0L, editor.clipEditor.Rows[0].Cells[3].Value);
+            Assert.Equal("0", editor.clipEditor.Rows[0].Cells[3].Value);
         }
 
         [Fact]

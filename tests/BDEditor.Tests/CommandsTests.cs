@@ -43,6 +43,19 @@ namespace BDEditor.Tests
         }
 
         [Fact]
+        public void TheEditorsOwnUndoStaysInItsMovieObject()
+        {
+            var box = editor.syntaxHighlightingTextBox1;
+            editor.m_lstMOList.SelectedIndex = 0;
+            box.Text = "Nop";
+            editor.m_lstMOList.SelectedIndex = 1;
+            box.Undo();
+            Assert.Equal("Move GPR(0) 1\nJumpTitle 1", box.Text);
+            editor.m_lstMOList.SelectedIndex = 0;
+            Assert.Equal(new[] { "Nop", "Move GPR(0) 1\nJumpTitle 1" }, Commands());
+        }
+
+        [Fact]
         public void TextAndTableExportsImportBackTheSameCommands()
         {
             string[] before = Commands();

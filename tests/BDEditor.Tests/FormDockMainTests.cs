@@ -65,13 +65,17 @@ namespace BDEditor.Tests
         }
 
         [Fact]
-        public void SelectingAWindowInTheWindowsTreeOpensIt()
+        public void SelectingAWindowInTheWindowsTreeOpensItAndTheTreeCollapses()
         {
             var properties = Window("Properties");
             properties.Close();
             Window("Windows").Open(WindowOpenMethod.OnScreenActivate);
-            form.WindowsTree.SelectedNode = form.WindowsTree.Nodes.Cast<TreeNode>().Single(n => n.Text == "Properties");
+            Assert.True(form.WindowsTree.Nodes["Right"].IsExpanded);
+            form.WindowsTree.SelectedNode = form.WindowsTree.Nodes["Right"].Nodes.Cast<TreeNode>().Single(n => n.Text == "Properties");
             Assert.True(properties.IsOpen);
+
+            MenuItem("Windows", "Collapse windows tree").PerformClick();
+            Assert.False(form.WindowsTree.Nodes["Right"].IsExpanded);
         }
 
         [Fact]

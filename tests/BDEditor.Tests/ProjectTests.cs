@@ -77,6 +77,30 @@ namespace BDEditor.Tests
         }
 
         [Fact]
+        public void OpenAsksFirstToSaveAChangedProject()
+        {
+            string path = SampleProject.Write(dir), other = Path.Combine(dir, "new.bbproj");
+            editor.OpenProject(path);
+            var project = editor.Project;
+            project.MovieObjects[0].Commands = "Nop";
+            editor.Changed = true;
+
+            editor.AskSaveChanges = () => DialogResult.Cancel;
+            Assert.False(editor.OpenProject(other));
+            Assert.Same(project, editor.Project);
+            editor.AskSaveChanges = () => DialogResult.No;
+            Assert.True(editor.OpenProject(other));
+            Assert.DoesNotContain("Nop", System.IO.File.ReadAllText(path));
+
+            editor.OpenProject(path);
+            editor.Project.MovieObjects[0].Commands = "Nop";
+            editor.Changed = true;
+            editor.AskSaveChanges = () => DialogResult.Yes;
+            editor.OpenProject(other);
+            Assert.Contains("Nop", System.IO.File.ReadAllText(path));
+        }
+
+        [Fact]
         public void AFileThatIsNoProjectIsRefusedAndTheProjectStays()
         {
             editor.OpenProject(SampleProject.Write(dir));

@@ -109,8 +109,10 @@ namespace BDEditor.Tests
             Assert.Empty(editor.Project.JavaFiles);
             Assert.Equal(2, editor.treeView1.Nodes.Count);
             editor.Undo();
-            editor.Undo();
             Assert.Equal(new[] { "BD-J objects", "Jars", "src" }, SampleProject.Texts(editor.treeView1.Nodes));
+            Assert.Empty(editor.treeView1.Nodes[2].Nodes);
+            editor.Undo();
+            Assert.Equal(new[] { "Other.java" }, SampleProject.Texts(editor.treeView1.Nodes[2].Nodes));
         }
 
         [Fact]

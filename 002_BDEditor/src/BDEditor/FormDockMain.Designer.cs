@@ -95,9 +95,11 @@ namespace BDEditor
             WyFncMjydu = Window(DockArea.Bottom, "2b5e0f3c-2d1a-4c71-9f4e-01a00000000d", "Windows", khc2NO8g37);
             foreach (DockControl window in wSRE3D6B4f.Windows)
             {
-                khc2NO8g37.Nodes.Add(new TreeNode(window.Text) { Tag = window.Guid.ToString() });
+                string area = window.Area.ToString();
+                (khc2NO8g37.Nodes[area] ?? khc2NO8g37.Nodes.Add(area, area)).Nodes.Add(new TreeNode(window.Text) { Tag = window.Guid.ToString() });
                 window.Open(WindowOpenMethod.OnScreen);
             }
+            khc2NO8g37.ExpandAll();
             foreach (DockArea area in Enum.GetValues(typeof(DockArea)))
                 if (wSRE3D6B4f.Tabs(area).TabCount > 0)
                     wSRE3D6B4f.Tabs(area).SelectedIndex = 0;
@@ -160,7 +162,6 @@ namespace BDEditor
                 Item("&Windows", showDockWindow9_Click, false),
                 new ToolStripSeparator(),
                 Item("R&eset layout", resetLayout_Click, false),
-                Item("Restore &document bounds", restoreDocumentBounds, false),
                 Item("Re&fresh trees", refreshTrees_Click, false),
                 Item("Collapse windows tr&ee", collapseAll_Click, false)));
             menuStrip.MenuActivate += emptyHandler1;

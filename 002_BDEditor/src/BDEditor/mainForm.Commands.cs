@@ -52,7 +52,8 @@ namespace BDEditor
         }
 
         /// <summary>
-        /// The editor shows the selected movie object's commands, after the edited ones are kept.
+        /// The editor shows the selected movie object's commands, after the edited ones are kept;
+        /// its own history starts at them.
         /// </summary>
         public void m_lstMOList_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -62,6 +63,7 @@ namespace BDEditor
             editedMovieObject = SelectedMovieObject;
             loadedCommands = editedMovieObject != null ? editedMovieObject.Commands : "";
             syntaxHighlightingTextBox1.Text = loadedCommands;
+            syntaxHighlightingTextBox1.ClearUndo();
             DisableSyntaxEvents = disabled;
         }
 

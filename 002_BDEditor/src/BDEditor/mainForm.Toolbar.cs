@@ -100,7 +100,8 @@ namespace BDEditor
 
         public void toolStripButton43_Click(object sender, EventArgs e)
         {
-            var javaObject = new BDJOFile { FileName = Project.JavaObjects.Count.ToString("00000") + ".bdjo" };
+            string fileName = Enumerable.Range(0, Project.JavaObjects.Count + 1).Select(n => n.ToString("00000") + ".bdjo").First(name => Project.JavaObjects.All(j => j.FileName != name));
+            var javaObject = new BDJOFile { FileName = fileName };
             Place(javaObject, 6, "BD-J object " + javaObject.FileName);
             Do(new AddJavaObjectAction(this, javaObject, Project.JavaObjects.Count));
         }
@@ -144,7 +145,9 @@ namespace BDEditor
             }
             var step = new DelJavaFolderAction(this, folder, node);
             foreach (var file in Project.JavaFiles.Where(f => (f.Folder ?? "") == folder).ToList())
-                Do(new DelJavaFileAction(this, file, Project.JavaFiles.IndexOf(file), new TreeNode()));
+                Do(new DelJavaFileAction(this, file, Project.JavaFiles.IndexOf(file), FindNode(treeView1.Nodes, file)));
+            // The folder's node comes back with no file nodes; undoing the file steps gives them.
+            node.Nodes.Clear();
             Do(step);
         }
 

@@ -178,8 +178,8 @@ namespace BDEditor
                     return;
                 try
                 {
-                    OpenProject(dialog.FileName);
-                    status.Text = Path.GetFileName(dialog.FileName);
+                    if (OpenProject(dialog.FileName))
+                        status.Text = Path.GetFileName(dialog.FileName);
                 }
                 catch (Exception ex)
                 {
@@ -190,13 +190,17 @@ namespace BDEditor
         }
 
         /// <summary>
-        /// A file that cannot be read as a project throws, and the open project stays.
+        /// A changed project is saved or not first, as the user answers; Cancel keeps it open and
+        /// returns false. A file that cannot be read as a project throws, and the open project stays.
         /// </summary>
-        public void OpenProject(string fileName)
+        public bool OpenProject(string fileName)
         {
+            if (!SaveChanges())
+                return false;
             BBProject project = File.Exists(fileName) ? BBProject.Load(fileName) : new BBProject();
             ShowProject(project, fileName);
             Log(Constants.Log.INFO, "Opened " + fileName);
+            return true;
         }
 
         public void SaveProject(string fileName)
@@ -209,12 +213,20 @@ namespace BDEditor
         }
 
         /// <summary>
-        /// A changed project is saved or not, as the user answers; Cancel keeps the window open.
+        /// Cancel keeps the window open.
         /// </summary>
         public void FormClosing(object sender, FormClosingEventArgs e)
         {
+            e.Cancel = !SaveChanges();
+        }
+
+        /// <summary>
+        /// A changed project is saved or not, as the user answers; false on Cancel.
+        /// </summary>
+        bool SaveChanges()
+        {
             if (!Changed)
-                return;
+                return true;
             switch (AskSaveChanges())
             {
                 case DialogResult.Yes:
@@ -223,19 +235,16 @@ namespace BDEditor
                         using (var dialog = new SaveFileDialog { Filter = "BDEditor projects|*.bbproj|All files|*.*" })
                         {
                             if (dialog.ShowDialog() != DialogResult.OK)
-                            {
-                                e.Cancel = true;
-                                return;
-                            }
+                                return false;
                             FileName = dialog.FileName;
                         }
                     }
                     SaveProject(FileName);
-                    break;
+                    return true;
                 case DialogResult.Cancel:
-                    e.Cancel = true;
-                    break;
+                    return false;
             }
+            return true;
         }
 
         void ShowProject(BBProject project, string fileName)
@@ -247,6 +256,7 @@ namespace BDEditor
             redoStack.Clear();
             Changed = false;
             RefreshAll();
+            m_lstMOList_SelectedIndexChanged(this, EventArgs.Empty);
             HistoryChanged?.Invoke(this, EventArgs.Empty);
         }
 
@@ -385,7 +395,8 @@ namespace BDEditor
         }
 
         /// <summary>
-        /// The Java tree: the BD-J objects, the jars, and the Java files under their folders.
+        /// The Java tree: the BD-J objects, the jars, and the Java files under their folders; a file
+        /// with no folder at the top.
         /// </summary>
         public void MetaToTree()
         {
@@ -397,10 +408,15 @@ namespace BDEditor
             JarToList();
             foreach (var file in Project.JavaFiles)
             {
-                TreeNode folder = treeView1.Nodes.Cast<TreeNode>().Skip(2).FirstOrDefault(n => n.Text == (file.Folder ?? ""));
-                if (folder == null)
-                    treeView1.Nodes.Add(folder = new TreeNode(file.Folder ?? "") { Tag = file.Folder ?? "" });
-                folder.Nodes.Add(new TreeNode(Path.GetFileName(file.FileName)) { Tag = file });
+                TreeNodeCollection parent = treeView1.Nodes;
+                if (!string.IsNullOrEmpty(file.Folder))
+                {
+                    TreeNode folder = treeView1.Nodes.Cast<TreeNode>().Skip(2).FirstOrDefault(n => n.Tag as string == file.Folder);
+                    if (folder == null)
+                        treeView1.Nodes.Add(folder = new TreeNode(file.Folder) { Tag = file.Folder });
+                    parent = folder.Nodes;
+                }
+                parent.Add(new TreeNode(Path.GetFileName(file.FileName)) { Tag = file });
             }
             treeView1.EndUpdate();
         }
@@ -598,7 +614,7 @@ namespace BDEditor
             clipEditor.Rows.Clear();
             clipEditor.Tag = clip;
             foreach (var stream in clip.Streams)
-                clipEditor.Rows[clipEditor.Rows.Add(Path.GetFileName(stream.FileName), stream.Cut, stream.Offset, stream.DurationPTS)].Tag = stream;
+                clipEditor.Rows[clipEditor.Rows.Add(Path.GetFileName(stream.FileName), stream.Cut.ToString(), stream.Offset.ToString(), stream.DurationPTS.ToString())].Tag = stream;
             DisableSetTimeEvent = false;
         }
 
