@@ -1,5 +1,7 @@
 using System.Runtime.CompilerServices;
 
+[assembly: InternalsVisibleTo("DorvirelAvcCorrector.Tests")]
+
 namespace Dorvirel.AvcCorrector
 {
 	/// <summary>
@@ -30,7 +32,7 @@ namespace Dorvirel.AvcCorrector
 		private ulong ReadBitsInternal(byte count)
 		{
 			ulong result;
-			if ((bytePosition << 3) + bitPosition + count >= data.Length << 3)
+			if ((bytePosition << 3) + bitPosition + count > data.Length << 3)
 			{
 				throw new UeofException();
 			}
@@ -68,7 +70,11 @@ namespace Dorvirel.AvcCorrector
 				result |= (ulong)data[bytePosition] << count;
 				bytePosition++;
 			}
-			result |= (ulong)data[bytePosition] >> 8 - count;
+			// A read that ends on the last byte boundary has no bits left to take from a next byte.
+			if (count > 0)
+			{
+				result |= (ulong)data[bytePosition] >> 8 - count;
+			}
 			bitPosition = count;
 			return result;
 		}
@@ -144,7 +150,7 @@ namespace Dorvirel.AvcCorrector
 			{
 				remainder = bitPosition + remainder;
 			}
-			if (bytePosition + byteCount + ((remainder == 0) ? 0 : 1) >= data.Length)
+			if (bytePosition + byteCount + ((remainder == 0) ? 0 : 1) > data.Length)
 			{
 				throw new UeofException();
 			}

@@ -23,7 +23,7 @@ namespace QuareDex {
                     Bitmap value2 = value.Clone(new Rectangle(0, 0, value.Width - 1, 1), PixelFormat.Format32bppArgb);
                     Bitmap res2 = new Bitmap(value.Width, 1, PixelFormat.Format32bppArgb);
                     Rectangle rect0 = new Rectangle(0, 0, value2.Width, value2.Height);
-                    BitmapData data0 = value2.LockBits(rect0, ImageLockMode.ReadOnly, value2.PixelFormat);
+                    BitmapData data0 = value2.LockBits(rect0, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
                     IntPtr pointer0 = data0.Scan0;
                     int size = value2.Width * value2.Height;
                     int[] buffer0 = new int[size];
@@ -44,7 +44,7 @@ namespace QuareDex {
                 // joined; for a 4x3 image that is 8 + 4 = 12 pixels.
                 Bitmap value0 = value.Clone(new Rectangle(0, 0, value.Width, value.Height - 1), PixelFormat.Format32bppArgb);
                 var rect = new Rectangle(0, 0, value0.Width, value0.Height);
-                var data = value0.LockBits(rect, ImageLockMode.ReadOnly, value0.PixelFormat);
+                var data = value0.LockBits(rect, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
                 var ptr0 = data.Scan0;
                 var size0 = value0.Width * value0.Height;
                 var buf0 = new int[size0];
@@ -55,7 +55,7 @@ namespace QuareDex {
 
                 Bitmap value1 = value.Clone(new Rectangle(0, value.Height - 1, value.Width, 1), PixelFormat.Format32bppArgb);
                 var rect1 = new Rectangle(0, 0, value1.Width, value1.Height);
-                var data1 = value1.LockBits(rect1, ImageLockMode.ReadOnly, value1.PixelFormat);
+                var data1 = value1.LockBits(rect1, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
                 var ptr1 = data1.Scan0;
                 var size1 = value1.Width * value1.Height;
                 var buf1 = new int[size1];
