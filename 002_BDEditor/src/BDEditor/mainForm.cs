@@ -386,12 +386,17 @@ namespace BDEditor
             treeAssets.BeginUpdate();
             treeAssets.Nodes.Clear();
             foreach (var asset in Project.Assets)
-                treeAssets.Nodes.Add(new TreeNode((asset.Missing ? "(missing) " : "") + Path.GetFileName(asset.FileName))
+                treeAssets.Nodes.Add(new TreeNode(AssetText(asset))
                 {
                     Tag = asset,
                     ForeColor = asset.Missing ? Color.Red : treeAssets.ForeColor
                 });
             treeAssets.EndUpdate();
+        }
+
+        static string AssetText(BBFile asset)
+        {
+            return (asset.Missing ? "(missing) " : "") + Path.GetFileName(asset.FileName);
         }
 
         /// <summary>
@@ -505,7 +510,13 @@ namespace BDEditor
                 texts[clip] = ClipText(clip);
             foreach (var mark in Project.PlayLists.SelectMany(p => p.Marks))
                 texts[mark] = MarkText(mark);
-            foreach (var tree in new[] { treeTitles, treePlayLists, treeClips })
+            foreach (var asset in Project.Assets)
+                texts[asset] = AssetText(asset);
+            foreach (var stream in Project.Clips.SelectMany(c => c.Streams))
+                texts[stream] = Path.GetFileName(stream.FileName);
+            foreach (var file in Project.JavaObjects.Concat<JavaFile>(Project.Jars).Concat(Project.JavaFiles))
+                texts[file] = Path.GetFileName(file.FileName);
+            foreach (var tree in new[] { treeAssets, treeClips, treePlayLists, treeView1, treeTitles })
                 UpdateNodeTexts(tree.Nodes, texts);
         }
 
