@@ -363,7 +363,8 @@ namespace BDEditor
             playItem.ClipID = clipID;
             playItem.Name = clipID.ToString("00000");
             Changed = true;
-            UpdateTexts();
+            UpdateTreeTexts();
+            UpdatePanels();
             propertyGrid1.Refresh();
         }
 
@@ -474,7 +475,7 @@ namespace BDEditor
         {
             var step = new AlignBDSchemaAction(this);
             foreach (var playList in Project.PlayLists)
-                AlignColumn(playList.SubPaths.SelectMany(s => new VLElement[] { s }.Concat(s.Items)), playList.Left, 3 + playList.PlayItems.Count);
+                AlignColumn(playList.SubPaths.SelectMany(WithChildren), playList.Left, 3 + playList.PlayItems.Count);
             FinishLayout(step);
         }
 
@@ -519,8 +520,7 @@ namespace BDEditor
             foreach (var playList in Project.PlayLists)
             {
                 int left = 10 + ColumnWidth * column++;
-                AlignColumn(new VLElement[] { playList }.Concat(playList.PlayItems)
-                    .Concat(playList.SubPaths.SelectMany(s => new VLElement[] { s }.Concat(s.Items))), left, 2);
+                AlignColumn(WithChildren(playList), left, 2);
             }
         }
 
@@ -563,10 +563,12 @@ namespace BDEditor
         {
             Changed = true;
             var title = propertyGrid1.SelectedObject as IndexTitle;
-            bool movieObject = title != null && title.ObjectType == ObjectType.MovieObject;
             if (title != null)
+            {
+                bool movieObject = title.ObjectType == ObjectType.MovieObject;
                 ChangeUpdateObjectRef(movieObject ? title.Object : -1, movieObject ? -1 : title.Object, title, title == Project.FirstPlay, schemaPanel);
-            UpdateTexts();
+            }
+            UpdateTreeTexts();
             UpdatePanels();
             schemaPanel.Invalidate();
         }

@@ -499,12 +499,11 @@ namespace BDEditor
         }
 
         /// <summary>
-        /// The nodes of the trees and the boxes show the texts of their elements. No node is made
-        /// or dropped, so the nodes that recorded steps hold stay in the trees.
+        /// The nodes of the trees show the texts of their elements. No node is made or dropped, so
+        /// the nodes that recorded steps hold stay in the trees.
         /// </summary>
-        public void UpdateTexts()
+        public void UpdateTreeTexts()
         {
-            UpdatePanelTexts();
             var texts = SchemaElements().ToDictionary(p => (object)p.Key, p => p.Value);
             foreach (var clip in Project.Clips)
                 texts[clip] = ClipText(clip);
@@ -545,6 +544,10 @@ namespace BDEditor
             schemaPanel.Invalidate();
         }
 
+        /// <summary>
+        /// The element and then its children in schema order: a playlist's play items, then each
+        /// sub path followed by its items.
+        /// </summary>
         static IEnumerable<VLElement> WithChildren(VLElement element)
         {
             var playList = element as PlayList;
