@@ -102,9 +102,10 @@ namespace Dorvirel.AvcCorrector
 		private void WriteToFile(string path, bool append)
 		{
 			FlushPartialByte();
-			FileStream fileStream = new FileStream(path, append ? FileMode.Append : FileMode.Create);
-			stream.WriteTo(fileStream);
-			fileStream.Close();
+			using (FileStream fileStream = new FileStream(path, append ? FileMode.Append : FileMode.Create))
+			{
+				stream.WriteTo(fileStream);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
