@@ -120,9 +120,9 @@ namespace BDEditor.MESUtils
             add.double_click_names[2] = "Height";
             add.double_click_values[2] = video_resolution_h_tmp1 ;
             add.double_click_names[3] = "Video Format";
-            // The rate value indexes the five-entry format table. A value outside 0 to 4 throws
+            // The format value indexes the five-entry format table. A value outside 0 to 4 throws
             // IndexOutOfRangeException.
-            add.double_click_values[3] = VF_ex_type[add.subclass_info_value[1]];
+            add.double_click_values[3] = VF_ex_type[add.subclass_info_value[0]];
    
             // 비율 계산해서 표준 aspect로 보여주기      
             if (MesReader2.GetValue("MovieObject.bdmv or 00000.mpls[RealtimeEncode.sizeOrig]") != "")

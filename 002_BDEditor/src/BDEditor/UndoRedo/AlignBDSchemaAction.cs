@@ -95,9 +95,8 @@ namespace BDEditor.UndoRedo
 				if (ctrls[i] is STPanel)
 				{
 					STPanel curPanel = (STPanel)ctrls[i];
-					// BaseElement is dereferenced here with no null check, so an STPanel without a
-					// base element throws, and the step returns false.
-					PanelInfoAction pInfo = GetPanelInfo(info, (int)curPanel.BaseElement.ID, curPanel.Text, curPanel.BaseElement);
+					// An STPanel without a base element is looked up by the ID 0 that AddNew stored for it.
+					PanelInfoAction pInfo = GetPanelInfo(info, curPanel.BaseElement == null ? 0 : (int)curPanel.BaseElement.ID, curPanel.Text, curPanel.BaseElement);
 					// An ID of -1 means no saved entry matched, and the panel is left where it is.
 					if (pInfo.ID != -1)
 					{

@@ -68,11 +68,11 @@ namespace BDEditor.UndoRedo
                 syntaxHighlightingTextBox.SelectionStart = oldSelectionStart;
                 syntaxHighlightingTextBox.SelectionLength = oldSelectionLength;
 
-                // If an exception is thrown, this line is skipped and the flag stays true.
                 form.DisableSyntaxEvents = false;
             }
             catch
             {
+                form.DisableSyntaxEvents = false;
                 return false;
             }
             return true;
@@ -97,6 +97,7 @@ namespace BDEditor.UndoRedo
             }
             catch
             {
+                form.DisableSyntaxEvents = false;
                 return false;
             }
             return true;

@@ -33,6 +33,15 @@ namespace BDEditor.Utils
         public static void DrawArrow(Graphics gr, Pen pen, PointF p1, PointF p2, float length, bool arrow1, bool arrow2)
         {
             gr.DrawLine(pen, p1, p2);
+            // A head at the start point is the end head of the reversed arrow.
+            if (arrow1)
+            {
+                DrawArrow(gr, pen, p2, p1, length, false, true);
+            }
+            if (!arrow2)
+            {
+                return;
+            }
             // Because X comes before Y in the arguments, the angle is measured from the Y axis.
             // Sin then gives the X offset and Cos the Y offset, pointing from p2 back toward p1.
             double angle = Math.Atan2(p1.X - p2.X, p1.Y - p2.Y);
@@ -49,8 +58,10 @@ namespace BDEditor.Utils
                 new Point(Convert.ToInt32((double)p2.X + (double)length * Math.Sin(angle - 0.3)), Convert.ToInt32((double)p2.Y + (double)length * Math.Cos(angle - 0.3)))
             };
             // The head takes the pen's colour, so it matches the line.
-            SolidBrush brush = new SolidBrush(pen.Color);
-            gr.FillPolygon(brush, points);
+            using (SolidBrush brush = new SolidBrush(pen.Color))
+            {
+                gr.FillPolygon(brush, points);
+            }
         }
     }
 }

@@ -193,10 +193,11 @@ namespace Dorvirel.BdcCompiler
                 }
                 Int32 t = HDMVCompiler.GetCommandType(line.CommandToken.Text, out name);
                 switch (t) {
-                // An unknown name gives null here without adding an error.
+                // An unknown name gives null and an unknown command error.
                 case 0:
                     Type cType = HDMVCommandsAndCodes.FindCommand(name);
                     if (cType == null) {
+                        errors.Add(new HDMVCompiler.CompileError(String.Format(HDMVCompiler.CompileError.ceUnknownCommand, line.CommandToken.Text), line.CommandToken));
                         cmds.Add(null);
                         continue;
                     }

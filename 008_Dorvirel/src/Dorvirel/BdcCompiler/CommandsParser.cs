@@ -38,10 +38,11 @@ namespace Dorvirel.BdcCompiler
                     {
                         Type type = HDMVCommandsAndCodes.GetCommandType(text);
                         bool flag3 = type == null;
-                        // A resolved name with no matching type adds a null and reports no error
-                        // here.
+                        // A resolved name with no matching type adds a null and an unknown command
+                        // error.
                         if (flag3)
                         {
+                            errors.Add(new HDMVCompiler.CompileError(string.Format(HDMVCompiler.CompileError.ceUnknownCommand, lineTokens.Label().Text), lineTokens.Label()));
                             list.Add(null);
                             continue;
                         }
