@@ -60,7 +60,7 @@ namespace Dorvirel.Buffers
 				else
 				{
 					num4 = CB3.DecodedObject;
-					prevBits = 0;
+					decodeRemainderBits = 0;
 				}
 				// Whatever this tick could decode beyond the object is saved in remainedEB3 and
 				// spent right after TickIG.

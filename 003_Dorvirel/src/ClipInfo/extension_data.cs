@@ -105,8 +105,8 @@ namespace Dorvirel.ClipInfo
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void AddDataEntry(int ID2, int length)
         {
-			// Grows the array by one per call, and DataEntries is never cleared, so every call to
-			// Mux adds a new set of entries on top of any earlier ones.
+			// Grows the array by one per call; Mux clears DataEntries first, so each call lists
+			// every section once.
 			Array.Resize<ExtDataEntry>(ref DataEntries, DataEntries.Length + 1);
             DataEntries[DataEntries.Length - 1] = new ExtDataEntry();
             DataEntries[DataEntries.Length - 1].ID1 = 0x0002;
@@ -162,6 +162,7 @@ namespace Dorvirel.ClipInfo
             bw.ReserveAddress("header_start_address", 4);
             bw.SetBits(0, 24);
 
+            DataEntries = new ExtDataEntry[0];
             if (this.ExtentStartPoint != null)
                 AddDataEntry(4, 8 + this.ExtentStartPoint.SPN_extent_start.Length * 4);
             if (this.ProgramInfo != null)

@@ -90,7 +90,7 @@ namespace Dorvirel.Playlist
             // When skipWriteSize is true, the reserved size field is left unwritten.
             if (!skipWriteSize)
             {
-                bw.WriteSize("size_key_11242");
+                bw.WriteSize("size_key_11146");
             }
         }
 
