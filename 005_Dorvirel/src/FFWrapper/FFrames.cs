@@ -12,7 +12,7 @@ namespace FFWrapper
 	/// Single decoded frames from a video file, located through key frame offsets read from the
 	/// stream's index files.
 	/// </summary>
-	public class FFrames
+	public class FFrames : IDisposable
 	{
 		private KeyFramesAggregator kfAggregator;
 		private Wrapper wrapper;
@@ -61,9 +61,10 @@ namespace FFWrapper
 			BitmapData bitmapData = bitmap.LockBits(boundsRect, ImageLockMode.WriteOnly, bitmap.PixelFormat);
 			try
 			{
-				// Copies width*height*3 bytes as one block. For example, 720x576 gives 1244160
-				// bytes.
-				CopyMemory(bitmapData.Scan0, Source, (uint)width * (uint)height * 3);
+				// Copies width*3 bytes a row, since the bitmap pads each row to its stride. For
+				// example, a 718-wide frame gives 2154 bytes a row into a stride of 2156.
+				for (int y = 0; y < height; y++)
+					CopyMemory(bitmapData.Scan0 + y * bitmapData.Stride, Source + y * width * 3, (uint)width * 3);
 			}
 			finally
 			{
@@ -135,6 +136,11 @@ namespace FFWrapper
 			}
 			get { return m_Size; }
 		}
+
+		public void Dispose()
+		{
+			wrapper.Dispose();
+		}
     }
 	
 	
@@ -159,8 +165,10 @@ namespace FFWrapper
 				case 2: return 24;
 				case 3: return 25;
 				case 4: return 30000;
+				case 5: return 30;
 				case 6: return 50;
 				case 7: return 60000;
+				case 8: return 60;
 				default: return 24;
 			}
 		}}
