@@ -88,8 +88,8 @@ namespace BDCommands.SyntaxHighlightingTextBox
 
         /// <summary>
         /// Escapes plain text for the RTF body. A backslash or brace gets a backslash prefix, and a
-        /// newline becomes "\par" followed by the newline. Other characters, including non-ASCII
-        /// ones, are copied as they are.
+        /// newline becomes "\par" followed by the newline. A non-ASCII character becomes "\u" with
+        /// its signed 16-bit code and a "?" for readers without Unicode; the others are copied.
         /// </summary>
         protected void InsertRTF(String source, int startIndex, int length, StringBuilder sb)
         {
@@ -108,7 +108,10 @@ namespace BDCommands.SyntaxHighlightingTextBox
                         sb.Append(source[i]);
                         break;
                     default:
-                        sb.Append(source[i]);
+                        if (source[i] > 127)
+                            sb.Append(@"\u").Append((short)source[i]).Append('?');
+                        else
+                            sb.Append(source[i]);
                         break;
                 }
             }            
@@ -319,7 +322,7 @@ namespace BDCommands.SyntaxHighlightingTextBox
                 {
                     foreach (string[] words in InitialKeyWords)
                         foreach (string word in words)
-                            if (word.Contains(ch.ToString()) || word.ToUpper().Contains(ch.ToString()) || word.ToLower().Contains(ch.ToString()))
+                            if (word.Contains(ch.ToString()) || word.ToUpperInvariant().Contains(ch.ToString()) || word.ToLowerInvariant().Contains(ch.ToString()))
                             {
                                 CharIndexes[ch].correct = true;
                                 break;
@@ -337,7 +340,7 @@ namespace BDCommands.SyntaxHighlightingTextBox
                             // Char.Parse needs the upper-cased string to be exactly one character.
                             // Characters that are marked are all below 256, where this holds for
                             // the keyword set.
-                            gr = Char.Parse(ch.ToString().ToUpper());
+                            gr = Char.Parse(ch.ToString().ToUpperInvariant());
                             if (gr == ch)
                             {
                                 CharIndexes[ch].index = CorrectCharCount++;
@@ -784,7 +787,7 @@ namespace BDCommands.SyntaxHighlightingTextBox
         string fontString;
         /// <summary>
         /// Keeps the RTF up to its first newline, which is the header with the font table, so Parse
-        /// can reuse it. Text must have been set at least once first, or fontString is null.
+        /// can reuse it. Parse saves it itself when the user types before Text was ever set.
         /// </summary>
         private void SaveFontString()
         {
@@ -803,7 +806,10 @@ namespace BDCommands.SyntaxHighlightingTextBox
             {
                 base.Text = value;
                 SaveFontString();
+                // Guarded like OnTextChanged, so the Rtf that Parse assigns records no second step.
+                mParsing = true;
                 Parse();
+                mParsing = false;
                 OnSelectionChanged(new EventArgs());
             }
         }
@@ -997,6 +1003,8 @@ namespace BDCommands.SyntaxHighlightingTextBox
         protected void Parse()
         {
             String text = this.Text;
+            if (fontString == null)
+                SaveFontString();
             StringBuilder sb = new StringBuilder(text.Length * 20);
             sb.Append(fontString).Append("\n");
             sb.Append(@"{\colortbl ;");
@@ -1053,9 +1061,9 @@ namespace BDCommands.SyntaxHighlightingTextBox
             if (sb[sb.Length - 1] == ' ')
                 sb.Remove(sb.Length - 1, 1);
             sb.Append(@"\f0");
-            // \fs is measured in half-points, so the size is doubled. For example, 9.75pt is
-            // truncated to 9 and written as \fs18.
-            SetFontSize(sb, (int)Font.Size);
+            // \fs is measured in half-points, so the size is doubled and rounded. For example,
+            // 9.75pt is written as \fs20.
+            SetFontSize(sb, Font.Size);
             Separate(text, sb, colors);
                         
             string rtf = sb.ToString();
@@ -1162,9 +1170,9 @@ namespace BDCommands.SyntaxHighlightingTextBox
                 return;
             sb.Append(@"\f").Append(fonts[font.Name]);
         }
-        private void SetFontSize(StringBuilder sb, int size)
+        private void SetFontSize(StringBuilder sb, float size)
         {
-            sb.Append(@"\fs").Append(size * 2).Append(' ');
+            sb.Append(@"\fs").Append((int)Math.Round(size * 2)).Append(' ');
         }
         private void AddNewLine(StringBuilder sb)
         {
@@ -1389,7 +1397,8 @@ namespace BDCommands.SyntaxHighlightingTextBox
 
         /// <summary>
         /// Redo pushes the current state onto the undo list, not the stack, so that it can be
-        /// undone again. LimitUndo is applied the same way as after a normal edit.
+        /// undone again. LimitUndo is applied the same way as after a normal edit. As in Undo,
+        /// mLastInfo becomes the restored state.
         /// </summary>
         public void Redo()
         {
@@ -1402,6 +1411,7 @@ namespace BDCommands.SyntaxHighlightingTextBox
             Text = urf.Text;
             SelectionStart = urf.CursorLocation;
             SetScrollPos(urf.ScrollPos);
+            mLastInfo = urf;
             mIsUndo = false;
         }
         #endregion

@@ -61,6 +61,9 @@ namespace BDCommandsSyntaxHighlightingText.Tests
             Type("\nNop");
             Assert.Equal(Commands + "\nNop", box.Text);
             Assert.Equal(box.KeyWordTokenSettings.Color.ToArgb(), ColorOf("Nop").ToArgb());
+            box.Select(box.TextLength, 0);
+            Type(" // Жé");
+            Assert.Equal(Commands + "\nNop // Жé", box.Text);
         }
 
         [Fact]
@@ -78,6 +81,9 @@ namespace BDCommandsSyntaxHighlightingText.Tests
             Assert.Equal("Nxop", box.Text);
             Assert.Equal(2, box.SelectionStart);
             Assert.False(box.CanRedo);
+            Type("y");
+            box.Undo();
+            Assert.Equal("Nxop", box.Text);
         }
 
         [Fact]
