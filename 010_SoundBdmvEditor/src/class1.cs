@@ -470,7 +470,9 @@ namespace SoundBdmvEditor {
         }
 
         public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destType) {
-            // Example: a three-element array displays as "[3]".
+            // Example: a three-element array displays as "[3]"; a null array as empty text.
+            if (value == null)
+                return string.Empty;
             return "[" + (value as Array).Length.ToString() + "]";
         }
     }

@@ -308,10 +308,12 @@ namespace QuareDex
 				if (BufferOffset2 >= BufferOffset) FillBuffer();
 			}
 
-			// Short reads that fit in the window are copied from the buffer; longer ones read
-			// straight from the file and then reload the buffer after them.
+			// Short reads that fit in the window are copied from the buffer, as far as it holds
+			// valid bytes; longer ones read straight from the file and then reload the buffer
+			// after them.
 			if (BufferOffset2 + count < BufferOffset)
 			{
+				if (BufferOffset2 + count > BufferPosition2) throw new UeofException();
 				//we have enough data in buffer
                 //fill array with data in buffer
 				Array.Copy(Buffer, BufferOffset2, array, offset, count);

@@ -29,6 +29,7 @@ namespace QuareDex {
                     int[] buffer0 = new int[size];
                     Marshal.Copy(pointer0, buffer0, 0, size);
                     value2.UnlockBits(data0);
+                    value2.Dispose();
                     var rect2 = new Rectangle(0, 0, res2.Width, res2.Height);
                     var data2 = res2.LockBits(rect2, ImageLockMode.WriteOnly, res2.PixelFormat);
                     var pointer1 = data2.Scan0;
@@ -52,6 +53,7 @@ namespace QuareDex {
                 // which holds for 32bpp rows with no padding.
                 Marshal.Copy(ptr0, buf0, 0, size0);
                 value0.UnlockBits(data);
+                value0.Dispose();
 
                 Bitmap value1 = value.Clone(new Rectangle(0, value.Height - 1, value.Width, 1), PixelFormat.Format32bppArgb);
                 var rect1 = new Rectangle(0, 0, value1.Width, value1.Height);
@@ -61,6 +63,7 @@ namespace QuareDex {
                 var buf1 = new int[size1];
                 Marshal.Copy(ptr1, buf1, 0, size1);
                 value1.UnlockBits(data1);
+                value1.Dispose();
 
                 // Rows stay in top-to-bottom order, so the last row's pixels are placed right
                 // after the upper block.

@@ -58,7 +58,7 @@ namespace QuareDex
 			// A segment holds at most 255 pages; the 256th add throws instead of returning -1.
 			if (intData.Pages.Length >= 255)
 				throw new Exception("Too many pages");
-			System.Array.Resize<Page>(ref intData.Pages, intData.Pages.Length + 1);
+			System.Array.Resize<Page>(ref intData.pages, intData.Pages.Length + 1);
 			intData.Pages[intData.Pages.Length - 1] = new Page();
 			// The caption number starts at 1 and is raised past every existing "PageN" caption, so
 			// a new page never reuses a number already shown.
@@ -81,7 +81,7 @@ namespace QuareDex
 				return -1;
 			if (intData.Pages.Length >= 255)
 				throw new Exception("Too many pages");
-			System.Array.Resize<Page>(ref intData.Pages, intData.Pages.Length + 1);
+			System.Array.Resize<Page>(ref intData.pages, intData.Pages.Length + 1);
 			// Pages are shifted up one slot from the end down to index, so nothing is overwritten
 			// before it is moved.
 			for (int i = intData.Pages.Length - 1; i > index; i--)
@@ -106,7 +106,7 @@ namespace QuareDex
 			{
 				for (int j = i + 1; j < InterData.Pages.Length; j++)
 					InterData.Pages[j - 1] = InterData.Pages[j];
-				System.Array.Resize<Page>(ref InterData.Pages, InterData.Pages.Length - 1);
+				System.Array.Resize<Page>(ref InterData.pages, InterData.Pages.Length - 1);
 				return true;
 			}
 			return false;
@@ -170,7 +170,7 @@ namespace QuareDex
 			// nothing is pasted and -1 is returned.
 			if ((intData.Pages.Length > 0) && intData.Pages[0].CanPaste(xml))
 			{
-				System.Array.Resize<Page>(ref intData.Pages, intData.Pages.Length + 1);
+				System.Array.Resize<Page>(ref intData.pages, intData.Pages.Length + 1);
 				intData.Pages[intData.Pages.Length - 1] = Page.PasteNew(xml);
 				// Copy numbering starts at 2 and is raised past existing "<caption>_CopyN"
 				// captions.

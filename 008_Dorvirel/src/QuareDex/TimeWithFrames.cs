@@ -295,7 +295,7 @@ namespace QuareDex
             num1 = (long) Math.Ceiling((double) value / 3003.0);
             break;
           case FrameRate.fr50:
-            num1 = (long) Math.Ceiling((double) value / 3600.0);
+            num1 = (long) Math.Ceiling((double) value / 1800.0);
             break;
           case FrameRate.fr59_94:
             num1 = (long) Math.Ceiling((double) value / 1501.5);

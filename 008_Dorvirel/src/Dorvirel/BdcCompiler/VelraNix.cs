@@ -348,7 +348,7 @@ namespace Dorvirel.BdcCompiler
                 cmd = new ncLT();
             else
             {
-                errors.Add(new HDMVCompiler.CompileError(string.Format(HDMVCompiler.CompileError.ceWrongComparationOperator, Arguments[2].Text), Arguments[2]));
+                errors.Add(new HDMVCompiler.CompileError(string.Format(HDMVCompiler.CompileError.ceWrongComparationOperator, Arguments[1].Text), Arguments[1]));
                 return null;
             }
             // The subclass repeats operand checks and flag setting, so errors can still be added

@@ -148,7 +148,7 @@ namespace Dorvirel.IxrarixMomGenerator
             {
                 this.CreateMui = t2;
 
-                this.FileDir = Path.GetDirectoryName(IxrarixFileName);
+                this.FileDir = Path.GetDirectoryName(Path.GetFullPath(IxrarixFileName));
                 if (!Directory.Exists(FileDir))
                     Directory.CreateDirectory(FileDir);
                 FileDir += Path.DirectorySeparatorChar;
@@ -358,15 +358,18 @@ namespace Dorvirel.IxrarixMomGenerator
             }
 
             /// <summary>
-            /// Returns the end PTS of the curIndex-th 0x15 block, counted from zero, or 0 when
-            /// there are fewer such blocks.
+            /// Returns the end PTS of the curIndex-th object, counted from zero, or 0 when there
+            /// are fewer objects. As in BuildSegment, an object starts at the first 0x15 block and
+            /// at each one with the state bit; the others continue it.
             /// </summary>
             private long GetDTS(MomMuiItem[] segList, int curIndex)
             {
+                bool first = true;
                 foreach (MomMuiItem item in segList)
                 {
-                    if (item.btype == 0x15)
+                    if (item.btype == 0x15 && (item.KeyF || first))
                     {
+                        first = false;
                         if (curIndex == 0) return item.EndPTS;
                         --curIndex;
                     }
@@ -643,8 +646,8 @@ namespace Dorvirel.IxrarixMomGenerator
                 }
                 if (txtWriter != null)
                     txtWriter.WriteLine(mode + ", " + startpts + ", " + starttime.ToString().PadLeft(13) + ", " + disptime.ToString().PadLeft(20)
-                               + ", " + endtime.ToString().PadLeft(13) + ", " + endtime.ToString("yyyy/MM/dd aa HH:mm:ss.fff") + ", "
-                               + enddisptime.ToString().PadLeft(13) + ", " + enddisptime.ToString("yyyy/MM/dd aa HH:mm:ss.fff") + ", " + KeyF);
+                               + ", " + endtime.ToString().PadLeft(13) + ", " + new TimeSpan(endtime * 1000 / 9).ToString() + ", "
+                               + enddisptime.ToString().PadLeft(13) + ", " + new TimeSpan(enddisptime * 1000 / 9).ToString() + ", " + KeyF);
             }
 
             public static void WriteToMesFile(Stream s, byte type, int mode, long startpts, long endpts)

@@ -2,6 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Reflection;
 using System.Globalization;
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("Dorvirel.Tests")]
 
 namespace Dorvirel.ObjectEditorAttributes
 {
@@ -24,9 +27,11 @@ namespace Dorvirel.ObjectEditorAttributes
 
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destType)
         {
-            // Enum.GetName returns null for a value with no named member, and GetField then
-            // throws, so combined flags or unnamed values cannot be shown.
-            FieldInfo fi = _enumType.GetField(Enum.GetName(_enumType, value));
+            // A value with no named member, such as combined flags, shows as its ToString.
+            string name = Enum.GetName(_enumType, value);
+            if (name == null)
+                return value.ToString();
+            FieldInfo fi = _enumType.GetField(name);
             DescriptionAttribute dna =
             (DescriptionAttribute)Attribute.GetCustomAttribute(fi, typeof(DescriptionAttribute));
 
@@ -68,8 +73,9 @@ namespace Dorvirel.ObjectEditorAttributes
              public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destType)
              {
 
-                 // Arrays show only their item count; value must be an array, since a null cast
-                 // result would throw here.
+                 // Arrays show only their item count; a null array shows as empty text.
+                 if (value == null)
+                     return string.Empty;
                  object newValue = "Size: " + (value as System.Array).Length.ToString() + " item(s)";
                  return newValue;
              }
