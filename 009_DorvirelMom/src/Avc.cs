@@ -450,10 +450,10 @@ namespace Dorvirel.Mom
                                         case 4:
                                         case 6:
                                             aspect_ratio = 3;
-                                            // Full-width 1920 frames must use square samples (idc
+                                            // Frames 1920 or more wide must use square samples (idc
                                             // 1). Narrower frames of the same formats are accepted
                                             // only with idc 14 or 255.
-                                            if (width == 1920)
+                                            if (width >= 1920)
                                             {
                                                 if (GOP[0].sps.vui.aspect_ratio_idc != 1)
                                                 {
@@ -1083,7 +1083,8 @@ namespace Dorvirel.Mom
                             txt.WriteLine(Strings.Get(15258) + 0.ToString().PadLeft(13) + Strings.Get(15270) + 0.ToString().PadLeft(20) + Strings.Get(15276) + 0.ToString().PadLeft(13) + Strings.Get(15282) + 0.ToString(Strings.Get(15294)) + Strings.Get(15304) + DTS.ToString().PadLeft(13) + Strings.Get(15314) + DTS.ToString(Strings.Get(15326)) + Strings.Get(15336));
                         }
 
-                        // The side file is closed only on this success path.
+                        // The side file is closed here, and by the finally below on every other
+                        // way out.
                         if (txt != null)
                         {
                             txt_stream_writer.Close();
@@ -1105,8 +1106,14 @@ namespace Dorvirel.Mom
                 }
                 finally
                 {
-                    // The input stream is always closed, whether or not parsing succeeded.
+                    // The input stream and the side file are always closed, whether or not parsing
+                    // succeeded or was stopped.
                     stream.Close();
+                    if (txt != null)
+                    {
+                        txt_stream_writer.Close();
+                        txt_file.Close();
+                    }
                 }
                 if (progress != null)
                 {

@@ -60,7 +60,7 @@ namespace Dorvirel.Mom
 				{
 					int sliceType = 0;
 					this.reader.GetBits(1);
-					if (this.nal_unit_type >= 18 && this.nal_unit_type <= 23)
+					if (this.nal_unit_type >= 16 && this.nal_unit_type <= 23)
 					{
 						this.reader.GetBits(1);
 					}
@@ -119,16 +119,18 @@ namespace Dorvirel.Mom
 							byte cpbDelayLength = 0;
 							byte dpbDelayLength = 0;
 							this.i5LPnOCOj = nal.reader.GetUe();
-							if (this.vui.hrd.sub_pic_hrd_params_present_flag == 0)
+							if (this.vui.hrd == null || this.vui.hrd.sub_pic_hrd_params_present_flag == 0)
 							{
 								this.Oof0AoKdX = (byte)nal.reader.GetBits(1);
 							}
+							// The removal delay length also sizes the delta read after the IRAP
+							// parameters, so it is taken whether or not they are present.
+							if (this.vui.hrd != null)
+							{
+								cpbDelayLength = (byte)(this.vui.hrd.au_cpb_removal_delay_length_minus1 + 1);
+							}
 							if (this.Oof0AoKdX != 0)
 							{
-								if (this.vui.hrd != null)
-								{
-									cpbDelayLength = (byte)(this.vui.hrd.au_cpb_removal_delay_length_minus1 + 1);
-								}
 								this.fo = nal.reader.GetBits((int)cpbDelayLength);
 								if (this.vui.hrd != null)
 								{
@@ -138,6 +140,11 @@ namespace Dorvirel.Mom
 							}
 							this.wyo6OMnUr = (byte)nal.reader.GetBits(1);
 							this.xcfh3QcBU = nal.reader.GetBits((int)cpbDelayLength);
+							// Without HRD parameters no initial delays follow.
+							if (this.vui.hrd == null)
+							{
+								return;
+							}
 							byte initialDelayLength = 0;
 							if (this.vui.hrd != null)
 							{
@@ -415,11 +422,11 @@ namespace Dorvirel.Mom
 					{
 						if (this.slice.field_pic_flag == 0ul)
 						{
-							result = 1;
+							result = 0;
 						}
 						else
 						{
-							result = 0;
+							result = 1;
 						}
 					}
 					else
@@ -665,7 +672,7 @@ namespace Dorvirel.Mom
 						byte[] rest = new byte[nalSize];
 						Array.Copy(this.buffer, nalStart, rest, 0, nalSize);
 						nals.Add(new video_sequence.nal_unit(rest));
-						nals[nals.Count - 1].offset = Math.Max(0L, position + (long)nalStart - 2L);
+						nals[nals.Count - 1].offset = Math.Max(0L, position + (long)nalStart - (long)this.prefixLength);
 					}
 					if (result)
 					{

@@ -290,7 +290,7 @@ namespace Dorvirel.Mom
                         {
                             // The POC LSB field width is log2_max_pic_order_cnt_lsb_minus4 + 4
                             // bits. For example, a value of 4 reads 8 bits.
-                            lt_ref_pic_poc_lsb_sps[i] = (byte)n.reader.GetBits((byte)(log2_max_pic_order_cnt_lsb_minus4 + 4));
+                            lt_ref_pic_poc_lsb_sps[i] = n.reader.GetBits((byte)(log2_max_pic_order_cnt_lsb_minus4 + 4));
                             used_by_curr_pic_lt_sps_flag[i] = (byte)n.reader.GetBits(1);
                         }
                     }
@@ -448,12 +448,16 @@ namespace Dorvirel.Mom
                         for (int i = 0; i < (int)vps_num_hrd_parameters; i++)
                         {
                             hrd_layer_set_idx[i] = n.reader.GetUe();
-                            // The first HRD entry has no coded flag, so cprms_present_flag[0]
-                            // stays 0 when it is passed to hrd_parameters.
+                            // The first HRD entry has no coded flag; cprms_present_flag[0] is
+                            // inferred to be 1, so it carries the common information.
                             if (i > 0)
                             {
                                 cprms_present_flag[i] =
                                     (byte)n.reader.GetBits(1);
+                            }
+                            else
+                            {
+                                cprms_present_flag[i] = 1;
                             }
                             hrd_parameters[i] = new hrd_parameters(n, cprms_present_flag[i], vps_max_sub_layers_minus1);
                         }

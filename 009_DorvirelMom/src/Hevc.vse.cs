@@ -521,7 +521,7 @@ namespace Dorvirel.Mom
 		      MOM_txt.WriteLine(ProtectionHelper.GetString(20804));
 		    }
 
-		    long PosOfCount = mom.BaseStream.Position;
+		    long PosOfCount = mom != null ? mom.BaseStream.Position : 0;
 		    // Byte 21 is the DTS field of the first record, after a header that must precede it;
 		    // each later record's DTS is 25 bytes further.
 		    long recordPos = 21;
@@ -529,9 +529,12 @@ namespace Dorvirel.Mom
 		    for (long m = 0; m < DtsList.Length; m++)
 		    {
 		      ulong DTSN = DtsList[m] - DtsOffset;
-		      mom.BaseStream.Position = recordPos;
-		      mom.Write((byte)(DTSN >> 32));
-		      mom.Write((uint)(DTSN));
+		      if (mom != null)
+		      {
+			mom.BaseStream.Position = recordPos;
+			mom.Write((byte)(DTSN >> 32));
+			mom.Write((uint)(DTSN));
+		      }
 
 		      recordPos = recordPos + 25;
 
@@ -547,7 +550,7 @@ namespace Dorvirel.Mom
 		    }
 		    // The write position goes back to the end so following records append after the
 		    // rewritten ones.
-		    mom.BaseStream.Position = PosOfCount;
+		    if (mom != null) mom.BaseStream.Position = PosOfCount;
 		    DtsRebased = true;
 		  }
 
@@ -657,8 +660,14 @@ namespace Dorvirel.Mom
 	  }
 	  finally
 	  {
-	    // The input stream is closed on every path, including failure.
+	    // The input stream and the listing are closed on every path, including failure, the
+	    // end of the data and a stop from the progress callback.
 	    pes_substream.Close();
+	    if (MOM_txt != null)
+	    {
+	      MOM_txt_o.Close();
+	      MOMTxt.Close();
+	    }
 	  }
 	  if (ProgressCallback != null)
 	  {

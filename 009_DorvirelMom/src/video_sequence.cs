@@ -699,7 +699,7 @@ namespace Dorvirel.Mom
                             // count, so one GOP can log this more than once.
                             if (frame.BFrameCount > 3)
                             {
-                                log.Add(new BigValueLogItem(options.AVCOptions.BigValue.number_of_B_frames, "if_number_of_B_frames_is_more_than_three_the_splitting_is_impossible", maxBFrameCount, (int)gopIndex + 1, 3));
+                                log.Add(new BigValueLogItem(options.AVCOptions.BigValue.number_of_B_frames, "if_number_of_B_frames_is_more_than_three_the_splitting_is_impossible", frame.BFrameCount, (int)gopIndex + 1, 3));
                                 bFrameCountValid = false;
                             }
                             dts = ToTimestamp(frame.Dts + timeOffset);
@@ -848,8 +848,10 @@ namespace Dorvirel.Mom
                 }
                 finally
                 {
-                    // The input stream is closed whether the run succeeds or fails.
+                    // The input stream and the GOP file are closed whether the run succeeds, fails or
+                    // is cancelled.
                     stream.Close();
+                    gopWriter.Close();
                 }
                 if (Progress != null)
                 {
@@ -860,7 +862,6 @@ namespace Dorvirel.Mom
                     if (cancelled) return;
                 }
                 Application.DoEvents();
-                gopWriter.Close();
             }
         }
     }
