@@ -69,7 +69,8 @@ namespace SoundBdmvEditor {
       }
       public byte ChannelAssign {
         get {
-          if (ExtData == null) {
+          // Extension data too short to hold a channel mask counts as none.
+          if (ExtData == null || ExtData.Length < 6) {
             if (FormatCommon.wChannels == 1)
               return (byte)(0x1);
             else
@@ -271,7 +272,8 @@ namespace SoundBdmvEditor {
             Header.DataLength.ID[3] == 'a')
           break;
         else
-          BS.SkipBytes(Header.DataLength.Length);
+          // A chunk of odd size is followed by a pad byte.
+          BS.SkipBytes(Header.DataLength.Length + (Header.DataLength.Length & 1));
       }
       // Eof right after a data chunk header is also rejected, so a file with an empty data chunk
       // at its end fails.

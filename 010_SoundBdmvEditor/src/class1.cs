@@ -310,9 +310,12 @@ namespace SoundBdmvEditor {
                 }
             }
 
-            // Short reads are copied from the buffer. Longer ones go straight from the stream into
-            // the array, and the buffer is reloaded after them.
+            // Short reads are copied from the buffer, as far as it holds data. Longer ones go
+            // straight from the stream into the array, and the buffer is reloaded after them.
             if (bufferPos + count < resetBufferPos) {
+                if (bufferPos + count > maxBufferPos) {
+                    throw new UeofException();
+                }
                 Array.Copy(buffer, bufferPos, array, offset, count);
                 bufferPos += count;
                 return;
@@ -550,13 +553,11 @@ namespace SoundBdmvEditor {
         /// <param name="fileName">The .xml file name.</param>
         public static SoundBdmv LoadFromXML(String fileName) {
 
-            XmlTextReader xr = new XmlTextReader(fileName);
-            // With no resolver, DTD and external entity references are not fetched.
-            xr.XmlResolver = null;
-            SoundBdmv s = (SoundBdmv)xmlSerializer.Deserialize(xr);
-            xr.Close();
-
-            return s;
+            using (XmlTextReader xr = new XmlTextReader(fileName)) {
+                // With no resolver, DTD and external entity references are not fetched.
+                xr.XmlResolver = null;
+                return (SoundBdmv)xmlSerializer.Deserialize(xr);
+            }
         }
 
         /// <summary>

@@ -153,6 +153,19 @@ namespace SoundBdmvEditor.Tests {
     }
 
     [Fact]
+    public void AnOddSizedChunkIsSkippedWithItsPadByteAndCutDataIsRefused() {
+      var wav = File.ReadAllBytes(Wav("mono.wav", 1, 10)).ToList();
+      wav.InsertRange(36, new byte[] { (byte)'L', (byte)'I', (byte)'S', (byte)'T', 3, 0, 0, 0, 1, 2, 3, 0 });
+      File.WriteAllBytes(PathOf("list.wav"), wav.ToArray());
+      form.AddWav(PathOf("list.wav"));
+      Assert.Equal(File.ReadAllBytes(PathOf("mono.wav")).Skip(44), form.Document.SoundIndexes.Sound_entries[0].GetDataAsWave().Skip(44));
+
+      File.WriteAllBytes(PathOf("cut.wav"), File.ReadAllBytes(PathOf("mono.wav")).Take(50).ToArray());
+      Assert.ThrowsAny<Exception>(() => form.AddWav(PathOf("cut.wav")));
+      Assert.Single(form.Document.SoundIndexes.Sound_entries);
+    }
+
+    [Fact]
     public void The256thClipIsRefused() {
       var wav = Wav("mono.wav", 1, 2);
       for (int i = 0; i < 255; i++)
