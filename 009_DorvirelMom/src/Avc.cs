@@ -1082,14 +1082,6 @@ namespace Dorvirel.Mom
                         {
                             txt.WriteLine(Strings.Get(15258) + 0.ToString().PadLeft(13) + Strings.Get(15270) + 0.ToString().PadLeft(20) + Strings.Get(15276) + 0.ToString().PadLeft(13) + Strings.Get(15282) + 0.ToString(Strings.Get(15294)) + Strings.Get(15304) + DTS.ToString().PadLeft(13) + Strings.Get(15314) + DTS.ToString(Strings.Get(15326)) + Strings.Get(15336));
                         }
-
-                        // The side file is closed here, and by the finally below on every other
-                        // way out.
-                        if (txt != null)
-                        {
-                            txt_stream_writer.Close();
-                            txt_file.Close();
-                        }
                     }
                     catch (UeofException e1)
                     {

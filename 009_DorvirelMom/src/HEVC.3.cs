@@ -145,11 +145,7 @@ namespace Dorvirel.Mom
 							{
 								return;
 							}
-							byte initialDelayLength = 0;
-							if (this.vui.hrd != null)
-							{
-								initialDelayLength = (byte)(this.vui.hrd.initial_cpb_removal_delay_length_minus1 + 1);
-							}
+							byte initialDelayLength = (byte)(this.vui.hrd.initial_cpb_removal_delay_length_minus1 + 1);
 							int cpbCount = (int)this.vui.hrd.cpb_cnt_minus1[0];
 							if (this.vui.hrd.nal_hrd_parameters_present_flag != 0)
 							{

@@ -633,12 +633,6 @@ namespace Dorvirel.Mom
 		  ProtectionHelper.GetString(21280) + PTS.ToString().PadLeft(13) + ProtectionHelper.GetString(21290) +
 		  PTS.ToString(ProtectionHelper.GetString(21302)) + ProtectionHelper.GetString(21312));
 	      }
-
-	      if (MOM_txt != null)
-	      {
-		MOM_txt_o.Close();
-		MOMTxt.Close();
-	      }
 	    }
 	    catch (UeofException ueofException)
 	    {
@@ -650,11 +644,6 @@ namespace Dorvirel.Mom
 	    {
 	      Messages.Add(new ExceptionLogItem(true, exception));
 	      Messages.Add(new ExceptionLogItem(false, exception));
-	      if (MOM_txt != null)
-	      {
-		MOM_txt_o.Close();
-		MOMTxt.Close();
-	      }
 	      Failed = true;
 	    }
 	  }

@@ -67,13 +67,14 @@ namespace BDEditor.UndoRedo
                 // The selection is set after the text, because assigning Text resets the caret.
                 syntaxHighlightingTextBox.SelectionStart = oldSelectionStart;
                 syntaxHighlightingTextBox.SelectionLength = oldSelectionLength;
-
-                form.DisableSyntaxEvents = false;
             }
             catch
             {
-                form.DisableSyntaxEvents = false;
                 return false;
+            }
+            finally
+            {
+                form.DisableSyntaxEvents = false;
             }
             return true;
         }
@@ -92,13 +93,14 @@ namespace BDEditor.UndoRedo
                 syntaxHighlightingTextBox.Text = newText;
                 syntaxHighlightingTextBox.SelectionStart = newSelectionStart;
                 syntaxHighlightingTextBox.SelectionLength = newSelectionLength;
-
-                form.DisableSyntaxEvents = false;
             }
             catch
             {
-                form.DisableSyntaxEvents = false;
                 return false;
+            }
+            finally
+            {
+                form.DisableSyntaxEvents = false;
             }
             return true;
         }
