@@ -35,8 +35,8 @@ namespace Dorvirel.AvcCorrector
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int MaxProgress()
         {
-            using (Avc l = new Avc(inFile))
-                return l.i();
+            using (Avc avc = new Avc(inFile))
+                return avc.MaxProgress();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -44,21 +44,21 @@ namespace Dorvirel.AvcCorrector
         {
             // Every call opens its own Avc on inFile and disposes it on return, so no file handle
             // is held between calls.
-            using (Avc l = new Avc(inFile))
+            using (Avc avc = new Avc(inFile))
             {
                 // Handing over the private wrapper lets progress be replaced or cleared after
                 // construction without rebinding.
-                l.CYnpul8dX = OnProgress;
-                return l.HHjZ9fF8L(forSPI);
+                avc.Progress = OnProgress;
+                return avc.NeedCorrect(forSPI);
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Correct(string outFileName, bool forSPI)
         {
-            using (Avc l = new Avc(inFile))
+            using (Avc avc = new Avc(inFile))
             {
-                l.CYnpul8dX = OnProgress;
-                l.j(outFileName, forSPI);
+                avc.Progress = OnProgress;
+                avc.Correct(outFileName, forSPI);
             }
         }
     }

@@ -15,20 +15,17 @@ namespace Dorvirel.AvcCorrector
 
 		public byte bitPosition;
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Reset()
 		{
 			bytePosition = 0;
 			bitPosition = 0;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public BitArrayReader(byte[] buffer)
 		{
 			data = buffer;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private ulong ReadBitsInternal(byte count)
 		{
 			ulong result;
@@ -79,7 +76,6 @@ namespace Dorvirel.AvcCorrector
 			return result;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ulong PeekBits(byte count)
 		{
 			int savedBytePosition = bytePosition;
@@ -90,18 +86,15 @@ namespace Dorvirel.AvcCorrector
 			return result;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ulong ReadBits(byte count)
 		{
-			ulong result = ReadBitsInternal(count);
-			return result;
+			return ReadBitsInternal(count);
 		}
 
 		/// <summary>
 		/// Counts the zero bits up to the first 1, then reads that many more bits. For example,
 		/// 00100 gives 2 zeros and suffix 00, so the result is 3 + 0 = 3.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ulong ReadUnsignedExpGolomb()
 		{
 			int leadingZeros = 0;
@@ -116,7 +109,6 @@ namespace Dorvirel.AvcCorrector
 			return (ulong)(1 << leadingZeros) - 1ul + ReadBits((byte)leadingZeros);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public long ReadSignedExpGolomb()
 		{
 			ulong value = ReadUnsignedExpGolomb();
@@ -128,14 +120,12 @@ namespace Dorvirel.AvcCorrector
 		/// Returns false when the rest of the current byte is a single 1 followed only by zeros,
 		/// such as a trailing stop bit.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool HasMoreBits()
 		{
 			byte remainingBits = (byte)(8 - bitPosition);
-			return !(PeekBits(remainingBits) << bitPosition == 128ul);
+			return PeekBits(remainingBits) << bitPosition != 128ul;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SkipBits(int count)
 		{
 			int byteCount = count / 8;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 
 namespace Dorvirel.AvcCorrector
 {
@@ -24,13 +23,11 @@ namespace Dorvirel.AvcCorrector
 
 		private Dictionary<string, SizeStackItem> offsetFields;
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected byte GetBitOffset()
 		{
 			return (byte)(bitCount & 7);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void WriteBits(byte value, byte count)
 		{
 			if (count > 8)
@@ -61,7 +58,6 @@ namespace Dorvirel.AvcCorrector
 			bitCount += count;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public BitWriter()
 		{
 			sizeFields = new Dictionary<string, SizeStackItem>();
@@ -70,7 +66,6 @@ namespace Dorvirel.AvcCorrector
 			sizeStack = new Stack<SizeStackItem>();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int GetBitCount()
 		{
 			return bitCount;
@@ -80,14 +75,12 @@ namespace Dorvirel.AvcCorrector
 		/// Pads the last byte with zero bits and keeps that padding, so later writes start on a
 		/// byte boundary.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int GetByteLength()
 		{
 			FlushPartialByte();
 			return GetBitCount() / 8;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void FlushPartialByte()
 		{
 			if (GetBitOffset() > 0)
@@ -98,7 +91,6 @@ namespace Dorvirel.AvcCorrector
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void WriteToFile(string path, bool append)
 		{
 			FlushPartialByte();
@@ -108,13 +100,11 @@ namespace Dorvirel.AvcCorrector
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Save(string path)
 		{
 			WriteToFile(path, false);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Append(string path)
 		{
 			WriteToFile(path, true);
@@ -126,7 +116,6 @@ namespace Dorvirel.AvcCorrector
 		/// little-endian machines. For example, count 12 writes 4 bits from byte 1, then 8 bits
 		/// from byte 0. The return value is always 0.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int WriteLongBits(long value, int count)
 		{
 			byte shift;
@@ -142,7 +131,6 @@ namespace Dorvirel.AvcCorrector
 			return 0;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void WriteByteRange(byte[] buffer, int offset, int count)
 		{
 			FlushPartialByte();
@@ -150,13 +138,11 @@ namespace Dorvirel.AvcCorrector
 			bitCount += count * 8;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void WriteBytes(byte[] buffer)
 		{
 			WriteByteRange(buffer, 0, buffer.Length);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void WriteRepeatedByte(byte value, int count)
 		{
 			FlushPartialByte();
@@ -167,14 +153,12 @@ namespace Dorvirel.AvcCorrector
 			bitCount += count * 8;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public byte[] ToByteArray()
 		{
 			FlushPartialByte();
 			return stream.ToArray();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int CopyBytesOut(out byte[] buffer)
 		{
 			buffer = ToByteArray();
@@ -185,7 +169,6 @@ namespace Dorvirel.AvcCorrector
 		/// Reserves length bytes for a big-endian size that EndSizeField fills in later. A name can
 		/// be open only once, because Dictionary.Add throws on a duplicate.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void BeginSizeField(string name, byte length)
 		{
 			SizeStackItem item = default(SizeStackItem);
@@ -207,7 +190,6 @@ namespace Dorvirel.AvcCorrector
 			bitCount += length * 8;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int EndSizeField(string name, int adjustment)
 		{
 			FlushPartialByte();
@@ -234,7 +216,6 @@ namespace Dorvirel.AvcCorrector
 			return size;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int EndSizeFieldNoOffset(string name)
 		{
 			return EndSizeField(name, 0);
@@ -243,7 +224,6 @@ namespace Dorvirel.AvcCorrector
 		/// <summary>
 		/// Same as BeginSizeField, but the field later receives an absolute stream position.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void BeginOffsetField(string name, byte length)
 		{
 			SizeStackItem item = default(SizeStackItem);
@@ -262,7 +242,6 @@ namespace Dorvirel.AvcCorrector
 			bitCount += length * 8;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int EndOffsetField(string name, int adjustment)
 		{
 			FlushPartialByte();
@@ -286,21 +265,17 @@ namespace Dorvirel.AvcCorrector
 			return offset;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int EndOffsetFieldNoOffset(string name)
 		{
 			return EndOffsetField(name, 0);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void WriteAsciiString(string text)
 		{
 			FlushPartialByte();
 			for (int index = 0; index < text.Length; index++)
 			{
-				char character = text[index];
-				byte value = (byte)character;
-				stream.WriteByte(value);
+				stream.WriteByte((byte)text[index]);
 				bitCount += 8;
 			}
 		}
@@ -310,7 +285,6 @@ namespace Dorvirel.AvcCorrector
 		/// becomes 4 = 100, written as 00100. Passing ulong.MaxValue wraps value to 0, and the loop
 		/// never ends.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void WriteUnsignedExpGolomb(ulong value)
 		{
 			value += 1ul;
@@ -325,7 +299,6 @@ namespace Dorvirel.AvcCorrector
 			WriteLongBits((long)value, leadingZeros + 1);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void WriteSignedExpGolomb(long value)
 		{
 			// Maps signed to unsigned values: 0→0, 1→1, -1→2, 2→3.
@@ -342,7 +315,6 @@ namespace Dorvirel.AvcCorrector
 		/// <summary>
 		/// Writes a single 1 bit, then pads the rest of the byte with zeros.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void WriteStopBit()
 		{
 			WriteLongBits(1L, 1);
