@@ -36,10 +36,10 @@ namespace BDEditor.Tests
         [Fact]
         public void StreamFilesOfAFolderBecomeTypedAssets()
         {
-            Assert.Equal(new[] { ElementType.AudioPriIndep, ElementType.IXRARIXIndep, ElementType.VideoMuxed, ElementType.PESIndep, ElementType.VideoIndep },
+            Assert.Equal(new[] { ElementType.AudioPriIndep, ElementType.IGIndep, ElementType.VideoMuxed, ElementType.PESIndep, ElementType.VideoIndep },
                 editor.Project.Assets.Select(a => a.Type).ToArray());
             Assert.IsType<AudioFile>(Asset("audio.ac3"));
-            Assert.IsType<IXRARIXFile>(Asset("menu.ies"));
+            Assert.IsType<IGFile>(Asset("menu.ies"));
             Assert.IsType<LangFile>(Asset("subs.sup"));
             Assert.Equal(10, Asset("movie.m2ts").FileSize);
             Assert.Equal(new[] { "audio.ac3", "menu.ies", "movie.m2ts", "subs.sup", "video.h264" }, SampleProject.Texts(editor.treeAssets.Nodes));

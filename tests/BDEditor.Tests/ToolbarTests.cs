@@ -46,8 +46,8 @@ namespace BDEditor.Tests
         [Fact]
         public void SaveKeepsTheProjectUnderItsNameAndItOpensAgain()
         {
-            editor.toolStripButton28_Click_1(null, none, editor.schemaPanel);
-            editor.toolStripButton26_Click(null, false);
+            editor.addTitleButton_Click(null, none, editor.schemaPanel);
+            editor.saveButton_Click(null, false);
             Assert.False(editor.Changed);
             editor.OpenProject(editor.FileName);
             Assert.Equal(2, editor.Project.Titles.Count);
@@ -57,18 +57,18 @@ namespace BDEditor.Tests
         [Fact]
         public void TitlesPlaylistsAndBDJObjectsAreAdded()
         {
-            editor.toolStripButton28_Click_1(null, none, editor.schemaPanel);
+            editor.addTitleButton_Click(null, none, editor.schemaPanel);
             var title = editor.Project.Titles[1];
             UndoRedo(() => Assert.Equal("Title 2", title.Panel.Text), () => Assert.Single(editor.Project.Titles));
 
-            editor.toolStripButton39_Click(null, none);
+            editor.addPlayListButton_Click(null, none);
             UndoRedo(() => Assert.Equal(2, editor.Project.PlayLists[1].PlayListID), () => Assert.Single(editor.Project.PlayLists));
 
-            editor.toolStripButton43_Click(null, none);
+            editor.addBDJObjectButton_Click(null, none);
             var javaObject = editor.Project.JavaObjects[1];
             UndoRedo(() => Assert.Equal("00001.bdjo", javaObject.FileName), () => Assert.Single(editor.Project.JavaObjects));
             editor.Select(javaObject);
-            editor.toolStripButton44_Click(null, none);
+            editor.deleteBDJObjectButton_Click(null, none);
             UndoRedo(() => Assert.Single(editor.Project.JavaObjects), () => Assert.Same(javaObject, editor.Project.JavaObjects[1]));
         }
 
@@ -78,15 +78,15 @@ namespace BDEditor.Tests
             var clip = editor.Project.Clips[0];
             clip.Streams.Add(new BDEditor.Project.Clips.ClipStream { FileName = "audio.ac3" });
             editor.Select(clip.Streams[0]);
-            editor.toolStripButton41_Click(null, none);
+            editor.removeAssetButton_Click(null, none);
             UndoRedo(() => Assert.Equal("audio.ac3", clip.Streams.Single().FileName), () => Assert.Equal(2, clip.Streams.Count));
 
             editor.Select(clip);
-            editor.toolStripButton42_Click(null, none);
+            editor.emptyClipButton_Click(null, none);
             UndoRedo(() => Assert.Empty(editor.treeClips.Nodes[0].Nodes), () => Assert.Single(clip.Streams));
 
             editor.Select(clip);
-            editor.toolStripButton40_Click(null, none);
+            editor.deleteClipButton_Click(null, none);
             UndoRedo(() => Assert.Empty(editor.treeClips.Nodes), () => Assert.Same(clip, editor.Project.Clips.Single()));
         }
 
@@ -95,17 +95,17 @@ namespace BDEditor.Tests
         {
             var jar = editor.Project.Jars[0];
             editor.Select(jar);
-            editor.toolStripButton45_Click(null, none);
+            editor.deleteJarButton_Click(null, none);
             UndoRedo(() => Assert.Empty(editor.Project.Jars), () => Assert.Same(jar, editor.Project.Jars.Single()));
 
             editor.Project.JavaFiles.Add(new JavaFile { FileName = "Other.java", Folder = "src" });
             editor.MetaToTree();
             editor.Select(editor.Project.JavaFiles[0]);
-            editor.toolStripButton46_Click(null, none);
+            editor.deleteJavaFileButton_Click(null, none);
             UndoRedo(() => Assert.Equal("Other.java", editor.Project.JavaFiles.Single().FileName), () => Assert.Equal(2, editor.Project.JavaFiles.Count));
 
             editor.treeView1.SelectedNode = editor.treeView1.Nodes.Cast<TreeNode>().Single(n => n.Text == "src");
-            editor.toolStripButton47_Click(null, none);
+            editor.deleteJavaFolderButton_Click(null, none);
             Assert.Empty(editor.Project.JavaFiles);
             Assert.Equal(2, editor.treeView1.Nodes.Count);
             editor.Undo();
@@ -120,7 +120,7 @@ namespace BDEditor.Tests
         {
             editor.m_lstMOList.SelectedIndex = 0;
             editor.syntaxHighlightingTextBox1.Text = "Nop";
-            editor.toolStripButton48_Click(null, none);
+            editor.applyCommandsButton_Click(null, none);
             UndoRedo(() => Assert.Equal("Nop", editor.Project.MovieObjects[0].Commands), () => Assert.Equal("PlayPL 1", editor.Project.MovieObjects[0].Commands));
             Assert.Equal("Compile commands", editor.UndoText);
         }

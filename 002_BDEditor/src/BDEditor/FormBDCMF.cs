@@ -52,10 +52,10 @@ namespace BDEditor
             this.comboBox_region.SelectedIndex = 7;
         }
 
-        private void InitFrom(object sender, EventArgs e)
+        private void browserBtnInput_Click(object sender, EventArgs e)
         {
             // The single-file check box decides whether the input is one file or a whole
-            // directory. The label text is kept in step by OnSFANDisplayChange.
+            // directory. The label text is kept in step by checkBox_isSingle_CheckedChanged.
             if (this.checkBox_isSingle.Checked)
             {
                 OpenFileDialog dialog = new OpenFileDialog {
@@ -79,7 +79,7 @@ namespace BDEditor
             }
         }
 
-        private void InitTo(object sender, EventArgs e)
+        private void browserBtn_Click(object sender, EventArgs e)
         {
             // The folder browser starts in the application directory and does not reuse the
             // current export path.
@@ -92,7 +92,7 @@ namespace BDEditor
             }
         }
 
-        private void OnSFANDisplayChange(object sender, EventArgs e)
+        private void checkBox_isSingle_CheckedChanged(object sender, EventArgs e)
         {
             if (this.checkBox_isSingle.Checked)
             {
@@ -165,7 +165,7 @@ namespace BDEditor
             this.browserBtn.TabIndex = 5;
             this.browserBtn.Text = "...";
             this.browserBtn.UseVisualStyleBackColor = true;
-            this.browserBtn.Click += new EventHandler(this.InitTo);
+            this.browserBtn.Click += new EventHandler(this.browserBtn_Click);
             this.textBox_export.Location = new Point(0xad, 0x52);
             this.textBox_export.Name = "textBox_export";
             this.textBox_export.Size = new Size(0x185, 20);
@@ -176,7 +176,7 @@ namespace BDEditor
             this.browserBtnInput.TabIndex = 3;
             this.browserBtnInput.Text = "...";
             this.browserBtnInput.UseVisualStyleBackColor = true;
-            this.browserBtnInput.Click += new EventHandler(this.InitFrom);
+            this.browserBtnInput.Click += new EventHandler(this.browserBtnInput_Click);
             this.textBox_import.Location = new Point(0xad, 0x18);
             this.textBox_import.Name = "textBox_import";
             this.textBox_import.Size = new Size(0x185, 20);
@@ -326,7 +326,7 @@ namespace BDEditor
             this.checkBox_isSingle.TabIndex = 6;
             this.checkBox_isSingle.Text = "Single file mode";
             this.checkBox_isSingle.UseVisualStyleBackColor = true;
-            this.checkBox_isSingle.CheckedChanged += new EventHandler(this.OnSFANDisplayChange);
+            this.checkBox_isSingle.CheckedChanged += new EventHandler(this.checkBox_isSingle_CheckedChanged);
             base.AcceptButton = this.button_ok;
             base.AutoScaleDimensions = new SizeF(6f, 13f);
             base.AutoScaleMode = AutoScaleMode.Font;

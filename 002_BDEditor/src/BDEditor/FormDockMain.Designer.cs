@@ -10,13 +10,13 @@ namespace BDEditor
 {
     public partial class FormDockMain
     {
-        readonly mainForm SlaEJWNZHL = new mainForm();
-        Panel tm0nsI7PWJ;
-        ToolStripStatusLabel eg;
-        SandDockManager wSRE3D6B4f;
-        Panel o3jnrRENkF;
-        TreeView khc2NO8g37;
-        TreeView LadneEsiyX;
+        readonly mainForm editor = new mainForm();
+        Panel schemaPanel;
+        ToolStripStatusLabel statusLabel;
+        SandDockManager dockManager;
+        Panel dockPanel;
+        TreeView windowsTree;
+        TreeView assetsTree;
         MenuStrip menuStrip;
         ToolStrip toolStrip;
         StatusStrip statusStrip;
@@ -25,20 +25,20 @@ namespace BDEditor
         /// <summary>
         /// The layout taken when the window is first shown; resetLayout_Click puts it back.
         /// </summary>
-        string dpfEKcpW57;
+        string initialLayout;
 
-        DockControl CC2Eq74Xy3, wXv0TJEfGL, CyoESZeD7q, CvsEri8hsy, awTEAhQVke, cr, lXYEs8CPMQ,
-            ggtEN8P2i6, EYAEBs1XNT, cs, QKbEpj9qHv, NEHEv8cnyG, WyFncMjydu;
+        DockControl schemaWindow, clipEditorWindow, playListsWindow, commandsWindow, assetsWindow, clipsWindow, titlesWindow,
+            movieObjectsWindow, propertiesWindow, javaWindow, logWindow, historyWindow, windowsWindow;
 
-        Point h8XExiJqdE, cp, DcXEjC3XLy;
-        Size QCUETSvp3j, qNJEmTek8g, ssEEGLWT2q;
+        Point dockPanelLocation, schemaLocation, clipEditorLocation;
+        Size dockPanelSize, schemaSize, clipEditorSize;
 
         /// <summary>
         /// The bounds storeLayoutBounds keeps: the dock area's, then the two documents'.
         /// </summary>
-        Rectangle[] Ka1Etk7SjM
+        Rectangle[] layoutBounds
         {
-            get { return new[] { new Rectangle(h8XExiJqdE, QCUETSvp3j), new Rectangle(cp, qNJEmTek8g), new Rectangle(DcXEjC3XLy, ssEEGLWT2q) }; }
+            get { return new[] { new Rectangle(dockPanelLocation, dockPanelSize), new Rectangle(schemaLocation, schemaSize), new Rectangle(clipEditorLocation, clipEditorSize) }; }
         }
 
         /// <summary>
@@ -54,17 +54,17 @@ namespace BDEditor
 
         public mainForm Editor
         {
-            get { return SlaEJWNZHL; }
+            get { return editor; }
         }
 
         public SandDockManager DockManager
         {
-            get { return wSRE3D6B4f; }
+            get { return dockManager; }
         }
 
         public TreeView WindowsTree
         {
-            get { return khc2NO8g37; }
+            get { return windowsTree; }
         }
 
         void InitializeComponent()
@@ -74,35 +74,35 @@ namespace BDEditor
             ClientSize = new Size(1200, 800);
             StartPosition = FormStartPosition.CenterScreen;
 
-            tm0nsI7PWJ = SlaEJWNZHL.schemaPanel;
-            LadneEsiyX = SlaEJWNZHL.treeAssets;
-            khc2NO8g37 = new TreeView { Dock = DockStyle.Fill, HideSelection = false };
-            o3jnrRENkF = new Panel { Dock = DockStyle.Fill };
-            wSRE3D6B4f = new SandDockManager(o3jnrRENkF);
+            schemaPanel = editor.schemaPanel;
+            assetsTree = editor.treeAssets;
+            windowsTree = new TreeView { Dock = DockStyle.Fill, HideSelection = false };
+            dockPanel = new Panel { Dock = DockStyle.Fill };
+            dockManager = new SandDockManager(dockPanel);
 
-            CC2Eq74Xy3 = Window(DockArea.Document, "2b5e0f3c-2d1a-4c71-9f4e-01a000000001", "Schema", tm0nsI7PWJ);
-            wXv0TJEfGL = Window(DockArea.Document, "2b5e0f3c-2d1a-4c71-9f4e-01a000000002", "Clip editor", SlaEJWNZHL.clipEditor);
-            awTEAhQVke = Window(DockArea.Left, "2b5e0f3c-2d1a-4c71-9f4e-01a000000003", "Assets", LadneEsiyX);
-            cr = Window(DockArea.Left, "2b5e0f3c-2d1a-4c71-9f4e-01a000000004", "Clips", SlaEJWNZHL.treeClips);
-            CyoESZeD7q = Window(DockArea.Left, "2b5e0f3c-2d1a-4c71-9f4e-01a000000005", "Playlists", SlaEJWNZHL.treePlayLists);
-            lXYEs8CPMQ = Window(DockArea.Left, "2b5e0f3c-2d1a-4c71-9f4e-01a000000006", "Titles", SlaEJWNZHL.treeTitles);
-            cs = Window(DockArea.Left, "2b5e0f3c-2d1a-4c71-9f4e-01a000000007", "Java", SlaEJWNZHL.treeView1);
-            ggtEN8P2i6 = Window(DockArea.Right, "2b5e0f3c-2d1a-4c71-9f4e-01a000000008", "Movie objects", SlaEJWNZHL.m_lstMOList);
-            CvsEri8hsy = Window(DockArea.Right, "2b5e0f3c-2d1a-4c71-9f4e-01a000000009", "Commands", SlaEJWNZHL.syntaxHighlightingTextBox1);
-            EYAEBs1XNT = Window(DockArea.Right, "2b5e0f3c-2d1a-4c71-9f4e-01a00000000a", "Properties", SlaEJWNZHL.propertyGrid1);
-            QKbEpj9qHv = Window(DockArea.Bottom, "2b5e0f3c-2d1a-4c71-9f4e-01a00000000b", "Log", SlaEJWNZHL.logView);
-            NEHEv8cnyG = Window(DockArea.Bottom, "2b5e0f3c-2d1a-4c71-9f4e-01a00000000c", "History", SlaEJWNZHL.historyList);
-            WyFncMjydu = Window(DockArea.Bottom, "2b5e0f3c-2d1a-4c71-9f4e-01a00000000d", "Windows", khc2NO8g37);
-            foreach (DockControl window in wSRE3D6B4f.Windows)
+            schemaWindow = Window(DockArea.Document, "2b5e0f3c-2d1a-4c71-9f4e-01a000000001", "Schema", schemaPanel);
+            clipEditorWindow = Window(DockArea.Document, "2b5e0f3c-2d1a-4c71-9f4e-01a000000002", "Clip editor", editor.clipEditor);
+            assetsWindow = Window(DockArea.Left, "2b5e0f3c-2d1a-4c71-9f4e-01a000000003", "Assets", assetsTree);
+            clipsWindow = Window(DockArea.Left, "2b5e0f3c-2d1a-4c71-9f4e-01a000000004", "Clips", editor.treeClips);
+            playListsWindow = Window(DockArea.Left, "2b5e0f3c-2d1a-4c71-9f4e-01a000000005", "Playlists", editor.treePlayLists);
+            titlesWindow = Window(DockArea.Left, "2b5e0f3c-2d1a-4c71-9f4e-01a000000006", "Titles", editor.treeTitles);
+            javaWindow = Window(DockArea.Left, "2b5e0f3c-2d1a-4c71-9f4e-01a000000007", "Java", editor.treeView1);
+            movieObjectsWindow = Window(DockArea.Right, "2b5e0f3c-2d1a-4c71-9f4e-01a000000008", "Movie objects", editor.m_lstMOList);
+            commandsWindow = Window(DockArea.Right, "2b5e0f3c-2d1a-4c71-9f4e-01a000000009", "Commands", editor.syntaxHighlightingTextBox1);
+            propertiesWindow = Window(DockArea.Right, "2b5e0f3c-2d1a-4c71-9f4e-01a00000000a", "Properties", editor.propertyGrid1);
+            logWindow = Window(DockArea.Bottom, "2b5e0f3c-2d1a-4c71-9f4e-01a00000000b", "Log", editor.logView);
+            historyWindow = Window(DockArea.Bottom, "2b5e0f3c-2d1a-4c71-9f4e-01a00000000c", "History", editor.historyList);
+            windowsWindow = Window(DockArea.Bottom, "2b5e0f3c-2d1a-4c71-9f4e-01a00000000d", "Windows", windowsTree);
+            foreach (DockControl window in dockManager.Windows)
             {
                 string area = window.Area.ToString();
-                (khc2NO8g37.Nodes[area] ?? khc2NO8g37.Nodes.Add(area, area)).Nodes.Add(new TreeNode(window.Text) { Tag = window.Guid.ToString() });
+                (windowsTree.Nodes[area] ?? windowsTree.Nodes.Add(area, area)).Nodes.Add(new TreeNode(window.Text) { Tag = window.Guid.ToString() });
                 window.Open(WindowOpenMethod.OnScreen);
             }
-            khc2NO8g37.ExpandAll();
+            windowsTree.ExpandAll();
             foreach (DockArea area in Enum.GetValues(typeof(DockArea)))
-                if (wSRE3D6B4f.Tabs(area).TabCount > 0)
-                    wSRE3D6B4f.Tabs(area).SelectedIndex = 0;
+                if (dockManager.Tabs(area).TabCount > 0)
+                    dockManager.Tabs(area).SelectedIndex = 0;
 
             menuStrip = new MenuStrip();
             menuStrip.Items.Add(DropDown("&File",
@@ -147,24 +147,24 @@ namespace BDEditor
                 Item("Zoom &in", zoomIn_Click),
                 Item("Zoom &out", zoomOut_Click)));
             menuStrip.Items.Add(DropDown("&Windows",
-                Item("&Schema", showFirstDocument_Click, false),
-                Item("&Clip editor", showSecondDocument_Click, false),
-                Item("&Assets", showDockWindow1_Click, false),
-                Item("C&lips", showDockWindow2_Click, false),
+                Item("&Schema", showSchemaWindow_Click, false),
+                Item("&Clip editor", showClipEditorWindow_Click, false),
+                Item("&Assets", showAssetsWindow_Click, false),
+                Item("C&lips", showClipsWindow_Click, false),
                 Item("&Playlists", showPlayListWindow_Click, false),
-                Item("&Titles", showDockWindow3_Click, false),
-                Item("&Java", showDockWindow6_Click, false),
-                Item("&Movie objects", showDockWindow4_Click, false),
+                Item("&Titles", showTitlesWindow_Click, false),
+                Item("&Java", showJavaWindow_Click, false),
+                Item("&Movie objects", showMovieObjectsWindow_Click, false),
                 Item("C&ommands", showCommandsWindow_Click, false),
-                Item("P&roperties", showDockWindow5_Click, false),
-                Item("Lo&g", showDockWindow7_Click, false),
-                Item("&History", showDockWindow8_Click, false),
-                Item("&Windows", showDockWindow9_Click, false),
+                Item("P&roperties", showPropertiesWindow_Click, false),
+                Item("Lo&g", showLogWindow_Click, false),
+                Item("&History", showHistoryWindow_Click, false),
+                Item("&Windows", showWindowsWindow_Click, false),
                 new ToolStripSeparator(),
                 Item("R&eset layout", resetLayout_Click, false),
                 Item("Re&fresh trees", refreshTrees_Click, false),
                 Item("Collapse windows tr&ee", collapseAll_Click, false)));
-            menuStrip.MenuActivate += emptyHandler1;
+            menuStrip.MenuActivate += menuStrip_MenuActivate;
 
             toolStrip = new ToolStrip { LayoutStyle = ToolStripLayoutStyle.Flow };
             toolStrip.Items.Add(Button("Add movie object", addMovieObjectButton_Click));
@@ -172,92 +172,92 @@ namespace BDEditor
             toolStrip.Items.Add(new ToolStripSeparator());
             var steps = new[]
             {
-                Step("Save", "Save the project under its name", toolStripButton26_Click),
-                Step("Save as", "Save the project under a new name", toolStripButton27_Click_1),
-                Step("Add title", "Add a title to the index and the schema", toolStripButton28_Click_1),
-                undoButton = Step("Undo", "Undo", toolStripButton37_Click),
-                redoButton = Step("Redo", "Redo", toolStripButton38_Click),
-                Step("Add playlist", "Add an empty playlist", toolStripButton39_Click),
-                Step("Delete clip", "Delete the selected clip", toolStripButton40_Click),
-                Step("Remove asset", "Remove the selected stream from its clip", toolStripButton41_Click),
-                Step("Empty clip", "Remove every stream of the selected clip", toolStripButton42_Click),
-                Step("Add BD-J object", "Add a BD-J object", toolStripButton43_Click),
-                Step("Delete BD-J object", "Delete the selected BD-J object", toolStripButton44_Click),
-                Step("Delete jar", "Delete the selected jar", toolStripButton45_Click),
-                Step("Delete Java file", "Delete the selected Java file", toolStripButton46_Click),
-                Step("Delete Java folder", "Delete the selected Java folder and its files", toolStripButton47_Click),
-                Step("Apply commands", "Keep the commands editor's text as the movie object's commands", toolStripButton48_Click)
+                Step("Save", "Save the project under its name", saveButton_Click),
+                Step("Save as", "Save the project under a new name", saveAsButton_Click),
+                Step("Add title", "Add a title to the index and the schema", addTitleButton_Click),
+                undoButton = Step("Undo", "Undo", undoButton_Click),
+                redoButton = Step("Redo", "Redo", redoButton_Click),
+                Step("Add playlist", "Add an empty playlist", addPlayListButton_Click),
+                Step("Delete clip", "Delete the selected clip", deleteClipButton_Click),
+                Step("Remove asset", "Remove the selected stream from its clip", removeAssetButton_Click),
+                Step("Empty clip", "Remove every stream of the selected clip", emptyClipButton_Click),
+                Step("Add BD-J object", "Add a BD-J object", addBDJObjectButton_Click),
+                Step("Delete BD-J object", "Delete the selected BD-J object", deleteBDJObjectButton_Click),
+                Step("Delete jar", "Delete the selected jar", deleteJarButton_Click),
+                Step("Delete Java file", "Delete the selected Java file", deleteJavaFileButton_Click),
+                Step("Delete Java folder", "Delete the selected Java folder and its files", deleteJavaFolderButton_Click),
+                Step("Apply commands", "Keep the commands editor's text as the movie object's commands", applyCommandsButton_Click)
             };
             toolStrip.Items.AddRange(steps);
             editItems.Remove(undoButton);
             editItems.Remove(redoButton);
-            SlaEJWNZHL.HistoryChanged += (s, e) =>
+            editor.HistoryChanged += (s, e) =>
             {
-                undoButton.Enabled = SlaEJWNZHL.CanUndo;
-                undoButton.ToolTipText = "Undo " + SlaEJWNZHL.UndoText;
-                redoButton.Enabled = SlaEJWNZHL.CanRedo;
-                redoButton.ToolTipText = "Redo " + SlaEJWNZHL.RedoText;
+                undoButton.Enabled = editor.CanUndo;
+                undoButton.ToolTipText = "Undo " + editor.UndoText;
+                redoButton.Enabled = editor.CanRedo;
+                redoButton.ToolTipText = "Redo " + editor.RedoText;
             };
             undoButton.Enabled = redoButton.Enabled = false;
-            toolStrip.ItemClicked += (s, e) => emptyHandler2(s, e);
+            toolStrip.ItemClicked += toolStrip_ItemClicked;
 
-            eg = new ToolStripStatusLabel("No project");
+            statusLabel = new ToolStripStatusLabel("No project");
             statusStrip = new StatusStrip();
-            statusStrip.Items.Add(eg);
+            statusStrip.Items.Add(statusLabel);
 
-            SlaEJWNZHL.SchemaMenus[ElementType.Title] = SchemaMenu(
+            editor.SchemaMenus[ElementType.Title] = SchemaMenu(
                 Item("&Delete title", deleteTitleBDSchema_Click),
                 Item("&Change attached movie object...", changeAttachedMOBDSchemaTitle_Click),
                 Item("Add &movie object to title...", addMOtoTitleBDSchema_Click),
                 Item("&Align titles", alignTitleBDSchema_Click));
-            SlaEJWNZHL.SchemaMenus[ElementType.MovieObject] = SchemaMenu(
+            editor.SchemaMenus[ElementType.MovieObject] = SchemaMenu(
                 Item("&Add movie object", addMovieObjectBDSchema_Click),
                 Item("&Delete movie object", deleteMovieObjectBDSchema_Click),
                 Item("&Change attached playlist...", changeAttachedPLBDSchemaMovieObject_Click),
                 Item("Create and attach &playlist", createAndAttachPLForMovieObject_Click),
                 Item("&Go to commands", goToCommandsMO_Click),
                 Item("A&lign movie objects", alignMovieObjectBDSchema_Click));
-            SlaEJWNZHL.SchemaMenus[ElementType.PlayList] = SchemaMenu(
+            editor.SchemaMenus[ElementType.PlayList] = SchemaMenu(
                 Item("&Delete playlist", deletePlayListBDSchema_Click),
                 Item("Add &play item...", addPlayItemToPlayListBDSchema_Click),
                 Item("Add &sub path", addSubPathBDSchema_Click),
                 Item("&Align playlists", alignPlayListBDSchema_Click));
-            SlaEJWNZHL.SchemaMenus[ElementType.PlayItem] = SchemaMenu(
+            editor.SchemaMenus[ElementType.PlayItem] = SchemaMenu(
                 Item("Add play item &after this...", addPlayItemInPlayItemBDSchema_Click),
                 Item("&Delete play item", deletePlayItemFromPlayListBDSchema_Click),
                 Item("&Change clip...", changeClipAtPlayItemBDSchema_Click));
-            SlaEJWNZHL.SchemaMenus[ElementType.SubPath] = SchemaMenu(
+            editor.SchemaMenus[ElementType.SubPath] = SchemaMenu(
                 Item("&Delete sub path", deleteSubPathFromPlayListBDSchema_Click),
                 Item("Add sub play &item...", addSubPlayItemToSubPathBDSchema_Click),
                 Item("&Align sub paths", alignSubPathBDSchema_Click));
-            SlaEJWNZHL.SchemaMenus[ElementType.SubPlayItem] = SchemaMenu(
+            editor.SchemaMenus[ElementType.SubPlayItem] = SchemaMenu(
                 Item("Add sub play &item...", addSubPlayItemBDSchema_Click),
                 Item("&Delete sub play item", deleteSubPlayItemBDSchema_Click));
-            tm0nsI7PWJ.ContextMenuStrip = SchemaMenu(Item("&Align structure", alignStructureBDSchema_Click));
+            schemaPanel.ContextMenuStrip = SchemaMenu(Item("&Align structure", alignStructureBDSchema_Click));
 
-            SlaEJWNZHL.m_lstMOList.SelectedIndexChanged += m_lstMOList_SelectedIndexChanged;
-            SlaEJWNZHL.propertyGrid1.PropertyValueChanged += propertyGrid1_PropertyValueChanged;
-            khc2NO8g37.AfterSelect += windowsTree_AfterSelect;
+            editor.m_lstMOList.SelectedIndexChanged += m_lstMOList_SelectedIndexChanged;
+            editor.propertyGrid1.PropertyValueChanged += propertyGrid1_PropertyValueChanged;
+            windowsTree.AfterSelect += windowsTree_AfterSelect;
             FormClosing += FormDockMain_FormClosing;
             Shown += (s, e) =>
             {
                 storeLayoutBounds(s, e);
-                dpfEKcpW57 = wSRE3D6B4f.GetLayout();
+                initialLayout = dockManager.GetLayout();
             };
 
-            Controls.Add(o3jnrRENkF);
+            Controls.Add(dockPanel);
             Controls.Add(statusStrip);
             Controls.Add(toolStrip);
             Controls.Add(menuStrip);
             MainMenuStrip = menuStrip;
-            dpfEKcpW57 = wSRE3D6B4f.GetLayout();
+            initialLayout = dockManager.GetLayout();
             ResumeLayout(false);
             PerformLayout();
         }
 
         DockControl Window(DockArea area, string guid, string text, Control view)
         {
-            var window = new DockControl(wSRE3D6B4f, area, new Guid(guid), text);
+            var window = new DockControl(dockManager, area, new Guid(guid), text);
             view.Dock = DockStyle.Fill;
             window.Controls.Add(view);
             return window;
@@ -310,7 +310,7 @@ namespace BDEditor
         /// </summary>
         void AssignFormLocation()
         {
-            SlaEJWNZHL.Owner = this;
+            editor.Owner = this;
         }
 
         /// <summary>
@@ -320,14 +320,14 @@ namespace BDEditor
         {
             foreach (var item in editItems)
                 item.Enabled = enabled;
-            foreach (var menu in SlaEJWNZHL.SchemaMenus.Values.Concat(new[] { tm0nsI7PWJ.ContextMenuStrip }))
+            foreach (var menu in editor.SchemaMenus.Values.Concat(new[] { schemaPanel.ContextMenuStrip }))
                 menu.Enabled = enabled;
         }
 
         /// <summary>
         /// Puts the documents back to the bounds kept when the window was first shown.
         /// </summary>
-        void uchlcKXEy()
+        void resetDocumentBounds()
         {
             restoreDocumentBounds(this, EventArgs.Empty);
         }

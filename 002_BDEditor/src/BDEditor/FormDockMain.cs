@@ -10,112 +10,112 @@ namespace BDEditor
     {
         void changeAttachedObjectForTopMenuToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.changeAttachedObjectForTopMenuToolStripMenuItem_Click(sender, e, tm0nsI7PWJ);
+            editor.changeAttachedObjectForTopMenuToolStripMenuItem_Click(sender, e, schemaPanel);
         }
 
         void toolStripButton50_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton50_Click(sender, e);
+            editor.toolStripButton50_Click(sender, e);
         }
 
         void toolStripButton51_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton51_Click(sender, e);
+            editor.toolStripButton51_Click(sender, e);
         }
 
         void toolStripButton52_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton52_Click(sender, e);
+            editor.toolStripButton52_Click(sender, e);
         }
 
         void toolStripButton53_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton53_Click(sender, e);
+            editor.toolStripButton53_Click(sender, e);
         }
 
         void toolStripButton54_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton54_Click(sender, e);
+            editor.toolStripButton54_Click(sender, e);
         }
 
         void toolStripButton55_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton55_Click(sender, e);
+            editor.toolStripButton55_Click(sender, e);
         }
 
         void toolStripButton56_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton56_Click(sender, e);
+            editor.toolStripButton56_Click(sender, e);
         }
 
         void toolStripButton57_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton57_Click(sender, e);
+            editor.toolStripButton57_Click(sender, e);
         }
 
         void toolStripButton58_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton58_Click(sender, e);
+            editor.toolStripButton58_Click(sender, e);
         }
 
         void toolStripButton59_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton59_Click(sender, e);
+            editor.toolStripButton59_Click(sender, e);
         }
 
-        void toolStripButton39_Click(object sender, EventArgs e)
+        void addPlayListButton_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton39_Click(sender, e);
+            editor.addPlayListButton_Click(sender, e);
         }
 
-        void toolStripButton41_Click(object sender, EventArgs e)
+        void removeAssetButton_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton41_Click(sender, e);
+            editor.removeAssetButton_Click(sender, e);
         }
 
-        void toolStripButton42_Click(object sender, EventArgs e)
+        void emptyClipButton_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton42_Click(sender, e);
+            editor.emptyClipButton_Click(sender, e);
         }
 
-        void toolStripButton43_Click(object sender, EventArgs e)
+        void addBDJObjectButton_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton43_Click(sender, e);
+            editor.addBDJObjectButton_Click(sender, e);
         }
 
-        void toolStripButton44_Click(object sender, EventArgs e)
+        void deleteBDJObjectButton_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton44_Click(sender, e);
+            editor.deleteBDJObjectButton_Click(sender, e);
         }
 
-        void toolStripButton45_Click(object sender, EventArgs e)
+        void deleteJarButton_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton45_Click(sender, e);
+            editor.deleteJarButton_Click(sender, e);
         }
 
-        void toolStripButton46_Click(object sender, EventArgs e)
+        void deleteJavaFileButton_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton46_Click(sender, e);
+            editor.deleteJavaFileButton_Click(sender, e);
         }
 
-        void toolStripButton47_Click(object sender, EventArgs e)
+        void deleteJavaFolderButton_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton47_Click(sender, e);
+            editor.deleteJavaFolderButton_Click(sender, e);
         }
 
-        void toolStripButton48_Click(object sender, EventArgs e)
+        void applyCommandsButton_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton48_Click(sender, e);
+            editor.applyCommandsButton_Click(sender, e);
         }
 
         void toolStripButton49_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton49_Click(sender, e);
+            editor.toolStripButton49_Click(sender, e);
         }
 
         void m_lstMOList_SelectedIndexChanged(object sender, EventArgs e)
         {
-            SlaEJWNZHL.m_lstMOList_SelectedIndexChanged(sender, e);
+            editor.m_lstMOList_SelectedIndexChanged(sender, e);
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace BDEditor
         /// </summary>
         void AddMovieObject_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.AddMovieObject_Click(sender, e, tm0nsI7PWJ);
+            editor.AddMovieObject_Click(sender, e, schemaPanel);
         }
 
         /// <summary>
@@ -134,123 +134,123 @@ namespace BDEditor
         /// </summary>
         void DeleteMovieObject_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.DeleteSelectedMovieObject(tm0nsI7PWJ);
+            editor.DeleteSelectedMovieObject(schemaPanel);
         }
 
         void attachPlayListOrPlayItemToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.attachPlayListOrPlayItemToolStripMenuItem_Click(sender, e);
+            editor.attachPlayListOrPlayItemToolStripMenuItem_Click(sender, e);
         }
 
         void propertyGrid1_PropertyValueChanged(object sender, PropertyValueChangedEventArgs e)
         {
-            SlaEJWNZHL.propertyGrid1_PropertyValueChanged(sender, e);
+            editor.propertyGrid1_PropertyValueChanged(sender, e);
         }
 
         /// <summary>
         /// Unlike the neighbouring forwards, this one passes false in place of the event args.
         /// </summary>
-        void toolStripButton26_Click(object sender, EventArgs e)
+        void saveButton_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton26_Click(sender, false);
+            editor.saveButton_Click(sender, false);
         }
 
-        void toolStripButton27_Click_1(object sender, EventArgs e)
+        void saveAsButton_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton27_Click_1(sender, e);
+            editor.saveAsButton_Click(sender, e);
         }
 
-        void toolStripButton28_Click_1(object sender, EventArgs e)
+        void addTitleButton_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton28_Click_1(sender, e, tm0nsI7PWJ);
+            editor.addTitleButton_Click(sender, e, schemaPanel);
         }
 
-        void toolStripButton37_Click(object sender, EventArgs e)
+        void undoButton_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton37_Click(sender, e);
+            editor.undoButton_Click(sender, e);
         }
 
-        void toolStripButton38_Click(object sender, EventArgs e)
+        void redoButton_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton38_Click(sender, e);
+            editor.redoButton_Click(sender, e);
         }
 
         void addFolderToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.addFolderToolStripMenuItem_Click(sender, e);
+            editor.addFolderToolStripMenuItem_Click(sender, e);
         }
 
         void addFileToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.addFileToolStripMenuItem_Click(sender, e);
+            editor.addFileToolStripMenuItem_Click(sender, e);
         }
 
-        void toolStripButton40_Click(object sender, EventArgs e)
+        void deleteClipButton_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.toolStripButton40_Click(sender, e);
+            editor.deleteClipButton_Click(sender, e);
         }
 
         /// <summary>
         /// The show… handlers bring a panel back and activate it even when the user has closed it.
         /// </summary>
-        void showFirstDocument_Click(object sender, EventArgs e)
+        void showSchemaWindow_Click(object sender, EventArgs e)
         {
-            CC2Eq74Xy3.Open(WindowOpenMethod.OnScreenActivate);
+            schemaWindow.Open(WindowOpenMethod.OnScreenActivate);
         }
 
-        void showSecondDocument_Click(object sender, EventArgs e)
+        void showClipEditorWindow_Click(object sender, EventArgs e)
         {
-            wXv0TJEfGL.Open(WindowOpenMethod.OnScreenActivate);
+            clipEditorWindow.Open(WindowOpenMethod.OnScreenActivate);
         }
 
-        void showDockWindow1_Click(object sender, EventArgs e)
+        void showAssetsWindow_Click(object sender, EventArgs e)
         {
-            awTEAhQVke.Open(WindowOpenMethod.OnScreenActivate);
+            assetsWindow.Open(WindowOpenMethod.OnScreenActivate);
         }
 
-        void showDockWindow2_Click(object sender, EventArgs e)
+        void showClipsWindow_Click(object sender, EventArgs e)
         {
-            cr.Open(WindowOpenMethod.OnScreenActivate);
+            clipsWindow.Open(WindowOpenMethod.OnScreenActivate);
         }
 
         void showPlayListWindow_Click(object sender, EventArgs e)
         {
-            CyoESZeD7q.Open(WindowOpenMethod.OnScreenActivate);
+            playListsWindow.Open(WindowOpenMethod.OnScreenActivate);
         }
 
-        void showDockWindow3_Click(object sender, EventArgs e)
+        void showTitlesWindow_Click(object sender, EventArgs e)
         {
-            lXYEs8CPMQ.Open(WindowOpenMethod.OnScreenActivate);
+            titlesWindow.Open(WindowOpenMethod.OnScreenActivate);
         }
 
-        void showDockWindow4_Click(object sender, EventArgs e)
+        void showMovieObjectsWindow_Click(object sender, EventArgs e)
         {
-            ggtEN8P2i6.Open(WindowOpenMethod.OnScreenActivate);
+            movieObjectsWindow.Open(WindowOpenMethod.OnScreenActivate);
         }
 
         void showCommandsWindow_Click(object sender, EventArgs e)
         {
-            CvsEri8hsy.Open(WindowOpenMethod.OnScreenActivate);
+            commandsWindow.Open(WindowOpenMethod.OnScreenActivate);
         }
 
-        void showDockWindow5_Click(object sender, EventArgs e)
+        void showPropertiesWindow_Click(object sender, EventArgs e)
         {
-            EYAEBs1XNT.Open(WindowOpenMethod.OnScreenActivate);
+            propertiesWindow.Open(WindowOpenMethod.OnScreenActivate);
         }
 
-        void showDockWindow6_Click(object sender, EventArgs e)
+        void showJavaWindow_Click(object sender, EventArgs e)
         {
-            cs.Open(WindowOpenMethod.OnScreenActivate);
+            javaWindow.Open(WindowOpenMethod.OnScreenActivate);
         }
 
-        void showDockWindow7_Click(object sender, EventArgs e)
+        void showLogWindow_Click(object sender, EventArgs e)
         {
-            QKbEpj9qHv.Open(WindowOpenMethod.OnScreenActivate);
+            logWindow.Open(WindowOpenMethod.OnScreenActivate);
         }
 
-        void showDockWindow8_Click(object sender, EventArgs e)
+        void showHistoryWindow_Click(object sender, EventArgs e)
         {
-            NEHEv8cnyG.Open(WindowOpenMethod.OnScreenActivate);
+            historyWindow.Open(WindowOpenMethod.OnScreenActivate);
         }
 
         /// <summary>
@@ -266,7 +266,7 @@ namespace BDEditor
                 Guid guid = new Guid((string)node.Tag);
                 // FindControl returns null when no panel with this Guid is registered in the dock
                 // manager, so the selection is then ignored rather than failing.
-                DockControl control = wSRE3D6B4f.FindControl(guid);
+                DockControl control = dockManager.FindControl(guid);
                 if (control != null)
                 {
                     control.Open(WindowOpenMethod.OnScreenActivate);
@@ -275,13 +275,13 @@ namespace BDEditor
         }
 
         /// <summary>
-        /// Resets the panel arrangement. uchlcKXEy runs first, before the stored layout in
-        /// dpfEKcpW57 is applied to the dock manager.
+        /// Resets the panel arrangement. resetDocumentBounds runs first, before the stored layout in
+        /// initialLayout is applied to the dock manager.
         /// </summary>
         void resetLayout_Click(object sender, EventArgs e)
         {
-            uchlcKXEy();
-            wSRE3D6B4f.SetLayout(dpfEKcpW57);
+            resetDocumentBounds();
+            dockManager.SetLayout(initialLayout);
         }
 
         /// <summary>
@@ -290,73 +290,73 @@ namespace BDEditor
         /// </summary>
         void refreshTrees_Click(object sender, EventArgs e)
         {
-            LadneEsiyX.Refresh();
-            SlaEJWNZHL.treeClips.Refresh();
-            SlaEJWNZHL.ClearClipEditor();
+            assetsTree.Refresh();
+            editor.treeClips.Refresh();
+            editor.ClearClipEditor();
         }
 
         void zoomIn_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.ZoomBigger(tm0nsI7PWJ);
+            editor.ZoomBigger(schemaPanel);
         }
 
         void zoomOut_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.ZoomSmaller(tm0nsI7PWJ);
+            editor.ZoomSmaller(schemaPanel);
         }
 
         void generateClipFromSelectedAssets_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.GenerateClipFromSelectedAssets();
+            editor.GenerateClipFromSelectedAssets();
         }
 
         void generatePlayListFromSelectedAssets_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.GeneratePlayListFromSelectedAssets(tm0nsI7PWJ);
+            editor.GeneratePlayListFromSelectedAssets(schemaPanel);
         }
 
         /// <summary>
-        /// Closing is handled by SlaEJWNZHL, which receives the FormClosingEventArgs and so can
+        /// Closing is handled by editor, which receives the FormClosingEventArgs and so can
         /// cancel the close.
         /// </summary>
         void FormDockMain_FormClosing(object sender, FormClosingEventArgs e)
         {
-            SlaEJWNZHL.FormClosing(sender, e);
+            editor.FormClosing(sender, e);
         }
 
         void updateFiles_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.UpdateTheFiles();
+            editor.UpdateTheFiles();
         }
 
-        void showDockWindow9_Click(object sender, EventArgs e)
+        void showWindowsWindow_Click(object sender, EventArgs e)
         {
-            WyFncMjydu.Open(WindowOpenMethod.OnScreenActivate);
+            windowsWindow.Open(WindowOpenMethod.OnScreenActivate);
         }
 
         void alignStructure_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.AlignStructure(tm0nsI7PWJ, eg);
+            editor.AlignStructure(schemaPanel, statusLabel);
         }
 
         void addMovieObjectButton_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.AddMovieObject_Click(sender, e, tm0nsI7PWJ);
+            editor.AddMovieObject_Click(sender, e, schemaPanel);
         }
 
         void deleteMovieObjectButton_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.DeleteSelectedMovieObject(tm0nsI7PWJ);
+            editor.DeleteSelectedMovieObject(schemaPanel);
         }
 
         void options_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.ShowOptionsWindow();
+            editor.ShowOptionsWindow();
         }
 
         void addAllFilesFromFolder_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.AddAllFileFromFolder();
+            editor.AddAllFileFromFolder();
         }
 
         /// <summary>
@@ -367,85 +367,85 @@ namespace BDEditor
         void openProject_Click(object sender, EventArgs e)
         {
             AssignFormLocation();
-            SlaEJWNZHL.openEasyBDProProject(sender, e, tm0nsI7PWJ, eg);
+            editor.openEasyBDProProject(sender, e, schemaPanel, statusLabel);
             EnableAll(true);
         }
 
         /// <summary>
-        /// Puts the two document windows back to the bounds kept at indexes 1 and 2 of Ka1Etk7SjM.
+        /// Puts the two document windows back to the bounds kept at indexes 1 and 2 of layoutBounds.
         /// That array must already hold at least three entries, or the index throws.
         /// </summary>
         void restoreDocumentBounds(object sender, EventArgs e)
         {
-            CC2Eq74Xy3.Location = Ka1Etk7SjM[1].Location;
-            CC2Eq74Xy3.Size = Ka1Etk7SjM[1].Size;
-            wXv0TJEfGL.Location = Ka1Etk7SjM[2].Location;
-            wXv0TJEfGL.Size = Ka1Etk7SjM[2].Size;
+            schemaWindow.Location = layoutBounds[1].Location;
+            schemaWindow.Size = layoutBounds[1].Size;
+            clipEditorWindow.Location = layoutBounds[2].Location;
+            clipEditorWindow.Size = layoutBounds[2].Size;
         }
 
         void navigationExportText_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.NavigationExportText(sender, e);
+            editor.NavigationExportText(sender, e);
         }
 
         void navigationExportScenarist_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.NavigationExportScenarist(sender, e);
+            editor.NavigationExportScenarist(sender, e);
         }
 
         void navigationImportText_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.NavigationImportText(sender, e);
+            editor.NavigationImportText(sender, e);
         }
 
         void navigationImportScenarist_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.NavigationImportScenarist(sender, e);
+            editor.NavigationImportScenarist(sender, e);
         }
 
         void addChaptersFromCSVFile_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.AddFromCSVFile_Click(sender, e);
+            editor.AddFromCSVFile_Click(sender, e);
         }
 
         void saveChaptersToCSVFile_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.SaveChaptersToCSVFile_Click(sender, e);
+            editor.SaveChaptersToCSVFile_Click(sender, e);
         }
 
         void loadChaptersFromTXT_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.LoadChaptersFromTXT_Click(sender, e);
+            editor.LoadChaptersFromTXT_Click(sender, e);
         }
 
         void saveChaptersToTXTFile_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.SaveChaptersToTXTFile_Click(sender, e);
+            editor.SaveChaptersToTXTFile_Click(sender, e);
         }
 
         void addChaptersUsingInterval_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.AddChaptersUsingInterval_Click(sender, e);
+            editor.AddChaptersUsingInterval_Click(sender, e);
         }
 
         void addChaptersUsingNumber_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.AddChaptersUsingNumber_Click(sender, e);
+            editor.AddChaptersUsingNumber_Click(sender, e);
         }
 
         void clearAllChapters_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.ClearAllChapters(sender, e);
+            editor.ClearAllChapters(sender, e);
         }
 
         void addChaptersFromPlayList_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.AddChaptersFromPlayList_Click(sender, e);
+            editor.AddChaptersFromPlayList_Click(sender, e);
         }
 
         void openWithIGEditor_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.OpenWithIGEditor_Click(sender, e);
+            editor.OpenWithIGEditor_Click(sender, e);
         }
 
         /// <summary>
@@ -454,85 +454,85 @@ namespace BDEditor
         /// </summary>
         void generatePlayListFromClip_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.GeneratePlayListFromClip_Click(sender, e, tm0nsI7PWJ);
-            CyoESZeD7q.Open(WindowOpenMethod.OnScreenActivate);
+            editor.GeneratePlayListFromClip_Click(sender, e, schemaPanel);
+            playListsWindow.Open(WindowOpenMethod.OnScreenActivate);
         }
 
         /// <summary>
-        /// Saves the current location and size of o3jnrRENkF and the two document windows into
+        /// Saves the current location and size of dockPanel and the two document windows into
         /// fields, so their bounds can be put back later.
         /// </summary>
         void storeLayoutBounds(object sender, EventArgs e)
         {
-            h8XExiJqdE = o3jnrRENkF.Location;
-            QCUETSvp3j = o3jnrRENkF.Size;
-            cp = CC2Eq74Xy3.Location;
-            qNJEmTek8g = CC2Eq74Xy3.Size;
-            DcXEjC3XLy = wXv0TJEfGL.Location;
-            ssEEGLWT2q = wXv0TJEfGL.Size;
+            dockPanelLocation = dockPanel.Location;
+            dockPanelSize = dockPanel.Size;
+            schemaLocation = schemaWindow.Location;
+            schemaSize = schemaWindow.Size;
+            clipEditorLocation = clipEditorWindow.Location;
+            clipEditorSize = clipEditorWindow.Size;
         }
 
-        void emptyHandler1(object sender, EventArgs e)
+        void menuStrip_MenuActivate(object sender, EventArgs e)
         {
         }
 
-        void emptyHandler2(object sender, EventArgs e)
+        void toolStrip_ItemClicked(object sender, EventArgs e)
         {
         }
 
         void deleteTitleBDSchema_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.DeleteFromBDSchema_Title(sender, e, tm0nsI7PWJ);
+            editor.DeleteFromBDSchema_Title(sender, e, schemaPanel);
         }
 
         void changeAttachedMOBDSchemaTitle_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.ChangeAttachedMOBDSchema_Title(sender, e, tm0nsI7PWJ);
+            editor.ChangeAttachedMOBDSchema_Title(sender, e, schemaPanel);
         }
 
         void addMOtoTitleBDSchema_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.AddMOtoTitleBDSchema_Title(sender, e, tm0nsI7PWJ);
+            editor.AddMOtoTitleBDSchema_Title(sender, e, schemaPanel);
         }
 
         void addMovieObjectBDSchema_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.AddMovieObject_Click(sender, e, tm0nsI7PWJ);
+            editor.AddMovieObject_Click(sender, e, schemaPanel);
         }
 
         void deleteMovieObjectBDSchema_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.DeleteMovieObjectBDschema(sender, e, tm0nsI7PWJ);
+            editor.DeleteMovieObjectBDschema(sender, e, schemaPanel);
         }
 
         void changeAttachedPLBDSchemaMovieObject_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.ChangeAttachedPLBDSchema_MovieObject(sender, e, tm0nsI7PWJ);
+            editor.ChangeAttachedPLBDSchema_MovieObject(sender, e, schemaPanel);
         }
 
         void createAndAttachPLForMovieObject_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.CreateAndAttachPLForMovieObject(sender, e, tm0nsI7PWJ);
+            editor.CreateAndAttachPLForMovieObject(sender, e, schemaPanel);
         }
 
         void deletePlayListBDSchema_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.DeletePlayList_BDSchema(sender, e, tm0nsI7PWJ);
+            editor.DeletePlayList_BDSchema(sender, e, schemaPanel);
         }
 
         void addPlayItemToPlayListBDSchema_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.AddPlayItemToPlayList_BDSchema(sender, e, tm0nsI7PWJ);
+            editor.AddPlayItemToPlayList_BDSchema(sender, e, schemaPanel);
         }
 
         void addPlayItemInPlayItemBDSchema_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.AddPlayItemInPlayItem_BDSchema(sender, e, tm0nsI7PWJ);
+            editor.AddPlayItemInPlayItem_BDSchema(sender, e, schemaPanel);
         }
 
         void deletePlayItemFromPlayListBDSchema_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.DeletePlayItemFromPlayList_BDSchema(sender, e, tm0nsI7PWJ);
+            editor.DeletePlayItemFromPlayList_BDSchema(sender, e, schemaPanel);
         }
 
         /// <summary>
@@ -541,32 +541,32 @@ namespace BDEditor
         /// </summary>
         void alignStructureBDSchema_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.AlignStructure(tm0nsI7PWJ, eg);
+            editor.AlignStructure(schemaPanel, statusLabel);
         }
 
         void alignTitleBDSchema_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.AlignBDSchema_Title(sender, e, tm0nsI7PWJ);
+            editor.AlignBDSchema_Title(sender, e, schemaPanel);
         }
 
         void alignMovieObjectBDSchema_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.AlignBDSchema_MovieObject(sender, e, tm0nsI7PWJ);
+            editor.AlignBDSchema_MovieObject(sender, e, schemaPanel);
         }
 
         void changeClipAtPlayItem_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.changeClipAtPlayItem_Click(sender, e, tm0nsI7PWJ);
+            editor.changeClipAtPlayItem_Click(sender, e, schemaPanel);
         }
 
         void changeClipAtPlayItemBDSchema_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.changeClipAtPlayItemBDSchema_Click(sender, e, tm0nsI7PWJ);
+            editor.changeClipAtPlayItemBDSchema_Click(sender, e, schemaPanel);
         }
 
         void alignPlayListBDSchema_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.AlignBDSchema_PlayList(sender, e, tm0nsI7PWJ);
+            editor.AlignBDSchema_PlayList(sender, e, schemaPanel);
         }
 
         /// <summary>
@@ -575,28 +575,28 @@ namespace BDEditor
         /// </summary>
         void goToCommandsMO_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.GoToCommandsMO_Click(sender, e);
-            CvsEri8hsy.Open(WindowOpenMethod.OnScreenActivate);
+            editor.GoToCommandsMO_Click(sender, e);
+            commandsWindow.Open(WindowOpenMethod.OnScreenActivate);
         }
 
         void addSubPathBDSchema_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.AddSubPath_BDSchema(sender, e, tm0nsI7PWJ);
+            editor.AddSubPath_BDSchema(sender, e, schemaPanel);
         }
 
         void deleteSubPathFromPlayListBDSchema_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.DeleteSubPathFromPlayList_BDSchema(sender, e, tm0nsI7PWJ);
+            editor.DeleteSubPathFromPlayList_BDSchema(sender, e, schemaPanel);
         }
 
         void addSubPlayItemToSubPathBDSchema_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.AddSubPlayItemToSubPath_BDSchema(sender, e, tm0nsI7PWJ);
+            editor.AddSubPlayItemToSubPath_BDSchema(sender, e, schemaPanel);
         }
 
         void alignSubPathBDSchema_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.AlignBDSchema_SubPath(sender, e, tm0nsI7PWJ);
+            editor.AlignBDSchema_SubPath(sender, e, schemaPanel);
         }
 
         /// <summary>
@@ -604,12 +604,12 @@ namespace BDEditor
         /// </summary>
         void addSubPlayItemBDSchema_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.AddSubPlayItemToSubPath_BDSchema(sender, e, tm0nsI7PWJ);
+            editor.AddSubPlayItemToSubPath_BDSchema(sender, e, schemaPanel);
         }
 
         void deleteSubPlayItemBDSchema_Click(object sender, EventArgs e)
         {
-            SlaEJWNZHL.DeleteSubPlayItemPlayList_BDSchema(sender, e, tm0nsI7PWJ);
+            editor.DeleteSubPlayItemPlayList_BDSchema(sender, e, schemaPanel);
         }
 
         /// <summary>
@@ -618,9 +618,9 @@ namespace BDEditor
         /// </summary>
         void collapseAll_Click(object sender, EventArgs e)
         {
-            khc2NO8g37.BeginUpdate();
-            khc2NO8g37.CollapseAll();
-            khc2NO8g37.EndUpdate();
+            windowsTree.BeginUpdate();
+            windowsTree.CollapseAll();
+            windowsTree.EndUpdate();
         }
     }
 }

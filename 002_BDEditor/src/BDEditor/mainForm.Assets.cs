@@ -35,7 +35,7 @@ namespace BDEditor
             { ".dts", ElementType.AudioPriIndep }, { ".dtshd", ElementType.AudioPriIndep }, { ".thd", ElementType.AudioPriIndep },
             { ".mlp", ElementType.AudioPriIndep }, { ".wav", ElementType.AudioPriIndep }, { ".pcm", ElementType.AudioPriIndep },
             { ".sup", ElementType.PESIndep }, { ".pes", ElementType.PESIndep },
-            { ".ies", ElementType.IXRARIXIndep }, { ".ig", ElementType.IXRARIXIndep }
+            { ".ies", ElementType.IGIndep }, { ".ig", ElementType.IGIndep }
         };
 
         static readonly string OptionsFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BDEditor", "IGEditor.txt");
@@ -73,7 +73,7 @@ namespace BDEditor
                 if (!AssetTypes.TryGetValue(Path.GetExtension(fileName), out type) || Project.Assets.Any(a => a.FileName == fileName))
                     continue;
                 BBFile asset = type == ElementType.AudioPriIndep ? new AudioFile() : type == ElementType.PESIndep ? new LangFile()
-                    : type == ElementType.IXRARIXIndep ? new IXRARIXFile() : new BBFile();
+                    : type == ElementType.IGIndep ? new IGFile() : new BBFile();
                 asset.Type = type;
                 asset.FileName = fileName;
                 asset.Check();
@@ -283,7 +283,7 @@ namespace BDEditor
         public void OpenWithIGEditor_Click(object sender, EventArgs e)
         {
             var asset = treeAssets.SelectedNode?.Tag as BBFile;
-            if (asset == null || (asset.Type != ElementType.IXRARIXIndep && asset.Type != ElementType.IXRARIXMuxed))
+            if (asset == null || (asset.Type != ElementType.IGIndep && asset.Type != ElementType.IGMuxed))
                 Log(Constants.Log.WARN, "Select an interactive-graphics asset first.");
             else
                 OpenWithIGEditor(asset);

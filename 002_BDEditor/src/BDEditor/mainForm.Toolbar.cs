@@ -19,7 +19,7 @@ namespace BDEditor
         /// <summary>
         /// Saves the project; a new name is asked for when the flag says so or there is none.
         /// </summary>
-        public void toolStripButton26_Click(object sender, bool newName)
+        public void saveButton_Click(object sender, bool newName)
         {
             if (!newName && FileName != null)
             {
@@ -31,37 +31,37 @@ namespace BDEditor
                     SaveProject(dialog.FileName);
         }
 
-        public void toolStripButton27_Click_1(object sender, EventArgs e)
+        public void saveAsButton_Click(object sender, EventArgs e)
         {
-            toolStripButton26_Click(sender, true);
+            saveButton_Click(sender, true);
         }
 
         /// <summary>
         /// Adds a title, with its box in the schema.
         /// </summary>
-        public void toolStripButton28_Click_1(object sender, EventArgs e, Panel schema)
+        public void addTitleButton_Click(object sender, EventArgs e, Panel schema)
         {
             var title = new IndexTitle();
             Place(title, 0, "Title " + (Project.Titles.Count + 1));
             Do(new AddTitleAction(this, title, new TreeNode(), Project.Titles.Count));
         }
 
-        public void toolStripButton37_Click(object sender, EventArgs e)
+        public void undoButton_Click(object sender, EventArgs e)
         {
             Undo();
         }
 
-        public void toolStripButton38_Click(object sender, EventArgs e)
+        public void redoButton_Click(object sender, EventArgs e)
         {
             Redo();
         }
 
-        public void toolStripButton39_Click(object sender, EventArgs e)
+        public void addPlayListButton_Click(object sender, EventArgs e)
         {
             AddPlayList();
         }
 
-        public void toolStripButton40_Click(object sender, EventArgs e)
+        public void deleteClipButton_Click(object sender, EventArgs e)
         {
             var clip = Selected<Clip>(sender, "clip");
             if (clip != null)
@@ -71,7 +71,7 @@ namespace BDEditor
         /// <summary>
         /// Removes the selected stream (asset) from its clip.
         /// </summary>
-        public void toolStripButton41_Click(object sender, EventArgs e)
+        public void removeAssetButton_Click(object sender, EventArgs e)
         {
             var stream = Selected<ClipStream>(sender, "stream of a clip");
             if (stream == null)
@@ -83,7 +83,7 @@ namespace BDEditor
         /// <summary>
         /// Empties the selected clip of its streams.
         /// </summary>
-        public void toolStripButton42_Click(object sender, EventArgs e)
+        public void emptyClipButton_Click(object sender, EventArgs e)
         {
             var clip = Selected<Clip>(sender, "clip");
             if (clip != null)
@@ -98,7 +98,7 @@ namespace BDEditor
             Record(step);
         }
 
-        public void toolStripButton43_Click(object sender, EventArgs e)
+        public void addBDJObjectButton_Click(object sender, EventArgs e)
         {
             string fileName = Enumerable.Range(0, Project.JavaObjects.Count + 1).Select(n => n.ToString("00000") + ".bdjo").First(name => Project.JavaObjects.All(j => j.FileName != name));
             var javaObject = new BDJOFile { FileName = fileName };
@@ -106,14 +106,14 @@ namespace BDEditor
             Do(new AddJavaObjectAction(this, javaObject, Project.JavaObjects.Count));
         }
 
-        public void toolStripButton44_Click(object sender, EventArgs e)
+        public void deleteBDJObjectButton_Click(object sender, EventArgs e)
         {
             var javaObject = Selected<BDJOFile>(sender, "BD-J object");
             if (javaObject != null)
                 Do(new DelJavaObjectAction(this, javaObject, Project.JavaObjects.IndexOf(javaObject)));
         }
 
-        public void toolStripButton45_Click(object sender, EventArgs e)
+        public void deleteJarButton_Click(object sender, EventArgs e)
         {
             var jar = Selected<JavaFile>(sender, "jar");
             if (jar != null && Project.Jars.Contains(jar))
@@ -122,7 +122,7 @@ namespace BDEditor
                 Log(Constants.Log.WARN, "Select a jar first.");
         }
 
-        public void toolStripButton46_Click(object sender, EventArgs e)
+        public void deleteJavaFileButton_Click(object sender, EventArgs e)
         {
             var file = Selected<JavaFile>(sender, "Java file");
             if (file != null && Project.JavaFiles.Contains(file))
@@ -134,7 +134,7 @@ namespace BDEditor
         /// <summary>
         /// Deletes the selected folder of the Java tree with its files.
         /// </summary>
-        public void toolStripButton47_Click(object sender, EventArgs e)
+        public void deleteJavaFolderButton_Click(object sender, EventArgs e)
         {
             TreeNode node = treeView1.SelectedNode;
             var folder = node?.Tag as string;
@@ -151,7 +151,7 @@ namespace BDEditor
             Do(step);
         }
 
-        public void toolStripButton48_Click(object sender, EventArgs e)
+        public void applyCommandsButton_Click(object sender, EventArgs e)
         {
             CompileCommands();
         }

@@ -13,7 +13,7 @@ namespace BDEditor.PlayListImport
 		/// Read as a 16-bit field but held in an int, so values range 0 to 65535.
 		/// </summary>
 		public int Playback_count;		//16 bit
-		public UOPTable1 UO_table;
+		public UOPTable UO_table;
 		public byte PlayList_random_access_flag;
 		public byte audio_mix_app_flag;
 		public byte lossless_may_bypass_mixer_flag;

@@ -42,7 +42,7 @@ namespace BDEditor.PlayListImport
 		/// <summary>
 		/// UO table
 		/// </summary>
-		public UOPTable1 UO_table; //16-1
+		public UOPTable UO_table; //16-1
 		/// <summary>
 		/// PlayItem random access flag - for seek operation
 		/// </summary>

@@ -44,7 +44,7 @@ namespace BDEditor.PlayListImport
 		/// <summary>
 		/// Extension data
 		/// </summary>
-		public ExtensionData1 ExData;
+		public ExtensionData ExData;
 		/// <summary>
 		/// MPEG-4 MVC PiP extension data
 		/// </summary>

@@ -24,7 +24,7 @@ namespace BDEditor.Project
         public List<MovieObject> MovieObjects { get; set; } = new List<MovieObject>();
         public List<PlayList> PlayLists { get; set; } = new List<PlayList>();
         public List<Clip> Clips { get; set; } = new List<Clip>();
-        [XmlArrayItem(typeof(BBFile)), XmlArrayItem(typeof(LangFile)), XmlArrayItem(typeof(AudioFile)), XmlArrayItem(typeof(IXRARIXFile))]
+        [XmlArrayItem(typeof(BBFile)), XmlArrayItem(typeof(LangFile)), XmlArrayItem(typeof(AudioFile)), XmlArrayItem(typeof(IGFile))]
         public List<BBFile> Assets { get; set; } = new List<BBFile>();
         public List<BDJOFile> JavaObjects { get; set; } = new List<BDJOFile>();
         public List<JavaFile> Jars { get; set; } = new List<JavaFile>();

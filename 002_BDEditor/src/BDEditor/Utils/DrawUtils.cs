@@ -1,12 +1,10 @@
 using System;
 using System.Drawing;
-using System.Runtime.CompilerServices;
 
 namespace BDEditor.Utils
 {
     public static class DrawUtils
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static void DrawArrowHead(Graphics g, Pen pen, PointF point, float sizeRatio, float phi, float lambda)
         {
             // This rotates a direction built from phi and sizeRatio and scales it by lambda. The
@@ -29,7 +27,6 @@ namespace BDEditor.Utils
         /// <param name="length">Размер стрелки</param>
         /// <param name="arrow1">Стрелка в точке начала</param>
         /// <param name="arrow2">Стрелка в точке конца</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void DrawArrow(Graphics gr, Pen pen, PointF p1, PointF p2, float length, bool arrow1, bool arrow2)
         {
             gr.DrawLine(pen, p1, p2);

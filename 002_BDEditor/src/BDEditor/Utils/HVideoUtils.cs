@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 
 namespace BDEditor.Utils
 {
@@ -12,7 +11,6 @@ namespace BDEditor.Utils
         /// 2 - 4x3
         /// 3 - 16x9
         /// </returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static int GetStandartAspect(int width, int height, int aspect_ratio_idc, out int sar_width, out int sar_height)
         {
             // The result is 0 whenever the frame size is not one listed under the given code, but

@@ -1,11 +1,9 @@
 using System.Drawing;
-using System.Runtime.CompilerServices;
 
 namespace BDEditor.Utils
 {
     public static class MathUtils
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static int GCD(int x, int y)
         {
             if (y != 0)
@@ -28,7 +26,6 @@ namespace BDEditor.Utils
         /// <param name="b2">Точка второго отрезка</param>
         /// <param name="c">Точка пересечения</param>
         /// <returns>0 - параллельны, 1 - пересекаются, -1 - нет точек пересечения</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static int CheckIntersection(PointF a1, PointF a2, PointF b1, PointF b2, out PointF c)
         {
             int result = 0;

@@ -1,11 +1,9 @@
 using System;
-using System.Runtime.CompilerServices;
 
 namespace BDEditor.Project.Element
 {
     public static class ElementChecker
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool HasLanguage(BBElement element)
         {
             // Only primary audio, secondary audio, presentation and interactive graphics stream
@@ -13,7 +11,7 @@ namespace BDEditor.Project.Element
             if (element.Type == ElementType.ClipPriAudio) { return true; }
             if (element.Type == ElementType.ClipSecAudio) { return true; }
             if (element.Type == ElementType.ClipPES) { return true; }
-            if (element.Type == ElementType.ClipIXRARIX) { return true; }
+            if (element.Type == ElementType.ClipIG) { return true; }
             return false;
         }
     }

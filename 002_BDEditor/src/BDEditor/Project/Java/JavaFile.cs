@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Xml.Schema;
 using BDEditor.Project.Element;
 using BDEditor.Project.Java;
-using System.Runtime.CompilerServices;
 
 namespace BDEditor.Project.Java
 {
@@ -17,16 +16,13 @@ namespace BDEditor.Project.Java
         #endregion
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public JavaFile(){}
     }
 
     public class BDJOFile : JavaFile
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public BDJOFile(){ Type = BDEditor.Project.Element.ElementType.JavaObject; }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int Align(BBProject project, int startY, int startX, int width, int height, int distX)
         {
             // An ID is drawn only while unset, so aligning again keeps the existing one.

@@ -17,7 +17,7 @@ namespace BDEditor.Project.PlayLists
         public string Name { get; set; } = "";
         [TypeConverter(typeof(EnumTypeConverter))]
         public PLPlaybackType PlaybackType { get; set; } = PLPlaybackType.Sequential;
-        public UOPTable1 UserOperations { get; set; }
+        public UOPTable UserOperations { get; set; }
         public List<PlayItem> PlayItems { get; set; } = new List<PlayItem>();
         public List<SubPath> SubPaths { get; set; } = new List<SubPath>();
         public List<PlayMark> Marks { get; set; } = new List<PlayMark>();

@@ -3,7 +3,7 @@ namespace BDEditor.PlayListImport
 	/// <summary>
 	/// UO and other bytes - total 16
 	/// </summary>
-	public struct UOPTable1
+	public struct UOPTable
 	{
 		/// <summary>
 		/// Each field holds one bit from the user operation mask: 1 means the operation is masked,

@@ -3,7 +3,7 @@ namespace BDEditor.PlayListImport
 	/// <summary>
 	/// Extension_data
 	/// </summary>
-	public struct ExtensionData1
+	public struct ExtensionData
 	{
 		/// <summary>
 		/// data_block_start_address is an offset from the start of this block; DataEntries holds
@@ -15,6 +15,6 @@ namespace BDEditor.PlayListImport
 		/// <summary>
 		/// DataEntries
 		/// </summary>
-		public ExtDataEntry1[] DataEntries;
+		public ExtDataEntry[] DataEntries;
 	}
 }

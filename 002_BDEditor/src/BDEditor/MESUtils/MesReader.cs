@@ -6,7 +6,7 @@ using System.IO;
 
 namespace BDEditor.MESUtils
 {
-    public partial class MesReader1
+    public partial class MesReader
     {
         /// <summary>
         /// NoInlining keeps hevc_parse as its own frame in stack traces.
@@ -21,9 +21,9 @@ namespace BDEditor.MESUtils
            
             MESItem1 add = new MESItem1();
             
-            MesReader1 MesReader2 = new MesReader1(MESManager.MESManager.GetMESFileName(path));
+            MesReader mesReader = new MesReader(MESManager.MESManager.GetMESFileName(path));
             MOM_Read(MESManager.MESManager.GetMOMFileName(path));
-            add.subclass_type = MesReader2.GetValue("MovieObject.bdmv or 00000.mpls");
+            add.subclass_type = mesReader.GetValue("MovieObject.bdmv or 00000.mpls");
             add.subclass_info_name = new string[8];
             add.subclass_info_value = new int[8];
 
@@ -65,14 +65,14 @@ namespace BDEditor.MESUtils
 
             // These are read now and parsed as hex further down. Convert.ToInt32 below gives 0 for
             // a null value but throws on an empty one.
-            string tmp1 = MesReader2.GetValue(add.subclass_info_name[6]);
-            string tmp2 = MesReader2.GetValue(add.subclass_info_name[7]);
+            string tmp1 = mesReader.GetValue(add.subclass_info_name[6]);
+            string tmp2 = mesReader.GetValue(add.subclass_info_name[7]);
             //변환된 값 mm 추가 정보.
-            add.subclass_info_value[0] = Convert.ToInt32(MesReader2.GetValue(add.subclass_info_name[0]));
-            add.subclass_info_value[1] = Convert.ToInt32(MesReader2.GetValue(add.subclass_info_name[1]));
-            add.subclass_info_value[2] = Convert.ToInt32(MesReader2.GetValue(add.subclass_info_name[2]));
-            add.subclass_info_value[3] = Convert.ToInt32(MesReader2.GetValue(add.subclass_info_name[3]));
-            add.subclass_info_value[4] = Convert.ToInt32(MesReader2.GetValue(add.subclass_info_name[4]));
+            add.subclass_info_value[0] = Convert.ToInt32(mesReader.GetValue(add.subclass_info_name[0]));
+            add.subclass_info_value[1] = Convert.ToInt32(mesReader.GetValue(add.subclass_info_name[1]));
+            add.subclass_info_value[2] = Convert.ToInt32(mesReader.GetValue(add.subclass_info_name[2]));
+            add.subclass_info_value[3] = Convert.ToInt32(mesReader.GetValue(add.subclass_info_name[3]));
+            add.subclass_info_value[4] = Convert.ToInt32(mesReader.GetValue(add.subclass_info_name[4]));
 
             // A 1920x1084 frame is shown and used as 1080 high. This happens before the height is
             // turned into text and used in the aspect maths.
@@ -80,7 +80,7 @@ namespace BDEditor.MESUtils
             {
                 add.subclass_info_value[4] = 1080;
             }
-            add.subclass_info_value[5] = Convert.ToInt32(MesReader2.GetValue(add.subclass_info_name[5]));
+            add.subclass_info_value[5] = Convert.ToInt32(mesReader.GetValue(add.subclass_info_name[5]));
             // The two leading characters are dropped because NumberStyles.HexNumber accepts bare
             // hex digits only. A value shorter than two characters throws here, and the same holds
             // for the codec, scan, frame and multiview values.
@@ -97,7 +97,7 @@ namespace BDEditor.MESUtils
 
 
             // Display의 Resolution 지정 부분
-            if (MesReader2.GetValue("MovieObject.bdmv or 00000.mpls[DiscMaker.FormatInfo]") == "BD50")
+            if (mesReader.GetValue("MovieObject.bdmv or 00000.mpls[DiscMaker.FormatInfo]") == "BD50")
             {
                 add.double_click_names[14] = "Subtitle First";
                 add.double_click_values[14] = "Disable";
@@ -125,11 +125,11 @@ namespace BDEditor.MESUtils
             add.double_click_values[3] = VF_ex_type[add.subclass_info_value[0]];
    
             // 비율 계산해서 표준 aspect로 보여주기      
-            if (MesReader2.GetValue("MovieObject.bdmv or 00000.mpls[RealtimeEncode.sizeOrig]") != "")
+            if (mesReader.GetValue("MovieObject.bdmv or 00000.mpls[RealtimeEncode.sizeOrig]") != "")
             { 
-                int Ori_Width = int.Parse(MesReader2.GetValue("MovieObject.bdmv or 00000.mpls[RealtimeEncode.sizeOrig]"));
-                int Ori_x = int.Parse(MesReader2.GetValue("MovieObject.bdmv or 00000.mpls[RealtimeEncode.OrigWidthHeightRatio][0]"));
-                int Ori_y = int.Parse(MesReader2.GetValue("MovieObject.bdmv or 00000.mpls[RealtimeEncode.OrigWidthHeightRatio][1]"));
+                int Ori_Width = int.Parse(mesReader.GetValue("MovieObject.bdmv or 00000.mpls[RealtimeEncode.sizeOrig]"));
+                int Ori_x = int.Parse(mesReader.GetValue("MovieObject.bdmv or 00000.mpls[RealtimeEncode.OrigWidthHeightRatio][0]"));
+                int Ori_y = int.Parse(mesReader.GetValue("MovieObject.bdmv or 00000.mpls[RealtimeEncode.OrigWidthHeightRatio][1]"));
                 int compare_x = 1, compare_y = 1;
                 double compare_aspect;
                 int result = HVideoUtils.GetStandartAspect(int.Parse(video_resolution_w), int.Parse(video_resolution_h_tmp1), Ori_Width, out compare_x, out compare_y);
@@ -163,16 +163,16 @@ namespace BDEditor.MESUtils
             add.double_click_names[4] = "Video Duration";
             // Int64.Parse throws if the key is empty. An offset of 0 selects the encode length
             // instead of the hint length.
-            long HintOffset = Int64.Parse(MesReader2.GetValue("MovieObject.bdmv or 00000.mpls[HintFilter.StartHintOffset]"));
+            long HintOffset = Int64.Parse(mesReader.GetValue("MovieObject.bdmv or 00000.mpls[HintFilter.StartHintOffset]"));
 
             if (HintOffset==0)
             {  
                 add.double_click_names[4] = "Video Duration (HINT Disable)";
-                add.double_click_values[4] = separete_str(MesReader2.GetValue("MovieObject.bdmv or 00000.mpls[RealtimeEncode.Length]"));
+                add.double_click_values[4] = separete_str(mesReader.GetValue("MovieObject.bdmv or 00000.mpls[RealtimeEncode.Length]"));
             }
             else
             {
-                add.double_click_values[4] = separete_str(MesReader2.GetValue("MovieObject.bdmv or 00000.mpls[HintFilter.Length]"));
+                add.double_click_values[4] = separete_str(mesReader.GetValue("MovieObject.bdmv or 00000.mpls[HintFilter.Length]"));
             }
             
             add.double_click_names[5] = "Scan";
@@ -200,7 +200,7 @@ namespace BDEditor.MESUtils
             }
 
             add.double_click_names[8] = "Mux Start Point";
-            add.double_click_values[8] = MesReader2.GetValue("MovieObject.bdmv or 00000.mpls[Muxing.LocalPlaylist]");
+            add.double_click_values[8] = mesReader.GetValue("MovieObject.bdmv or 00000.mpls[Muxing.LocalPlaylist]");
             if (add.double_click_values[8] == "")
             {
                 // A missing playlist value is replaced with a zero timecode before it is
@@ -222,7 +222,7 @@ namespace BDEditor.MESUtils
             add.double_click_names[11] = "Precise Frame Num  // End Point";
             add.double_click_values[11] = pts_time_to_string(mux_start_point + start_point, false, add.subclass_info_value[2], true);
 
-            string frame_num_tmp = MesReader2.GetValue("MovieObject.bdmv or 00000.mpls[video.FG.properties]");
+            string frame_num_tmp = mesReader.GetValue("MovieObject.bdmv or 00000.mpls[video.FG.properties]");
 
             int frame_num = int.Parse(frame_num_tmp.Remove(0, 2), System.Globalization.NumberStyles.HexNumber);
             add.double_click_names[12] = "Frame Rating";
@@ -236,7 +236,7 @@ namespace BDEditor.MESUtils
                 add.double_click_values[12] = "50";
             if (frame_num == 3)
                 add.double_click_values[12] = "59.94i/p(5:4)";
-            string Multiview_Component_tmp = MesReader2.GetValue("MovieObject.bdmv or 00000.mpls[Multiview.Component]");
+            string Multiview_Component_tmp = mesReader.GetValue("MovieObject.bdmv or 00000.mpls[Multiview.Component]");
             int Multiview_Component = int.Parse(Multiview_Component_tmp.Remove(0, 2), System.Globalization.NumberStyles.HexNumber);
             // This splits one packed number into two parts. For example, 0x4B is 75: 75 / 30 = 2,
             // then (75 % 30) / 3 = 5, which gives "2/5".
@@ -275,7 +275,7 @@ namespace BDEditor.MESUtils
             
 
             
-            int flag = int.Parse(MesReader2.GetValue("MovieObject.bdmv or 00000.mpls[graphics.flag]"));
+            int flag = int.Parse(mesReader.GetValue("MovieObject.bdmv or 00000.mpls[graphics.flag]"));
             // The upper bound matches the eleven entries in frame_cnt, but a negative flag would
             // still throw.
             if (flag < 11)
@@ -283,7 +283,7 @@ namespace BDEditor.MESUtils
             else 
                 add.double_click_values[21] = "Not specified";
 
-            int captionservicename = int.Parse(MesReader2.GetValue("MovieObject.bdmv or 00000.mpls[caption.flag]"));
+            int captionservicename = int.Parse(mesReader.GetValue("MovieObject.bdmv or 00000.mpls[caption.flag]"));
             add.double_click_values[22] = "Not specified";
             // Codes 1 and 14 share a label. Any other code keeps "Not specified".
             if (captionservicename == 1 || captionservicename == 14)
@@ -291,9 +291,9 @@ namespace BDEditor.MESUtils
             if (captionservicename == 16)
                 add.double_click_values[22] = "KO(DS1)";
 
-            add.double_click_values[23] = MesReader2.GetValue("MovieObject.bdmv or 00000.mpls[DateTime.CreateDate]") + "  " + MesReader2.GetValue("MovieObject.bdmv or 00000.mpls[DateTime.CreateTime]");
+            add.double_click_values[23] = mesReader.GetValue("MovieObject.bdmv or 00000.mpls[DateTime.CreateDate]") + "  " + mesReader.GetValue("MovieObject.bdmv or 00000.mpls[DateTime.CreateTime]");
 
-            add.double_click_values[24] = MesReader2.GetValue("MovieObject.bdmv or 00000.mpls[DateTime.P1Date]") + "  " + MesReader2.GetValue("MovieObject.bdmv or 00000.mpls[DateTime.P1Time]");
+            add.double_click_values[24] = mesReader.GetValue("MovieObject.bdmv or 00000.mpls[DateTime.P1Date]") + "  " + mesReader.GetValue("MovieObject.bdmv or 00000.mpls[DateTime.P1Time]");
 
             return add;
         }

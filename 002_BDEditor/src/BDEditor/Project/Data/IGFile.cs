@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 namespace BDEditor.Project.Data
 {
     [TypeConverter(typeof(PropertySorter))]
-    public class IXRARIXFile : LangFile
+    public class IGFile : LangFile
     {
         #region xml serialisation
 

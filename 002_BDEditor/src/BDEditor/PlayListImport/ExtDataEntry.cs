@@ -3,7 +3,7 @@ namespace BDEditor.PlayListImport
 	/// <summary>
 	/// Extension_data entry
 	/// </summary>
-	public struct ExtDataEntry1
+	public struct ExtDataEntry
 	{
 		/// <summary>
 		/// ID1
