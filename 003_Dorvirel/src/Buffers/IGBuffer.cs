@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace Dorvirel.Buffers
 {
@@ -9,7 +8,6 @@ namespace Dorvirel.Buffers
 	/// </summary>
 	public class IGBuffer : StreamBuffer
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public IGBuffer(int PID)
 			: base(PID)
 		{
@@ -21,7 +19,6 @@ namespace Dorvirel.Buffers
 			this.CB3.SIZE = 1048576;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Add(bool frameStart, int dataSize, int PES_data_size, long PTSOut, byte segmentID)
 		{
 			if (frameStart)
@@ -31,7 +28,6 @@ namespace Dorvirel.Buffers
 			else TB3.AddIG(dataSize, segmentID);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Tick(ulong currArrival, ulong PTS2)
 		{
 			ulong num = 0UL;

@@ -1,5 +1,3 @@
-using System.Runtime.CompilerServices;
-
 namespace Dorvirel.Buffers
 {
 	/// <summary>
@@ -7,7 +5,6 @@ namespace Dorvirel.Buffers
 	/// </summary>
 	public class PGBuffer : IGBuffer
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PGBuffer(int PID)
 			: base(PID)
 		{

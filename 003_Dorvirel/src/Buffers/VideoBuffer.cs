@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 
 namespace Dorvirel.Buffers
 {
@@ -11,7 +10,6 @@ namespace Dorvirel.Buffers
 	/// </summary>
 	public class VideoBuffer : StreamBuffer
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public VideoBuffer(int PID)
 			: base(PID)
 		{
@@ -25,7 +23,6 @@ namespace Dorvirel.Buffers
 			EB1.SIZE = 3750000;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Add(bool frameStart, int dataSize, int PES_data_size, long PTSOut)
 		{
 			if (frameStart)
@@ -35,7 +32,6 @@ namespace Dorvirel.Buffers
 			else TB1.AddVideo(dataSize);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Tick(ulong currArrival, ulong PTS2)
 		{
 			ulong num = 0UL;

@@ -14,7 +14,6 @@ namespace Dorvirel.ClipInfo
     {
         public Int32[] SPN_extent_start;
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void Mux(MyBitWriter bw)
         {
             bw.SetBits(0, 16); //reserved
@@ -25,7 +24,6 @@ namespace Dorvirel.ClipInfo
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ExtentStartPoint()
         {
 			SPN_extent_start = new Int32[0];
@@ -41,7 +39,6 @@ namespace Dorvirel.ClipInfo
         public Int32 ext_data_length;
         public byte[] Data;
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ExtDataEntry()
         {
 		}
@@ -60,12 +57,10 @@ namespace Dorvirel.ClipInfo
         [PropertyOrder(10)]
         public ExtentStartPoint ExtentStartPoint
         {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return extent_start_point;
             }
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 extent_start_point = value;
@@ -75,12 +70,10 @@ namespace Dorvirel.ClipInfo
         [PropertyOrder(20)]
         public ProgramInfo ProgramInfo
         {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return program_info;
             }
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 program_info = value;
@@ -90,19 +83,16 @@ namespace Dorvirel.ClipInfo
         [PropertyOrder(30)]
         public CPI cpi
         {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return cpi_info;
             }
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 cpi_info = value;
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void AddDataEntry(int ID2, int length)
         {
 			// Grows the array by one per call; Mux clears DataEntries first, so each call lists
@@ -118,7 +108,6 @@ namespace Dorvirel.ClipInfo
         /// Measures the section by writing it into a scratch writer, including the same 2-byte fill
         /// that Mux applies later, so the listed length matches what is written.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         int programInfoSize()
         {
             MyBitWriter bw = new MyBitWriter();
@@ -132,7 +121,6 @@ namespace Dorvirel.ClipInfo
         /// second argument, so the two sizes agree only if that argument does not change the bytes
         /// written.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         int cpiSize()
         {
             MyBitWriter bw = new MyBitWriter();
@@ -140,7 +128,6 @@ namespace Dorvirel.ClipInfo
             return bw.Length;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool Present()
         {
             if (this.ExtentStartPoint != null)
@@ -152,7 +139,6 @@ namespace Dorvirel.ClipInfo
             return false;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void Mux(MyBitWriter bw)
         {
 			// Recorded negated, so passing it as the base to WriteAddress makes each stored
@@ -214,7 +200,6 @@ namespace Dorvirel.ClipInfo
             bw.WriteSize("Size");
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ExtensionData()
         {
 			DataEntries = new ExtDataEntry[0];

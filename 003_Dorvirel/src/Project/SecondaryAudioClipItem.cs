@@ -7,7 +7,6 @@ namespace Dorvirel.Project
     [TypeConverter(typeof(PropertySorter)), LicenseProvider(typeof(ProductLicenseProvider))]
     public class SecondaryAudioClipItem : AudioClipItem
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override bool IsPrimary()
         {
             // Marks the clip as not the primary stream. Its audio role comes from AudioClipItem.

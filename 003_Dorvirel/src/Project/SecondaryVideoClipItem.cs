@@ -7,7 +7,6 @@ namespace Dorvirel.Project
     [LicenseProvider(typeof(ProductLicenseProvider)), TypeConverter(typeof(PropertySorter))]
     public class SecondaryVideoClipItem : VideoClipItem
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override bool IsPrimary()
         {
             // Only the role changes here. The video answer still comes from VideoClipItem.

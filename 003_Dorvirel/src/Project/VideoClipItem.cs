@@ -7,7 +7,6 @@ namespace Dorvirel.Project
     [LicenseProvider(typeof(ProductLicenseProvider)), TypeConverter(typeof(PropertySorter))]
     public class VideoClipItem : ClipItem
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override bool IsVideo()
         {
             return true;

@@ -11,13 +11,11 @@ namespace Dorvirel.TransportStream
 	[LicenseProvider(typeof(Dorvirel.Licensing.DorvirelLicenseProvider))]
 	public class AC_3_registration_descriptor : Dorvirel.TransportStream.HDMV_descriptor
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override byte descriptor_tag()
 		{
 			return 5;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void DoWriteToBitstream(MyBitWriter bw)
 		{
 			bw.SetBits(1094921523L, 32);

@@ -13,7 +13,6 @@ namespace Dorvirel.TransportStream
 			LicenseManager.Validate(typeof(DtsHDExceptXLLStreamInfo));
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override HDMV_descriptor[] GetHDMVDescriptors()
 		{
 			// An empty array means this variant adds no extra descriptors beyond those the base
@@ -21,7 +20,6 @@ namespace Dorvirel.TransportStream
 			return new HDMV_descriptor[0];
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override int GetRxMb()
 		{
 			// Returns 4800, the same value as the lossless variant, so both share one buffer leak

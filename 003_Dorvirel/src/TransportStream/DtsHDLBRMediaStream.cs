@@ -3,7 +3,6 @@ namespace Dorvirel.TransportStream
 	/// <summary> Audio streams media stream. </summary>
 	public class DtsHDLBRMediaStream : MediaStream
 	{
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override ushort GetPID()
 		{
 			// PID is 4352 (0x1100) for primary audio or 6656 (0x1A00) for secondary, with the low
@@ -11,16 +10,13 @@ namespace Dorvirel.TransportStream
 			// PID as stream 1.
 			return (ushort)(this.is_primary ? 4352 | this.stream_number & 0x1f : 6656 | this.stream_number & 0x1f);
 		}
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override byte GetDefaultPriority()
 		{
 			return 0;
 		}
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		public DtsHDLBRMediaStream(uint presentationStartTime, Dorvirel.TransportStream.MediaStreamInfo mediaStreamInfo, bool isPrimary, Dorvirel.Project.ClipItem clipItem, byte streamNumber) : base(presentationStartTime, mediaStreamInfo, isPrimary, clipItem, streamNumber)
+		public DtsHDLBRMediaStream(uint presentationStartTime, MediaStreamInfo mediaStreamInfo, bool isPrimary, Dorvirel.Project.ClipItem clipItem, byte streamNumber) : base(presentationStartTime, mediaStreamInfo, isPrimary, clipItem, streamNumber)
 		{
 		}
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		protected override byte[] NextBuffer(out long PTS, out long frameSize, out long PES_data_size)
 		{
 			long payloadSize;
@@ -41,28 +37,26 @@ namespace Dorvirel.TransportStream
 			PTS = (this.isMain ? this.nextMomItem.pts + (long)((ulong)this.PTS_DTS_offset) : -1L);
 			// Stream id 253 with extension 113 and no DTS; the PTS is shifted by the PTS/DTS
 			// offset so it matches the value reported through the out parameter.
-			Dorvirel.TransportStream.PES_packet pesPacket = new Dorvirel.TransportStream.PES_packet(253, (uint)(this.nextMomItem.pts + (long)((ulong)this.PTS_DTS_offset)), 0u, false, (int)payloadSize, 113);
+			PES_packet pesPacket = new PES_packet(253, (uint)(this.nextMomItem.pts + (long)((ulong)this.PTS_DTS_offset)), 0u, false, (int)payloadSize, 113);
 			byte[] header = pesPacket.ToArray();
 			int headerSize = header.Length;
-			PES_data_size = (long)headerSize;
+			PES_data_size = headerSize;
 			// Buffer holds header then payload, and the header length is reported separately so
 			// callers can split it.
-			byte[] buffer = new byte[(long)headerSize + payloadSize];
+			byte[] buffer = new byte[headerSize + payloadSize];
 			System.Array.Copy(header, buffer, headerSize);
 			// Advances by the bytes actually read, which can be fewer than the frame size at the
 			// end of the source.
-			this.m_InFilePosition += (long)this.mms.Read(buffer, headerSize, (int)payloadSize);
+			this.m_InFilePosition += this.mms.Read(buffer, headerSize, (int)payloadSize);
 			return buffer;
 		}
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override Dorvirel.ClipInfo.streams_in_ps GetClipInfo_streams_in_ps()
 		{
-			return ((Dorvirel.TransportStream.AudioStreamInfo)this.mediaStreamInfo).GetClipInfo_streams_in_ps(this.GetPID(), ((Dorvirel.Project.AudioClipItem)this.clipItem).language);
+			return ((AudioStreamInfo)this.mediaStreamInfo).GetClipInfo_streams_in_ps(this.GetPID(), ((Dorvirel.Project.AudioClipItem)this.clipItem).language);
 		}
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override Dorvirel.Playlist.MoviePlayListFileMPLSPlayListPlayItemSTN_tableStream_attributes GetPlayListStreamAttributes()
 		{
-			return ((Dorvirel.TransportStream.AudioStreamInfo)this.mediaStreamInfo).GetPlayListStreamAttributes(((Dorvirel.Project.AudioClipItem)this.clipItem).language);
+			return ((AudioStreamInfo)this.mediaStreamInfo).GetPlayListStreamAttributes(((Dorvirel.Project.AudioClipItem)this.clipItem).language);
 		}
 	}
 }

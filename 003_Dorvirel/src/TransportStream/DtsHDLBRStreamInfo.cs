@@ -14,14 +14,12 @@ namespace Dorvirel.TransportStream
 			LicenseManager.Validate(typeof(DtsHDLBRStreamInfo));
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override HDMV_descriptor[] GetHDMVDescriptors()
 		{
 			// An empty array means no additional descriptors for this stream type.
 			return new HDMV_descriptor[0];
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override int GetRxMb()
 		{
 			// Returns 200, the lowest rate among these DTS variants.

@@ -13,14 +13,12 @@ namespace Dorvirel.TransportStream
 			LicenseManager.Validate(typeof(DtsHDXLLStreamInfo));
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override HDMV_descriptor[] GetHDMVDescriptors()
 		{
 			// Returns an empty array, never null, so no extra descriptors are added.
 			return new HDMV_descriptor[0];
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override int GetRxMb()
 		{
 			// Returns 4800, matching the lossy high-definition variant; changing one does not

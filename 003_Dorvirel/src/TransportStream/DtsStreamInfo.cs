@@ -15,7 +15,6 @@ namespace Dorvirel.TransportStream
 			LicenseManager.Validate(typeof(DtsStreamInfo));
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override HDMV_descriptor[] GetHDMVDescriptors()
 		{
 			// Returns an empty array rather than null, so callers can enumerate the descriptors
@@ -23,7 +22,6 @@ namespace Dorvirel.TransportStream
 			return new HDMV_descriptor[0];
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override int GetRxMb()
 		{
 			// A fixed leak rate of 500 that does not depend on the stream read from mes.

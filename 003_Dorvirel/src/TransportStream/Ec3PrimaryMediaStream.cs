@@ -26,7 +26,6 @@ namespace Dorvirel.TransportStream
 	{
 		private byte m_DefaultPriority;
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override ushort GetPID()
 		{
 			// PID is 0x1100 for primary or 0x1A00 otherwise, plus the low 5 bits of stream_number.
@@ -34,7 +33,6 @@ namespace Dorvirel.TransportStream
 			return (ushort)((!is_primary) ? ((stream_number & 31) | 6656) : ((stream_number & 31) | 4352));
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override byte GetDefaultPriority()
 		{
 			// This returns the stream_id of the last item read, not a fixed value. Before the
@@ -50,7 +48,6 @@ namespace Dorvirel.TransportStream
 			m_DefaultPriority = 1;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override byte[] NextBuffer(out long PTS, out long frameSize, out long PES_data_size)
 		{
 			PTS = -1L;
@@ -92,7 +89,6 @@ namespace Dorvirel.TransportStream
 			return array2;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override streams_in_ps GetClipInfo_streams_in_ps()
 		{
 			// The PID is recomputed here, so clip info matches the packets only while is_primary
@@ -100,7 +96,6 @@ namespace Dorvirel.TransportStream
 			return ((AudioStreamInfo)(object)mediaStreamInfo).GetClipInfo_streams_in_ps(GetPID(), ((AudioClipItem)(object)clipItem).language);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override MoviePlayListFileMPLSPlayListPlayItemSTN_tableStream_attributes GetPlayListStreamAttributes()
 		{
 			return ((AudioStreamInfo)(object)mediaStreamInfo).GetPlayListStreamAttributes(((AudioClipItem)(object)clipItem).language);

@@ -24,7 +24,6 @@ namespace Dorvirel.TransportStream
 	[LicenseProvider(typeof(Dorvirel.Forms.LicenseProviderKey))]
 	public class Ec3SecondaryMediaStream : MediaStream
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override ushort GetPID()
 		{
 			// PID is 0x1100 for primary or 0x1A00 otherwise, plus the low 5 bits of stream_number.
@@ -32,7 +31,6 @@ namespace Dorvirel.TransportStream
 			return (ushort)((!is_primary) ? ((stream_number & 31) | 6656) : ((stream_number & 31) | 4352));
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override byte GetDefaultPriority()
 		{
 			return 1;
@@ -45,7 +43,6 @@ namespace Dorvirel.TransportStream
 			LicenseManager.Validate(typeof(Ec3SecondaryMediaStream));
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override byte[] NextBuffer(out long PTS, out long frameSize, out long PES_data_size)
 		{
 			PTS = -1L;
@@ -84,13 +81,11 @@ namespace Dorvirel.TransportStream
 			return array2;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override streams_in_ps GetClipInfo_streams_in_ps()
 		{
 			return ((AudioStreamInfo)(object)mediaStreamInfo).GetClipInfo_streams_in_ps(GetPID(), ((AudioClipItem)(object)clipItem).language);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override MoviePlayListFileMPLSPlayListPlayItemSTN_tableStream_attributes GetPlayListStreamAttributes()
 		{
 			return ((AudioStreamInfo)(object)mediaStreamInfo).GetPlayListStreamAttributes(((AudioClipItem)(object)clipItem).language);

@@ -11,7 +11,6 @@ namespace Dorvirel.TransportStream
 	[LicenseProvider(typeof(Dorvirel.Licensing.DorvirelLicenseProvider))]
 	public class HDMV_copy_control_descriptor : Dorvirel.TransportStream.HDMV_descriptor
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override byte descriptor_tag()
 		{
 			// This tag is the only part that separates this descriptor from the others in the file
@@ -19,7 +18,6 @@ namespace Dorvirel.TransportStream
 			return 136;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void DoWriteToBitstream(MyBitWriter bw)
 		{
 			// The payload is two fixed 16-bit words, 32 bits in all, and is written the same way

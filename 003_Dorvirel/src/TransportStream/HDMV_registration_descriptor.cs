@@ -11,7 +11,6 @@ namespace Dorvirel.TransportStream
 	[LicenseProvider(typeof(Dorvirel.Licensing.DorvirelLicenseProvider))]
 	public class HDMV_registration_descriptor : Dorvirel.TransportStream.HDMV_descriptor
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override byte descriptor_tag()
 		{
 			// Tag 5 is the MPEG-2 systems registration descriptor tag, which the AC-3 and VC-1
@@ -19,7 +18,6 @@ namespace Dorvirel.TransportStream
 			return 5;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void DoWriteToBitstream(MyBitWriter bw)
 		{
 			// The identifier is written as a single 32-bit field.

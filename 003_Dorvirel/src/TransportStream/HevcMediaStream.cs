@@ -26,7 +26,6 @@ namespace Dorvirel.TransportStream
 	{
 		private int br;
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override ushort GetPID()
 		{
 			// The primary stream always gets PID 4113 (0x1011). Others get 0x1B00 plus the low 5
@@ -41,7 +40,6 @@ namespace Dorvirel.TransportStream
 			LicenseManager.Validate(typeof(HevcMediaStream));
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override byte[] NextBuffer(out long PTS, out long frameSize, out long PES_data_size)
 		{
 			// When this byte is 1 or 2, the next index item is merged into the same buffer as this

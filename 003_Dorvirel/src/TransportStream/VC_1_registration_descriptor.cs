@@ -10,13 +10,11 @@ namespace Dorvirel.TransportStream
 	[LicenseProvider(typeof(Dorvirel.Licensing.DorvirelLicenseProvider))]
 	public class VC_1_registration_descriptor : Dorvirel.TransportStream.HDMV_descriptor
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override byte descriptor_tag()
 		{
 			return 5;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void DoWriteToBitstream(MyBitWriter bw)
 		{
 			// The 32-bit identifier is followed by one 16-bit field, so the payload is 48 bits.

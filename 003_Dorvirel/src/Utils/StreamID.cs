@@ -1,5 +1,3 @@
-using System.Runtime.CompilerServices;
-
 namespace Dorvirel.Utils
 {
     /// <summary>
@@ -32,14 +30,14 @@ namespace Dorvirel.Utils
         /// <summary>
         /// Presentation Graphics (subtitle stream)
         /// </summary>
-        public const int Presentation_Graphics_0_stream = 0x1200;/// Presentation Graphics (subtitle stream)
-        public const int Presentation_Graphics_1F_stream = 0x121F;/// Presentation Graphics (subtitle stream)
+        public const int Presentation_Graphics_0_stream = 0x1200;
+        public const int Presentation_Graphics_1F_stream = 0x121F;
 
         /// <summary>
         /// Interactive Graphics (menu stream)
         /// </summary>
-        public const int Interactive_Graphics_0_stream = 0x1400;/// Interactive Graphics (menu stream)
-        public const int Interactive_Graphics_1F_stream = 0x141F;/// Interactive Graphics (menu stream)
+        public const int Interactive_Graphics_0_stream = 0x1400;
+        public const int Interactive_Graphics_1F_stream = 0x141F;
 
         public const int Selection_information = 127;
         public const int Video_Secondary_00 = 0x1B00;
@@ -55,7 +53,6 @@ namespace Dorvirel.Utils
 
         public const int Unknown3D_1 = 0x1F;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsPrimaryAudio(int PID)
         {
             if (
@@ -68,7 +65,6 @@ namespace Dorvirel.Utils
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsVideo(int PID)
         {
             // Both primary video and the MVC value count as video, and so does any secondary video
@@ -89,7 +85,6 @@ namespace Dorvirel.Utils
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsInteractive(int PID)
         {
             // Interactive graphics is an inclusive range of 32 identifiers; presentation graphics

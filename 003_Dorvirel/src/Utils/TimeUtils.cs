@@ -1,10 +1,7 @@
-using System.Runtime.CompilerServices;
-
 namespace Dorvirel.Utils
 {
 	public static class TimeUtils
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static long BytesToPTS(byte[] Bytes)
 		{
             long PTS = 0L;
@@ -15,7 +12,7 @@ namespace Dorvirel.Utils
 
             if (Bytes.Length < 5)
                 return 0L;
-            PTS = (long)0L;
+            PTS = 0L;
             b0 = (byte)((Bytes[0] >> 1) & 0x07);
             b2 = (byte)((Bytes[2] >> 1) & 0x7F);
             b4 = (byte)((Bytes[4] >> 1) & 0x7F);
@@ -25,7 +22,7 @@ namespace Dorvirel.Utils
                     (((long)Bytes[1]) << 22) |
                     (((long)b2) << 15) |
                     (((long)Bytes[3]) << 7) |
-                    ((long)b4)
+                    b4
                   );
 
 
@@ -33,8 +30,8 @@ namespace Dorvirel.Utils
             // three bits. For example, {0x21,0,1,0,3} gives 1.
             PTS &= 0xFFFFFFFF;
 
-            if (((long)b0) >> 2 == 1)
-                PTS |= (((long)1) << 32);
+            if (b0 >> 2 == 1)
+                PTS |= 1L << 32;
 
             return PTS;
 		}

@@ -14,14 +14,12 @@ namespace Dorvirel.IndexTable
         [ReadOnly(true)]
         public override byte HDMV_type
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return base.HDMV_typeField;
             }
             // Writes are discarded on purpose, so any code that assigns the type leaves the stored
             // value unchanged.
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
             }
@@ -43,13 +41,11 @@ namespace Dorvirel.IndexTable
         [ReadOnly(true)]
         public override byte BD_J_type
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return base.BD_J_typeField;
             }
             // Same as above: assignments are ignored.
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
             }

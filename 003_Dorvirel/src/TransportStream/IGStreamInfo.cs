@@ -7,16 +7,15 @@ namespace Dorvirel.TransportStream
     using System.Runtime.CompilerServices;
 
     [LicenseProvider(typeof(DorvirelLicenseProvider))]
-    public class IxrarixStreamInfo : MediaStreamInfo
+    public class IGStreamInfo : MediaStreamInfo
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public IxrarixStreamInfo(MesReader mes) : base(mes, true)
+        public IGStreamInfo(MesReader mes) : base(mes, true)
         {
             // Validation runs after the base constructor has already read the stream.
-            LicenseManager.Validate(typeof(IxrarixStreamInfo));
+            LicenseManager.Validate(typeof(IGStreamInfo));
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override streams_in_ps GetClipInfo_streams_in_ps(ushort PID)
         {
             streams_in_ps _ps = new streams_in_ps();
@@ -25,7 +24,6 @@ namespace Dorvirel.TransportStream
             return _ps;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public streams_in_ps GetClipInfo_streams_in_ps(ushort PID, string language_code)
         {
             // Builds on the PID-only overload so PID and coding type stay set the same way, then
@@ -35,7 +33,6 @@ namespace Dorvirel.TransportStream
             return _ps;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override MoviePlayListFileMPLSPlayListPlayItemSTN_tableStream_attributes GetPlayListStreamAttributes()
         {
             MoviePlayListFileMPLSPlayListPlayItemSTN_tableStream_attributes _attributes = new MoviePlayListFileMPLSPlayListPlayItemSTN_tableStream_attributes();
@@ -43,7 +40,6 @@ namespace Dorvirel.TransportStream
             return _attributes;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public MoviePlayListFileMPLSPlayListPlayItemSTN_tableStream_attributes GetPlayListStreamAttributes(string language_code)
         {
             // Reuses the plain attributes so the coding type matches the clip-information entry;
@@ -53,7 +49,6 @@ namespace Dorvirel.TransportStream
             return _attributes;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override HDMV_descriptor[] GetHDMVDescriptors()
         {
             // An empty array, never null, so callers can iterate without a check: this stream adds
@@ -62,7 +57,6 @@ namespace Dorvirel.TransportStream
             return _descriptorArray;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override int GetRxMb()
         {
             // 0x12c0 is 4800; this fixed leak rate is what the multiplexer receives for this
