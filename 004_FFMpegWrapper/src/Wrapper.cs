@@ -57,7 +57,7 @@ namespace FFMpegWrapper
             return m_height;
         }
         #region Dispose
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        protected virtual void Dispose(bool disposing)
         {
             // Native memory is released only when disposing is true.
             if (disposing)
