@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace Dorvirel.Utils1
+namespace Dorvirel.Utils
 {
   public class Utils
   {
