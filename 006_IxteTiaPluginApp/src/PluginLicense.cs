@@ -1,8 +1,4 @@
-using IxteTia.Plugin.App.Internal;
 using System;
-using System.EnterpriseServices;
-using System.Windows.Forms;
-using IxteTia.Plugin.App;
 
 namespace IxteTia.Plugin.App
 {

@@ -8,21 +8,21 @@ namespace IxteTia.Plugin.App.Internal
 
 		private bool showError;
 
-		internal static Microsoft.Win32.RegistryKey baseRegistryKey;
+		internal static RegistryKey baseRegistryKey;
 
-		internal static Microsoft.Win32.RegistryKey _RegistryLocalMachine;
+		internal static RegistryKey _RegistryLocalMachine;
 
-		internal static Microsoft.Win32.RegistryKey _RegistryClassesRoot;
+		internal static RegistryKey _RegistryClassesRoot;
 
-		internal static Microsoft.Win32.RegistryKey _RegistryCurrentUser;
+		internal static RegistryKey _RegistryCurrentUser;
 
-		internal static Microsoft.Win32.RegistryKey _RegistryDynData;
+		internal static RegistryKey _RegistryDynData;
 
-		internal static Microsoft.Win32.RegistryKey _RegistryPerformanceData;
+		internal static RegistryKey _RegistryPerformanceData;
 
-		internal static Microsoft.Win32.RegistryKey _RegistryUsers;
+		internal static RegistryKey _RegistryUsers;
 
-		internal static Microsoft.Win32.RegistryKey _RegistryCurrentConfig;
+		internal static RegistryKey _RegistryCurrentConfig;
 
 		/// <summary>
 		/// Codes 1 to 7 name the hives in the same order as the _Registry key fields above; keep
@@ -58,7 +58,7 @@ namespace IxteTia.Plugin.App.Internal
 		/// This instance property is separate from the static baseRegistryKey; setting one does not
 		/// change the other.
 		/// </summary>
-		internal Microsoft.Win32.RegistryKey BaseRegistryKey
+		internal RegistryKey BaseRegistryKey
 		{
 			get;
 			set;
@@ -68,21 +68,21 @@ namespace IxteTia.Plugin.App.Internal
 		{
 			// The default base is HKEY_LOCAL_MACHINE, where writing usually needs administrator
 			// rights.
-			RegistryTool.baseRegistryKey = Microsoft.Win32.Registry.LocalMachine;
-			RegistryTool._RegistryLocalMachine = Microsoft.Win32.Registry.LocalMachine;
-			RegistryTool._RegistryClassesRoot = Microsoft.Win32.Registry.ClassesRoot;
-			RegistryTool._RegistryCurrentUser = Microsoft.Win32.Registry.CurrentUser;
-			RegistryTool._RegistryDynData = Microsoft.Win32.Registry.DynData;
-			RegistryTool._RegistryPerformanceData = Microsoft.Win32.Registry.PerformanceData;
-			RegistryTool._RegistryUsers = Microsoft.Win32.Registry.Users;
-			RegistryTool._RegistryCurrentConfig = Microsoft.Win32.Registry.CurrentConfig;
-			RegistryTool.RegistryLocalMachine = 1;
-			RegistryTool.RegistryClassesRoot = 2;
-			RegistryTool.RegistryCurrentUser = 3;
-			RegistryTool.RegistryDynData = 4;
-			RegistryTool.RegistryPerformanceData = 5;
-			RegistryTool.RegistryUsers = 6;
-			RegistryTool.RegistryCurrentConfig = 7;
+			baseRegistryKey = Registry.LocalMachine;
+			_RegistryLocalMachine = Registry.LocalMachine;
+			_RegistryClassesRoot = Registry.ClassesRoot;
+			_RegistryCurrentUser = Registry.CurrentUser;
+			_RegistryDynData = Registry.DynData;
+			_RegistryPerformanceData = Registry.PerformanceData;
+			_RegistryUsers = Registry.Users;
+			_RegistryCurrentConfig = Registry.CurrentConfig;
+			RegistryLocalMachine = 1;
+			RegistryClassesRoot = 2;
+			RegistryCurrentUser = 3;
+			RegistryDynData = 4;
+			RegistryPerformanceData = 5;
+			RegistryUsers = 6;
+			RegistryCurrentConfig = 7;
 		}
 	}
 }
