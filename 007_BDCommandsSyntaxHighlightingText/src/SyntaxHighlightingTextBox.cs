@@ -11,7 +11,7 @@ namespace BDCommands.SyntaxHighlightingTextBox
     public class SyntaxHighlightingTextBox : RichTextBox
     {
         public bool mParsing = false;
-        bool mCaseSesitive = false;
+        bool mCaseSensitive = false;
         bool mFilterAutoComplete = false;
         bool mAutoCompleteShown = false;
         AutoCompleteForm mAutoCompleteForm = new AutoCompleteForm();
@@ -42,8 +42,8 @@ namespace BDCommands.SyntaxHighlightingTextBox
         [Category("Behavior")]
         public bool CaseSensitive
         {
-            get { return mCaseSesitive; }
-            set { mCaseSesitive = value; }
+            get { return mCaseSensitive; }
+            set { mCaseSensitive = value; }
         }
 
         [Category("Behavior")]
@@ -392,7 +392,7 @@ namespace BDCommands.SyntaxHighlightingTextBox
                 }
                 #endregion
 
-                #region private valiables
+                #region private variables
                 private CharIndex[] CharIndexes;
                 private int CorrectCharCount;
                 #endregion
@@ -1049,7 +1049,7 @@ namespace BDCommands.SyntaxHighlightingTextBox
             // The "last written" state is reset for each parse. Otherwise SetColor and the other
             // setters would skip a control word left over from the previous document and the new
             // one would start uncoloured.
-            DefaltSettings = false;
+            DefaultSettings = false;
             LastBackColor = -1;
             LastColor = -1;
             LastBold = false;
@@ -1066,27 +1066,26 @@ namespace BDCommands.SyntaxHighlightingTextBox
             SetFontSize(sb, Font.Size);
             Separate(text, sb, colors);
                         
-            string rtf = sb.ToString();
-            Rtf = rtf;
+            Rtf = sb.ToString();
         }
 
         /// <summary>
         /// These fields mirror the formatting last written to the RTF stream, so runs of the same
         /// style do not repeat control words.
         /// </summary>
-        bool DefaltSettings = false;
+        bool DefaultSettings = false;
         int LastBackColor = -1;
         int LastColor = -1;
         bool LastBold = false;
         bool LastItalic = false;
 
         /// <summary>
-        /// DefaltSettings short-circuits repeated resets between plain words. SetTokenSettings
+        /// DefaultSettings short-circuits repeated resets between plain words. SetTokenSettings
         /// clears it, so the next default reset really writes.
         /// </summary>
         private void SetDefaultSettings(StringBuilder sb, Dictionary<Color, int> colors)
         {
-            if (DefaltSettings)
+            if (DefaultSettings)
                 return;
             bool tags = false;
             tags |= SetColor(sb, ForeColor, colors);
@@ -1095,7 +1094,7 @@ namespace BDCommands.SyntaxHighlightingTextBox
             tags |= SetItalic(sb, false);
             if (tags)
                 EndTags(sb);
-            DefaltSettings = true;
+            DefaultSettings = true;
         }
 
 
@@ -1106,7 +1105,7 @@ namespace BDCommands.SyntaxHighlightingTextBox
         /// </summary>
         private void SetTokenSettings(StringBuilder sb, TokenSettings ts, Dictionary<Color, int> colors)
         {
-            DefaltSettings = false;
+            DefaultSettings = false;
             bool tags = false;
             if (ts.BackgroundColor != Color.Empty)
                 tags |= SetBackColor(sb, ts.BackgroundColor, colors);
@@ -1423,10 +1422,10 @@ namespace BDCommands.SyntaxHighlightingTextBox
         /// </summary>
         private unsafe Win32.POINT GetScrollPos()
         {
-            Win32.POINT lParam = new Win32.POINT();
-            IntPtr ptr2 = new IntPtr((void*)&lParam);
-            Win32.SendMessage(Handle, Win32.EM_GETSCROLLPOS, 0, ptr2);
-            return lParam;
+            Win32.POINT point = new Win32.POINT();
+            IntPtr lParam = new IntPtr((void*)&point);
+            Win32.SendMessage(Handle, Win32.EM_GETSCROLLPOS, 0, lParam);
+            return point;
         }
 
         /// <summary>
