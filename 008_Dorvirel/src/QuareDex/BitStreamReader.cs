@@ -15,25 +15,25 @@ namespace QuareDex
         /// Size of the refill window in bytes; the buffer holds this many bytes plus 8 more, so a
         /// multi-byte read near the end of the window can run past it without a refill.
         /// </summary>
-        const int BufferOffset = 65536;
+        const int WindowSize = 65536;
         FileStream FileStream;
         byte[] Buffer;
-        long BufferPosition;
-        int BufferOffset2; //current position in buffer
-        int BufferPosition2;//number of valid bytes in buffer
-        byte BufferPosition3;
+        long bufferFilePosition;
+        int bytePosition; //current position in buffer
+        int validBytes;//number of valid bytes in buffer
+        byte bitPosition;
 
-        private ulong NextBit2(byte count)
+        private ulong PeekBufferBits(byte count)
         {
-            int pos = BufferOffset2;
-            byte pos2 = BufferPosition3;
+            int savedBytePosition = bytePosition;
+            byte savedBitPosition = bitPosition;
 
-            // Buffer2 moves the byte and bit positions; they are saved first and restored after so
+            // ReadBufferBits moves the byte and bit positions; they are saved first and restored after so
             // the read leaves the position unchanged.
-            ulong ret = Buffer2(count);
+            ulong ret = ReadBufferBits(count);
 
-            BufferOffset2 = pos;
-            BufferPosition3 = pos2;
+            bytePosition = savedBytePosition;
+            bitPosition = savedBitPosition;
 
             return ret;
         }
@@ -43,25 +43,25 @@ namespace QuareDex
         /// </summary>
         /// <param name="count">The number of bits to read.</param>
         /// <returns>The read bits</returns>
-        private ulong Buffer2(byte count)
+        private ulong ReadBufferBits(byte count)
         {
             ulong ret;
 
-            if (BufferOffset2 >= BufferPosition2) throw new UeofException();
+            if (bytePosition >= validBytes) throw new UeofException();
 
             //read "count" bits that fit in the current byte
-            if (count <= 8 - BufferPosition3)
+            if (count <= 8 - bitPosition)
             {
                 // Shifting left by the bit offset and casting to byte drops the bits already
                 // consumed; shifting right by 8 - count keeps the top count bits. Example: byte
                 // 0xB4, offset 2, count 3 gives (0xB4<<2) as byte 0xD0, then >>5 = 6.
-                ret = (ulong)(byte)(Buffer[BufferOffset2] << BufferPosition3) >> (8 - count);
-                BufferPosition3 += count;
+                ret = (ulong)(byte)(Buffer[bytePosition] << bitPosition) >> (8 - count);
+                bitPosition += count;
 
-                if (BufferPosition3 == 8)
+                if (bitPosition == 8)
                 {
-                    BufferOffset2++;
-                    BufferPosition3 = 0;
+                    bytePosition++;
+                    bitPosition = 0;
                 }
 
                 return ret;
@@ -70,39 +70,39 @@ namespace QuareDex
         
             // From here the read spans bytes: take what is left of the current byte, then whole
             // bytes, then the high bits of a final byte.
-            count -= (byte)(8 - BufferPosition3);
-            ret = (byte)(Buffer[BufferOffset2] << BufferPosition3);
+            count -= (byte)(8 - bitPosition);
+            ret = (byte)(Buffer[bytePosition] << bitPosition);
 
             // Places the leftover bits of the first byte so that the bits still to come fill the
             // low count positions below them.
-            if (count < BufferPosition3)
+            if (count < bitPosition)
             {
-                ret >>= BufferPosition3 - count;
+                ret >>= bitPosition - count;
             }
             else
             {
-                ret <<= count - BufferPosition3;
+                ret <<= count - bitPosition;
             }
 
-            BufferOffset2++;
+            bytePosition++;
 
             while (count >= 8)
             {
-                if (BufferOffset2 >= BufferPosition2) throw new UeofException();
+                if (bytePosition >= validBytes) throw new UeofException();
 
                 count -= 8;
-                ret |= (ulong)Buffer[BufferOffset2] << count;
-                BufferOffset2++;
+                ret |= (ulong)Buffer[bytePosition] << count;
+                bytePosition++;
             }
 
             // Only touch the final byte when bits are still needed from it; with count zero the
             // read ends on a byte boundary.
-            if (count != 0 && BufferOffset2 >= BufferPosition2) throw new UeofException();
+            if (count != 0 && bytePosition >= validBytes) throw new UeofException();
 
-            ret |= (ulong)Buffer[BufferOffset2] >> (8 - count);
+            ret |= (ulong)Buffer[bytePosition] >> (8 - count);
             // The bit offset becomes the number of bits taken from the final byte, which is not
-            // yet consumed, so BufferOffset2 stays on it.
-            BufferPosition3 = count; //bit read pos
+            // yet consumed, so bytePosition stays on it.
+            bitPosition = count; //bit read pos
 
 
 
@@ -114,23 +114,23 @@ namespace QuareDex
         {
             // The file offset of Buffer[0] is eight bytes before the read position, because the
             // eight carried-over bytes come first.
-            BufferPosition = (FileStream.Position - 8);
+            bufferFilePosition = (FileStream.Position - 8);
 
 
             //keep the last 8 bytes at the front of the buffer
             for (int idx = 0; idx < 8; ++idx)
-                Buffer[idx] = Buffer[BufferOffset + idx];
+                Buffer[idx] = Buffer[WindowSize + idx];
 
-            int count = FileStream.Read(Buffer, 8, BufferOffset);
+            int count = FileStream.Read(Buffer, 8, WindowSize);
 
            
             // Moves the in-buffer offset back by the window size, which lines it up with the
             // carried bytes now at the front.
-            BufferOffset2 -= BufferOffset;
+            bytePosition -= WindowSize;
 
             // Valid bytes are the eight carried bytes plus whatever this read returned; at end of
             // file this is fewer than the full buffer.
-            BufferPosition2 = count + 8;
+            validBytes = count + 8;
          
             
         }
@@ -142,16 +142,16 @@ namespace QuareDex
         public BitStreamReader(FileStream stream)
         {
             //ininitalise class vars
-            Buffer = new byte[BufferOffset + 8];
-            BufferPosition = 0;
-            BufferOffset2 = 0;
-            BufferPosition3 = 0;
-            BufferPosition2 = BufferOffset + 8;
+            Buffer = new byte[WindowSize + 8];
+            bufferFilePosition = 0;
+            bytePosition = 0;
+            bitPosition = 0;
+            validBytes = WindowSize + 8;
 
             FileStream = stream;
             //first read, treat it as 'fill buffer'
-            int count = stream.Read(Buffer, 0, BufferPosition2);
-            BufferPosition2 = count;
+            int count = stream.Read(Buffer, 0, validBytes);
+            validBytes = count;
         }
 
         /// <summary>
@@ -162,36 +162,36 @@ namespace QuareDex
             get
             {
                 // The byte position only; a partly read byte counts as not yet consumed.
-                return BufferPosition + BufferOffset2;
+                return bufferFilePosition + bytePosition;
             }
 
             set
             {
                 // A partly read byte is finished first, so setting the position also realigns to a
                 // byte boundary.
-                if (BufferPosition3 != 0)
+                if (bitPosition != 0)
                 {
-                    BufferPosition3 = 0;
-                    BufferOffset2++;
+                    bitPosition = 0;
+                    bytePosition++;
 
-                    if (BufferOffset2 >= BufferPosition2) throw new UeofException();
-                    if (BufferOffset2 >= BufferOffset) FillBuffer();
+                    if (bytePosition >= validBytes) throw new UeofException();
+                    if (bytePosition >= WindowSize) FillBuffer();
                 }
 
                 
                 //move to position
-                if ((value >= BufferPosition) && (value < BufferPosition + BufferOffset))
+                if ((value >= bufferFilePosition) && (value < bufferFilePosition + WindowSize))
                 {
-                    BufferOffset2 = (int)(value - BufferPosition);
+                    bytePosition = (int)(value - bufferFilePosition);
                     return;
                 }
 
                 FileStream.Position = value;
-                BufferPosition = value;
-                int count = FileStream.Read(Buffer, 0, BufferOffset + 8);
+                bufferFilePosition = value;
+                int count = FileStream.Read(Buffer, 0, WindowSize + 8);
           
-                BufferOffset2 = 0;
-                BufferPosition2 = count; 
+                bytePosition = 0;
+                validBytes = count; 
             }
         }
 
@@ -218,7 +218,7 @@ namespace QuareDex
         {
             // True once the read offset reaches the count of valid bytes, which after a refill
             // near end of file can be fewer than the buffer size.
-            get { return BufferOffset2 >= BufferPosition2; }
+            get { return bytePosition >= validBytes; }
         }
 
         /// <summary>
@@ -226,7 +226,7 @@ namespace QuareDex
         /// </summary>
         public bool ByteAligned
         {
-            get { return BufferPosition3 == 0; }
+            get { return bitPosition == 0; }
         }
 
         /// <summary>
@@ -236,7 +236,7 @@ namespace QuareDex
         /// <returns>The read bits.</returns>
         public override UInt64 NextBits(byte count)
         {
-            return NextBit2(count);
+            return PeekBufferBits(count);
         }
 
         /// <summary>
@@ -246,10 +246,10 @@ namespace QuareDex
         /// <returns>The read bits.</returns>
         public override UInt64 GetBits(byte count)
         {
-            ulong ret = Buffer2(count);
+            ulong ret = ReadBufferBits(count);
 
             //refill buffer when its end has been reached
-            if (BufferOffset2 >= BufferOffset)
+            if (bytePosition >= WindowSize)
                 FillBuffer();
 
             return ret;
@@ -267,30 +267,30 @@ namespace QuareDex
 		//added this function for reading in complete files
 		public void SkipBytes(long Length)
 		{
-			if (BufferPosition3 != 0)
+			if (bitPosition != 0)
 			{
-				BufferPosition3 = 0;
-				BufferOffset2++;
+				bitPosition = 0;
+				bytePosition++;
 
-				if (BufferOffset2 >= BufferPosition2) throw new UeofException();
-				if (BufferOffset2 >= BufferOffset) FillBuffer();
+				if (bytePosition >= validBytes) throw new UeofException();
+				if (bytePosition >= WindowSize) FillBuffer();
 			}
 
 			// A skip that stays inside the window only moves the offset; a longer one reseeks the
 			// file and reloads the buffer from the new position.
-			if (BufferOffset2 + Length < BufferOffset)
+			if (bytePosition + Length < WindowSize)
 			{
                 
-				BufferOffset2 += (int)Length;
+				bytePosition += (int)Length;
 			}
 			else
 			{
                 //skip after buffer
-				BufferPosition += BufferOffset2 + Length;
-				FileStream.Position = BufferPosition;
-				BufferPosition2 = FileStream.Read(Buffer, 0, BufferOffset + 8);
-				BufferOffset2 = 0;
-				BufferPosition3 = 0;
+				bufferFilePosition += bytePosition + Length;
+				FileStream.Position = bufferFilePosition;
+				validBytes = FileStream.Read(Buffer, 0, WindowSize + 8);
+				bytePosition = 0;
+				bitPosition = 0;
 			}
 
             
@@ -299,35 +299,35 @@ namespace QuareDex
 		//added this function for reading in complete files
 		public void ReadBytes(byte[] array, int offset, int count)
 		{
-			if (BufferPosition3 != 0)
+			if (bitPosition != 0)
 			{
-				BufferPosition3 = 0;
-				BufferOffset2++;
+				bitPosition = 0;
+				bytePosition++;
 
-				if (BufferOffset2 >= BufferPosition2) throw new UeofException();
-				if (BufferOffset2 >= BufferOffset) FillBuffer();
+				if (bytePosition >= validBytes) throw new UeofException();
+				if (bytePosition >= WindowSize) FillBuffer();
 			}
 
 			// Short reads that fit in the window are copied from the buffer, as far as it holds
 			// valid bytes; longer ones read straight from the file and then reload the buffer
 			// after them.
-			if (BufferOffset2 + count < BufferOffset)
+			if (bytePosition + count < WindowSize)
 			{
-				if (BufferOffset2 + count > BufferPosition2) throw new UeofException();
+				if (bytePosition + count > validBytes) throw new UeofException();
 				//we have enough data in buffer
                 //fill array with data in buffer
-				Array.Copy(Buffer, BufferOffset2, array, offset, count);
-				BufferOffset2 += count;
+				Array.Copy(Buffer, bytePosition, array, offset, count);
+				bytePosition += count;
 			}
 			else
 			{
-				FileStream.Position = BufferPosition + BufferOffset2;
+				FileStream.Position = bufferFilePosition + bytePosition;
 				// A read from the file that returns fewer bytes than asked counts as end of file.
 				if (FileStream.Read(array, offset, count) < count) throw new UeofException();
-				BufferPosition = FileStream.Position;
-				BufferPosition2 = FileStream.Read(Buffer, 0, BufferOffset + 8);
-				BufferOffset2 = 0;
-				BufferPosition3 = 0;
+				bufferFilePosition = FileStream.Position;
+				validBytes = FileStream.Read(Buffer, 0, WindowSize + 8);
+				bytePosition = 0;
+				bitPosition = 0;
 			}
 		}
     }

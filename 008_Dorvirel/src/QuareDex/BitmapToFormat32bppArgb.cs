@@ -1,13 +1,11 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
 
 namespace QuareDex {
     public static class BitmapToFormat32bppArgb {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static Bitmap Convert(Bitmap value) {
             // Zero width or height falls to the else branch; any other size is split into pieces
             // so each Clone covers a non-empty rectangle of the source.

@@ -15,7 +15,7 @@ namespace QuareDex
     [TypeConverter(typeof(PropertySorter))]
 	public class InteractiveSegment : FilterablePropertyBase, ITreeNode
 	{
-		private static XmlSerializer xmlSerializer = new XmlSerializer(typeof(IxrarixDisplaySet));
+		private static XmlSerializer xmlSerializer = new XmlSerializer(typeof(IGDisplaySet));
 
 		private VideoDescriptor video;
 		private CompositionDescriptor composition;
@@ -120,11 +120,11 @@ namespace QuareDex
 
 		public string CopyText()
 		{
-			IxrarixDisplaySet ds = null;
-			// The parent tree node must carry the Ixrarix; copying exports the whole display set that
+			IGDisplaySet ds = null;
+			// The parent tree node must carry the IG; copying exports the whole display set that
 			// owns this segment, not just the segment.
-			IxrarixDisplaySet[] dsets = ((Ixrarix)treeNode.Parent.Tag).DisplaySets;
-			foreach (IxrarixDisplaySet d in dsets)
+			IGDisplaySet[] dsets = ((IG)treeNode.Parent.Tag).DisplaySets;
+			foreach (IGDisplaySet d in dsets)
 				if (d.Interactive == this)
 				{
 					ds = d;
@@ -189,20 +189,20 @@ namespace QuareDex
 			return -1;
 		}
 
-		public static IxrarixDisplaySet PasteNew(string xml)
+		public static IGDisplaySet PasteNew(string xml)
 		{
 			XmlTextReader reader = new XmlTextReader(
 				new MemoryStream(Encoding.Unicode.GetBytes(xml)));
 			reader.DtdProcessing = DtdProcessing.Prohibit;
 
 			// Declare an object variable of the type to be deserialized.
-			IxrarixDisplaySet i;
+			IGDisplaySet i;
 
 			// Use the Deserialize method to restore the object's state 
 			// with data from the XML document. 
 			try
 			{
-				i = (IxrarixDisplaySet)xmlSerializer.Deserialize(reader);
+				i = (IGDisplaySet)xmlSerializer.Deserialize(reader);
 
 				if (i == null)
 					return null;
@@ -282,8 +282,8 @@ namespace QuareDex
 		{
 			get
 			{
-				Ixrarix ixrarix = (Ixrarix)treeNode.Parent.Tag; // this is Ixrarix node
-				return ixrarix.OriginalImages;
+				IG ig = (IG)treeNode.Parent.Tag; // this is IG node
+				return ig.OriginalImages;
 			}
 		}
 

@@ -354,9 +354,9 @@ namespace QuareDex
 		}
 		#endregion
 		OriginalImagesCollector OriginalImages {
-			// Depends on the page's tree node being two levels below a node whose Tag is an Ixrarix;
+			// Depends on the page's tree node being two levels below a node whose Tag is an IG;
 			// this throws if the page is not placed in the tree.
-			get { return ((Ixrarix)treeNode.Parent.Parent.Tag).OriginalImages; }
+			get { return ((IG)treeNode.Parent.Parent.Tag).OriginalImages; }
 		}
 
 		[DisplayName("Background Image")]

@@ -1,6 +1,5 @@
 namespace Dorvirel.BdcCompiler
 {
-    using System.Runtime.CompilerServices;
 
     /// <summary>
     /// Wraps either a raw first word or a command object, so callers can read the same fields from
@@ -13,7 +12,6 @@ namespace Dorvirel.BdcCompiler
 
         public uint CommandCode
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 // A wrapped command object takes precedence, so changes to that object show up
@@ -23,7 +21,6 @@ namespace Dorvirel.BdcCompiler
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal CommandCodeInfo(uint code)
         {
             this.m_MyCommand = 0u;
@@ -33,7 +30,6 @@ namespace Dorvirel.BdcCompiler
             this.m_MyCommand = code;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal CommandCodeInfo(HDMVCommand cmd)
         {
             this.m_MyCommand = 0u;
@@ -44,7 +40,6 @@ namespace Dorvirel.BdcCompiler
 
         internal bool Immediate_Right
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 // Same bit test as CommandInfo.Immediate_Right, but read through CommandCode so a
@@ -56,7 +51,6 @@ namespace Dorvirel.BdcCompiler
 
         internal bool Immediate_Left
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 bool flag = !((this.CommandCode & 0x400000) == 0L);
@@ -66,7 +60,6 @@ namespace Dorvirel.BdcCompiler
 
         internal byte Group_Code
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 byte num = HDMVCommandsAndCodes.GetGroupCode(this.CommandCode);

@@ -1,7 +1,5 @@
 namespace Dorvirel.BdcCompiler
 {
-    using System.Runtime.CompilerServices;
-
     /// <summary>
     /// Reads fields straight from the first word of a command without building a command object.
     /// </summary>
@@ -10,32 +8,26 @@ namespace Dorvirel.BdcCompiler
         /// <summary>
         /// Bit 23 of the first word.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static bool Immediate_Right(uint cmd)
         {
-            bool flag = (cmd & 0x800000) != 0L;
-            return flag;
+            return (cmd & 0x800000) != 0L;
         }
 
         /// <summary>
         /// Bit 22 of the first word.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static bool Immediate_Left(uint cmd)
         {
-            bool flag = (cmd & 0x400000) != 0L;
-            return flag;
+            return (cmd & 0x400000) != 0L;
         }
 
         /// <summary>
         /// The group code is the top three bits, so the result is always 0 to 7; 0xE0000000 gives
         /// 7.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static byte Group_Code(uint cmd)
         {
-            byte num = (byte)(cmd >> 29);
-            return num;
+            return (byte)(cmd >> 29);
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
 
 namespace Dorvirel.BdcCompiler
 {
@@ -12,7 +11,6 @@ namespace Dorvirel.BdcCompiler
         /// Gives exactly one entry per line, in order, with null for any line with no command or
         /// with a failed parse. Indices therefore line up with the line indices stored in Labels.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static HDMVCommand[] Parse(
           LineTokens[] Lines,
           Dictionary<string, int> Labels,

@@ -1,7 +1,5 @@
 namespace Dorvirel.BdcCompiler
 {
-    using System.Runtime.CompilerServices;
-
     internal class DecompileData
     {
         private DecompileOptions m_Options;
@@ -9,13 +7,10 @@ namespace Dorvirel.BdcCompiler
 
         public DecompileOptions Options
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                DecompileOptions options = this.m_Options;
-                return options;
+                return this.m_Options;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.m_Options = value;
@@ -24,20 +19,16 @@ namespace Dorvirel.BdcCompiler
 
         public NCLabels Labels
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                NCLabels labels = this.m_Labels;
-                return labels;
+                return this.m_Labels;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.m_Labels = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DecompileData()
         {
             this.m_Options = new DecompileOptions();

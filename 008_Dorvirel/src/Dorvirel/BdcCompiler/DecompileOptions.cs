@@ -1,7 +1,5 @@
 namespace Dorvirel.BdcCompiler
 {
-    using System.Runtime.CompilerServices;
-
     /// <summary>
     /// Switches for script output; the constructor turns every flag on by default.
     /// </summary>
@@ -13,7 +11,6 @@ namespace Dorvirel.BdcCompiler
         public string Indent;
         public bool LineNumbers;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DecompileOptions()
         {
             this.MakeLabels = true;

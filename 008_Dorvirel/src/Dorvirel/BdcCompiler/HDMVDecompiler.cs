@@ -2,12 +2,10 @@ namespace Dorvirel.BdcCompiler
 {
     using System;
     using System.Collections.Generic;
-    using System.Runtime.CompilerServices;
     using System.Text;
 
     public static class HDMVDecompiler
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string Decompile(uint[] Codes, DecompileOptions Options)
         {
             string data;
@@ -55,7 +53,6 @@ namespace Dorvirel.BdcCompiler
             return data;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string Decompile(uint[] Codes)
         {
             string text = HDMVDecompiler.Decompile(Codes, new DecompileOptions());

@@ -16,22 +16,16 @@ namespace Dorvirel.BdcCompiler
         private StringToken label;
         private List<StringToken> tokens;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<StringToken> Comments() { return comments; }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Comments(List<StringToken> value) { comments = value; }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StringToken Label() { return label; }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Label(StringToken value) { label = value; }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<StringToken> Tokens() { return tokens; }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Tokens(List<StringToken> value) { tokens = value; }
 
         /// <summary>
@@ -39,10 +33,8 @@ namespace Dorvirel.BdcCompiler
         /// arguments. The parser removes such lines so that blank and comment-only lines do not
         /// take up a slot.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsEmpty() { return comments.Count == 0 && label == null && tokens.Count == 0; }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override string ToString()
         {
             StringBuilder stringBuilder = new StringBuilder();
@@ -105,7 +97,6 @@ namespace Dorvirel.BdcCompiler
         /// definitions are searched, not the command word or its arguments. Returns null when
         /// nothing matches.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StringToken FindTokenByText(string text)
         {
             string cmpVal = text.ToUpper();

@@ -13,7 +13,6 @@ namespace Dorvirel.BdcCompiler
         /// and each value holds the text after the prefix and its source offset. Returns null on
         /// the first repeated template.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static Dictionary<string, int> Parse(
           List<StringToken> Arguments,
           List<HDMVCompiler.CompileError> errors,
@@ -84,7 +83,6 @@ namespace Dorvirel.BdcCompiler
         /// register, and val then holds its index. System-parameter operands and text that is not
         /// an operand are reported using no, and return false. Throws if key is not in values.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static bool ParseImm(
           string key,
           string no,
@@ -132,10 +130,8 @@ namespace Dorvirel.BdcCompiler
             private string value;
             private int pos;
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public string Text() { return value; }
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public int Position() { return pos; }
 
             [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
-using System.Runtime.CompilerServices;
 using System.Text;
 
 namespace Dorvirel.BdcCompiler
@@ -14,7 +13,6 @@ namespace Dorvirel.BdcCompiler
         /// a token ending in ':' is a label definition and anything else becomes the command word,
         /// which ends the label phase.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static void TokenAdd(
           string src,
           int at,
@@ -81,7 +79,6 @@ namespace Dorvirel.BdcCompiler
         /// One line per LineTokens, with the trailing line break and spaces trimmed so that the
         /// last line has nothing after it.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static string LineTokensToString(LineTokens[] lines)
         {
             StringBuilder stringBuilder = new StringBuilder();
@@ -107,7 +104,6 @@ namespace Dorvirel.BdcCompiler
         /// Lines holding only labels therefore merge with the next line, so a label points at the
         /// next command.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static LineTokens[] Parse(
           string source,
           List<HDMVCompiler.CompileError> errors,

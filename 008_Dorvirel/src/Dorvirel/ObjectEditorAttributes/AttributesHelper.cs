@@ -92,15 +92,11 @@ namespace Dorvirel.ObjectEditorAttributes
             {
                 PropertyDescriptorCollection pdc = TypeDescriptor.GetProperties(value, attributes);
                 ArrayList orderedProperties = new ArrayList();
-                int ctor = 0;
+                int position = 0;
                 foreach (PropertyDescriptor pd in pdc)
                 {
-       
-                    // Test to see if PropertyDescriptor has a PropertyOrderAttribute.
-                    Attribute attribute = pd.Attributes[typeof(PropertyOrderAttribute)];
-                    orderedProperties.Add(new PropertyOrderPair(pd.Name, ctor));
-               
-                        ctor++;
+                    orderedProperties.Add(new PropertyOrderPair(pd.Name, position));
+                    position++;
                 }
 
                 orderedProperties.Sort(); // sort by priority

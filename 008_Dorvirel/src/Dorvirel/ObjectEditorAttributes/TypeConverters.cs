@@ -76,8 +76,7 @@ namespace Dorvirel.ObjectEditorAttributes
                  // Arrays show only their item count; a null array shows as empty text.
                  if (value == null)
                      return string.Empty;
-                 object newValue = "Size: " + (value as System.Array).Length.ToString() + " item(s)";
-                 return newValue;
+                 return "Size: " + ((Array)value).Length.ToString() + " item(s)";
              }
     }
 }

@@ -34,7 +34,6 @@ namespace Dorvirel.BdcCompiler
         /// flagged immediate, and a name exists for that value. Otherwise it falls back to the
         /// generic form.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
 		public override string ToString()
         {
 			if (GetCompiler().GetSettings().MakeLabels && GetFlags().IsDstImmediate())
@@ -50,7 +49,6 @@ namespace Dorvirel.BdcCompiler
         /// Accepts exactly one target: a PSR or integer, a GPR, or a label name. On any failure it
         /// records one error and returns false, leaving Dst unset.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
 		public override bool Parse(StringToken e, List<StringToken> Arguments, List<HDMVCompiler.CompileError> errors, Dictionary<string, int> labels)
         {
 			// ID starts from the bare opcode so the flag bits OR-ed in below begin from a known
@@ -260,7 +258,6 @@ namespace Dorvirel.BdcCompiler
         /// Operator text used by the if-style printout. Each comparison subclass overrides it with
         /// its own symbol.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual string GetOperatorStr()
         {
             string ret = StringTable.Get(12874);
@@ -271,7 +268,6 @@ namespace Dorvirel.BdcCompiler
         /// With the if-style setting on, each operand is printed as a register or integer according
         /// to its own immediate flag. Dst and Src are shown around the operator.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
 		public override string ToString()
         {
 			if (GetCompiler().GetSettings().ComparationByIf)
@@ -291,7 +287,6 @@ namespace Dorvirel.BdcCompiler
         /// Builds a concrete comparison command from the form "operand operator operand". Returns
         /// null whenever any error has been recorded.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
 		internal static HDMVCommand CreateCompare(StringToken e, List<StringToken> Arguments, List<HDMVCompiler.CompileError> errors, Dictionary<string, int> labels)
         {
 			if (Arguments.Count != 3)
@@ -371,7 +366,6 @@ namespace Dorvirel.BdcCompiler
     internal class ncBC : ncCompare
     {
         
-        [MethodImpl(MethodImplOptions.NoInlining)]
 		protected override string GetOperatorStr()
         {
             string ret = StringTable.Get(12952);
@@ -390,7 +384,6 @@ namespace Dorvirel.BdcCompiler
     internal class ncEQ : ncCompare
     {
         
-        [MethodImpl(MethodImplOptions.NoInlining)]
 		protected override string GetOperatorStr()
         {
             string ret = StringTable.Get(12958);
@@ -409,7 +402,6 @@ namespace Dorvirel.BdcCompiler
     internal class ncNE : ncCompare
     {
         
-        [MethodImpl(MethodImplOptions.NoInlining)]
 		protected override string GetOperatorStr()
         {
             string ret = StringTable.Get(12966);
@@ -428,7 +420,6 @@ namespace Dorvirel.BdcCompiler
     internal class ncGE : ncCompare
     {
         
-        [MethodImpl(MethodImplOptions.NoInlining)]
 		protected override string GetOperatorStr()
         {
             string ret = StringTable.Get(12974);
@@ -447,7 +438,6 @@ namespace Dorvirel.BdcCompiler
     internal class ncGT : ncCompare
     {
         
-        [MethodImpl(MethodImplOptions.NoInlining)]
 		protected override string GetOperatorStr()
         {
             string ret = StringTable.Get(12982);
@@ -466,7 +456,6 @@ namespace Dorvirel.BdcCompiler
     internal class ncLE : ncCompare
     {
         
-        [MethodImpl(MethodImplOptions.NoInlining)]
 		protected override string GetOperatorStr()
         {
             string ret = StringTable.Get(12988);
@@ -485,7 +474,6 @@ namespace Dorvirel.BdcCompiler
     internal class ncLT : ncCompare
     {
         
-        [MethodImpl(MethodImplOptions.NoInlining)]
 		protected override string GetOperatorStr()
         {
             string ret = StringTable.Get(12996);
@@ -508,7 +496,6 @@ namespace Dorvirel.BdcCompiler
         /// Shared parser for register-setting commands. The expected argument count comes from the
         /// opcode table, and only the first two arguments are ever decoded.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
 		public override bool Parse(StringToken e, List<StringToken> Arguments, List<HDMVCompiler.CompileError> errors, Dictionary<string, int> labels)
         {
 			ID = GetOpCode();

@@ -8,9 +8,9 @@ namespace QuareDex
 {
     [LicenseProvider(typeof(DisplaySetLicenseProvider))]
     [TypeConverter(typeof(PropertySorter))]
-    public class IxrarixDisplaySet : FilterablePropertyBase
+    public class IGDisplaySet : FilterablePropertyBase
     {
-        public IxrarixDisplaySet()
+        public IGDisplaySet()
         {
             // Construction fails through LicenseManager when the display-set license does not
             // validate.
@@ -768,7 +768,7 @@ namespace QuareDex
         /// replaces the palettes and objects. Interactive composition and object data can span
         /// several segments; the first-flag starts a buffer and the last-flag finishes it.
         /// </summary>
-        public IxrarixDisplaySet Demux(BitStreamReader br)
+        public IGDisplaySet Demux(BitStreamReader br)
         {
             byte[] interactivePayload = null;
             int interactivePayloadPosition = 0;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using QuareDex;
 
-namespace Dorvirel.IxrarixMomGenerator
+namespace Dorvirel.IGMomGenerator
 {
     public class VelraNix
     {
@@ -11,9 +11,9 @@ namespace Dorvirel.IxrarixMomGenerator
         /// One block's type, its total length including the 3-byte header, its file offset, and its
         /// composition-start flag.
         /// </summary>
-        private class IxrarixBlock
+        private class IGBlock
         {
-            public IxrarixBlock(byte type, int size, long offset, bool compositionStateBit)
+            public IGBlock(byte type, int size, long offset, bool compositionStateBit)
             {
                 this.Type = type;
                 this.Size = size;
@@ -28,16 +28,16 @@ namespace Dorvirel.IxrarixMomGenerator
         }
 
         // BUILD FUNCTION
-        public static void BuildMom(string IxrarixFileName, bool Mom, bool MomTxt, bool Mes, bool Mui, long[] firstPts, double[] oneFrameInPts)
+        public static void BuildMom(string IGFileName, bool Mom, bool MomTxt, bool Mes, bool Mui, long[] firstPts, double[] oneFrameInPts)
         {
             long SegEndPTS = 0;
-            Ixrarix Ixrarix = Ixrarix.LoadFromFile(IxrarixFileName);
+            IG IG = IG.LoadFromFile(IGFileName);
             int CurSegIndex = 0;
             long PrevSegStartPTS = 0L;
-            List<IxrarixBlock> Blocks = new List<IxrarixBlock>();
-            IxrarixBlocks IxrarixBlocks = new IxrarixBlocks(IxrarixFileName, Mom, MomTxt, Mes, Mui);
+            List<IGBlock> Blocks = new List<IGBlock>();
+            IGBlocks IGBlocks = new IGBlocks(IGFileName, Mom, MomTxt, Mes, Mui);
 
-            using (FileStream r_stream = new FileStream(IxrarixFileName, FileMode.Open, FileAccess.Read, FileShare.Read))
+            using (FileStream r_stream = new FileStream(IGFileName, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 long offset = 0L;
                 long filesize = r_stream.Length;
@@ -65,11 +65,11 @@ namespace Dorvirel.IxrarixMomGenerator
                                     State = (byte)r_stream.ReadByte();
                                     CompositionStateStart = ((State & 0x80) != 0);
 
-                                    Blocks.Add(new IxrarixBlock(type, size + 3, offset - 3, CompositionStateStart));
+                                    Blocks.Add(new IGBlock(type, size + 3, offset - 3, CompositionStateStart));
                                     r_stream.Seek(size - 4, System.IO.SeekOrigin.Current);
                                     offset += size;
                                 }
-                                else throw new Exception(string.Format("Error IxrarixType[{0}] PDS Type Parsing.", type)); break;
+                                else throw new Exception(string.Format("Error IGType[{0}] PDS Type Parsing.", type)); break;
                             case 0x18:
                                 if (size >= 9)
                                 {
@@ -77,15 +77,15 @@ namespace Dorvirel.IxrarixMomGenerator
                                     State = (byte)r_stream.ReadByte();
                                     CompositionStateStart = ((State & 0x80) != 0);
                                 }
-                                else throw new Exception(string.Format("Error IxrarixType[{0}] DEF Type Parsing.", type));
+                                else throw new Exception(string.Format("Error IGType[{0}] DEF Type Parsing.", type));
 
-                                Blocks.Add(new IxrarixBlock(type, size + 3, offset - 3, CompositionStateStart));
+                                Blocks.Add(new IGBlock(type, size + 3, offset - 3, CompositionStateStart));
                                 // Moves past the rest of the payload after the 9 bytes already
                                 // read.
                                 r_stream.Seek(size - 9, System.IO.SeekOrigin.Current);
                                 offset += size; break;
                             default:
-                                Blocks.Add(new IxrarixBlock(type, size + 3, offset - 3, true));
+                                Blocks.Add(new IGBlock(type, size + 3, offset - 3, true));
 
                                 // A 0x80 block closes a display set. The blocks gathered so far
                                 // are timed against the matching display set and its firstPts and
@@ -93,9 +93,9 @@ namespace Dorvirel.IxrarixMomGenerator
                                 // display set.
                                 if ((0x80 == type))
                                 {
-                                    IxrarixBlocks.BuildSegment(ref Blocks, r_stream, Ixrarix.DisplaySets[CurSegIndex], ref PrevSegStartPTS, out SegEndPTS, ref firstPts[CurSegIndex], oneFrameInPts[CurSegIndex]);
+                                    IGBlocks.BuildSegment(ref Blocks, r_stream, IG.DisplaySets[CurSegIndex], ref PrevSegStartPTS, out SegEndPTS, ref firstPts[CurSegIndex], oneFrameInPts[CurSegIndex]);
                                     ++CurSegIndex;
-                                    Blocks = new List<IxrarixBlock>();
+                                    Blocks = new List<IGBlock>();
                                 }
 
                                 r_stream.Seek(size, System.IO.SeekOrigin.Current);
@@ -108,12 +108,12 @@ namespace Dorvirel.IxrarixMomGenerator
                 }
 
                 // The closing record carries the largest end PTS of the last segment.
-                IxrarixBlocks.End(SegEndPTS, firstPts.Length > 0 ? firstPts[0] : 0L);
+                IGBlocks.End(SegEndPTS, firstPts.Length > 0 ? firstPts[0] : 0L);
                 r_stream.Close();
             }
         }
 
-        private class IxrarixBlocks
+        private class IGBlocks
         {
             #region Variable
             private FileStream momFile = null;
@@ -141,38 +141,38 @@ namespace Dorvirel.IxrarixMomGenerator
             }
 
             /// <summary>
-            /// The flags f, f2 and t turn on the .mom, .mom.txt and .mes outputs; t2 turns on the
-            /// summary file.
+            /// The flags mom, momTxt and mes turn on the .mom, .mom.txt and .mes outputs; mui turns on
+            /// the summary file.
             /// </summary>
-            public IxrarixBlocks(string IxrarixFileName, bool f, bool f2, bool t, bool t2)
+            public IGBlocks(string IGFileName, bool mom, bool momTxt, bool mes, bool mui)
             {
-                this.CreateMui = t2;
+                this.CreateMui = mui;
 
-                this.FileDir = Path.GetDirectoryName(Path.GetFullPath(IxrarixFileName));
+                this.FileDir = Path.GetDirectoryName(Path.GetFullPath(IGFileName));
                 if (!Directory.Exists(FileDir))
                     Directory.CreateDirectory(FileDir);
                 FileDir += Path.DirectorySeparatorChar;
 
-                if (f)
+                if (mom)
                 {
-                    this.momFile = new FileStream(IxrarixFileName + ".mom", FileMode.Create, FileAccess.Write, FileShare.None);
+                    this.momFile = new FileStream(IGFileName + ".mom", FileMode.Create, FileAccess.Write, FileShare.None);
                     this.momWriter = new BinaryWriter(momFile);
                 }
 
-                if (f2)
+                if (momTxt)
                 {
-                    this.momTxtFile = new FileStream(IxrarixFileName + ".mom.txt", FileMode.Create, FileAccess.Write, FileShare.None);
+                    this.momTxtFile = new FileStream(IGFileName + ".mom.txt", FileMode.Create, FileAccess.Write, FileShare.None);
                     this.momTxtWriter = new StreamWriter(momTxtFile);
                 }
 
-                if (t)
+                if (mes)
                 {
-                    this.mesFile = new FileStream(IxrarixFileName + ".mes", FileMode.Create, FileAccess.Write, FileShare.None);
+                    this.mesFile = new FileStream(IGFileName + ".mes", FileMode.Create, FileAccess.Write, FileShare.None);
                     this.mesWriter = new BufferedStream(mesFile, 256 * 1024);
                 }
             }
 
-            public long GetDecTime(IxrarixDisplaySet ds, long start, long end)
+            public long GetDecTime(IGDisplaySet ds, long start, long end)
             {
                 long result;
                 if (ds.Interactive.Composition.State == CompositionState.EpochStart)
@@ -182,7 +182,7 @@ namespace Dorvirel.IxrarixMomGenerator
                 return result;
             }
 
-            public long GetTrigTime(IxrarixDisplaySet ds)
+            public long GetTrigTime(IGDisplaySet ds)
             {
                 long result;
 
@@ -196,7 +196,7 @@ namespace Dorvirel.IxrarixMomGenerator
                 return result;
             }
 
-            private long GetTrigTimeEffect(IxrarixDisplaySet ds)
+            private long GetTrigTimeEffect(IGDisplaySet ds)
             {
                 long result;
 
@@ -216,7 +216,7 @@ namespace Dorvirel.IxrarixMomGenerator
                 return result;
             }
 
-            private long GetTrigTimeNorm(IxrarixDisplaySet ds)
+            private long GetTrigTimeNorm(IGDisplaySet ds)
             {
                 long result;
 
@@ -238,7 +238,7 @@ namespace Dorvirel.IxrarixMomGenerator
                 return result;
             }
 
-            private long GetButtonArea(IxrarixDisplaySet ds, Page page, ushort refID)
+            private long GetButtonArea(IGDisplaySet ds, Page page, ushort refID)
             {
                 foreach (BOG bog in page.BOGs)
                 {
@@ -256,7 +256,7 @@ namespace Dorvirel.IxrarixMomGenerator
                 return 0L;
             }
 
-            private long GetMaxButtonArea(IxrarixDisplaySet ds, Page page, ushort refID)
+            private long GetMaxButtonArea(IGDisplaySet ds, Page page, ushort refID)
             {
                 foreach (BOG bog in page.BOGs)
                 {
@@ -274,7 +274,7 @@ namespace Dorvirel.IxrarixMomGenerator
                 return 0L;
             }
 
-            private long GetTrigTime_NS(IxrarixDisplaySet ds)
+            private long GetTrigTime_NS(IGDisplaySet ds)
             {
                 long result;
 
@@ -299,7 +299,7 @@ namespace Dorvirel.IxrarixMomGenerator
                 return result;
             }
 
-            private long GetMaximumButtonAreaIncludeAcq(IxrarixDisplaySet ds, Page page, ushort refID)
+            private long GetMaximumButtonAreaIncludeAcq(IGDisplaySet ds, Page page, ushort refID)
             {
                 foreach (BOG bog in page.BOGs)
                 {
@@ -332,7 +332,7 @@ namespace Dorvirel.IxrarixMomGenerator
             /// Returns the default valid button id whose largest state (normal, selected or
             /// activated) covers the most area. Returns -1 when the page has no button groups.
             /// </summary>
-            private int Get_Default_Buttons_Normal_Selected_20150821(IxrarixDisplaySet ds, Page page)
+            private int Get_Default_Buttons_Normal_Selected_20150821(IGDisplaySet ds, Page page)
             {
                 long max_area = -1;
                 int max_button_id = -1;
@@ -350,7 +350,7 @@ namespace Dorvirel.IxrarixMomGenerator
                 return max_button_id;
             }
 
-            private int GetIndex(IxrarixDisplaySet ds, ushort refID)
+            private int GetIndex(IGDisplaySet ds, ushort refID)
             {
                 var seg = ds.GetObjectSegment(refID);
                 if (seg == null) return -1;
@@ -377,7 +377,7 @@ namespace Dorvirel.IxrarixMomGenerator
                 return 0L;
             }
 
-            private Button[] Get_Normal_Buttons_20150821(IxrarixDisplaySet ds)
+            private Button[] Get_Normal_Buttons_20150821(IGDisplaySet ds)
             {
                 List<Button> result;
                 bool temp;
@@ -407,7 +407,7 @@ namespace Dorvirel.IxrarixMomGenerator
             /// selected object, then normal objects, then effect objects. If none match, the first
             /// block's end is used.
             /// </summary>
-            public long GetDCProcessPTS_20150821(IxrarixDisplaySet ds, MomMuiItem[] segList)
+            public long GetDCProcessPTS_20150821(IGDisplaySet ds, MomMuiItem[] segList)
             {
                 if (ds.Interactive.InterData.Pages.Length > 0)
                 {
@@ -484,11 +484,11 @@ namespace Dorvirel.IxrarixMomGenerator
                     return segList[0].EndPTS;
             }
 
-            public void BuildSegment(ref List<IxrarixBlock> Blocks, FileStream s_stream, IxrarixDisplaySet ds, ref long PrevSegStartPTS, out long SegEndPTS, ref long firstPts, double oneFrameInPts)
+            public void BuildSegment(ref List<IGBlock> Blocks, FileStream s_stream, IGDisplaySet ds, ref long PrevSegStartPTS, out long SegEndPTS, ref long firstPts, double oneFrameInPts)
             {
                 MomMuiItem[] curInfo = new MomMuiItem[Blocks.Count];
                 int i = 0;
-                foreach (IxrarixBlock block in Blocks)
+                foreach (IGBlock block in Blocks)
                 {
                     curInfo[i].btype = block.Type;
                     // Only the very first block written across all segments gets mode 1, because
