@@ -9,7 +9,6 @@ namespace Dorvirel.Mom
         /// <summary>
         /// エラーか警告か同定する
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static ErrorOrWarning Determine(object e)
         {
             // A null value, including a null nested object, counts as an error.
@@ -67,7 +66,6 @@ namespace Dorvirel.Mom
                 return ErrorOrWarning.mixed;
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static object CreateWithAllFlags(Type e, bool setE)
         {
             PropertyDescriptorCollection pdc = TypeDescriptor.GetProperties(e);

@@ -30,13 +30,11 @@ namespace Dorvirel.Mom
 
 		private ulong[] values;
 
-		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public FramesFIFO(int length)
 		{
 			values = new ulong[length];
 		}
 
-		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void Add(ulong value)
 		{
 			// Wrap lazily before writing, so index may equal Length between calls; it never
@@ -49,19 +47,18 @@ namespace Dorvirel.Mom
 			index++;
 		}
 
-		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public ulong Size()
 		{
-			ulong num = 0uL;
-			int num2 = 0;
+			ulong total = 0uL;
+			int slot = 0;
 			// Sums every slot, including unwritten zeros, so before the ring fills the total
 			// covers only values added so far. Addition wraps silently on overflow.
-			while (num2 < values.Length)
+			while (slot < values.Length)
 			{
-				num += values[num2];
-				num2++;
+				total += values[slot];
+				slot++;
 			}
-			return num;
+			return total;
 		}
 	}
 }

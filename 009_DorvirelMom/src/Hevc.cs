@@ -15,56 +15,56 @@ namespace Dorvirel.Mom
                 {
                     if (ProfilePresentFlag != 0)
                     {
-                        nmu0lewIv = (byte)nu.bits.GetBits(2);
-                        JVltkbTdS = (byte)nu.bits.GetBits(1);
-                        DRWR69bwX = (byte)nu.bits.GetBits(5);
+                        general_profile_space = (byte)nu.bits.GetBits(2);
+                        general_tier_flag = (byte)nu.bits.GetBits(1);
+                        general_profile_idc = (byte)nu.bits.GetBits(5);
                         for (int i = 0; i < 32; i++)
                         {
-                            dn[i] = (byte)nu.bits.GetBits(1);
+                            general_profile_compatibility_flag[i] = (byte)nu.bits.GetBits(1);
                         }
-                        FRPmebESl = (byte)nu.bits.GetBits(1);
-                        IQBJQV6nh = (byte)nu.bits.GetBits(1);
-                        K3BuK8lVV = (byte)nu.bits.GetBits(1);
-                        lQYGeHG9v = (byte)nu.bits.GetBits(1);
-                        if ((DRWR69bwX == 4) || (dn[4] != 0) ||
-                            (DRWR69bwX == 5) || (dn[5] != 0) ||
-                            (DRWR69bwX == 6) || (dn[6] != 0) ||
-                            (DRWR69bwX == 7) || (dn[7] != 0))
+                        general_progressive_source_flag = (byte)nu.bits.GetBits(1);
+                        general_interlaced_source_flag = (byte)nu.bits.GetBits(1);
+                        general_non_packed_constraint_flag = (byte)nu.bits.GetBits(1);
+                        general_frame_only_constraint_flag = (byte)nu.bits.GetBits(1);
+                        if ((general_profile_idc == 4) || (general_profile_compatibility_flag[4] != 0) ||
+                            (general_profile_idc == 5) || (general_profile_compatibility_flag[5] != 0) ||
+                            (general_profile_idc == 6) || (general_profile_compatibility_flag[6] != 0) ||
+                            (general_profile_idc == 7) || (general_profile_compatibility_flag[7] != 0))
                         {
-                            LtvqC4ZnB = (byte)nu.bits.GetBits(1);
-                            dp = (byte)nu.bits.GetBits(1);
-                            m1N1ycX8L = (byte)nu.bits.GetBits(1);
-                            sFcgYOTGe = (byte)nu.bits.GetBits(1);
-                            P7CwpcdY2 = (byte)nu.bits.GetBits(1);
-                            dq = (byte)nu.bits.GetBits(1);
-                            dr = (byte)nu.bits.GetBits(1);
-                            KTxS17Lhs = (byte)nu.bits.GetBits(1);
-                            wXUABNouM = (byte)nu.bits.GetBits(1);
-                            hrtjOZnxU = nu.bits.GetBits(34);
-                        }
-                        else
-                        {
-                            Kf2Xohc0F = nu.bits.GetBits(43);
-                        }
-                        if ((DRWR69bwX >= 1 && DRWR69bwX <= 5) ||
-                            (dn[1] != 0 || dn[2] != 0 ||
-                             dn[3] != 0 || dn[4] != 0 ||
-                             dn[5] != 0))
-                        {
-                            sRgM0tnoE = (byte)nu.bits.GetBits(1);
+                            general_max_12bit_constraint_flag = (byte)nu.bits.GetBits(1);
+                            general_max_10bit_constraint_flag = (byte)nu.bits.GetBits(1);
+                            general_max_8bit_constraint_flag = (byte)nu.bits.GetBits(1);
+                            general_max_422chroma_constraint_flag = (byte)nu.bits.GetBits(1);
+                            general_max_420chroma_constraint_flag = (byte)nu.bits.GetBits(1);
+                            general_max_monochrome_constraint_flag = (byte)nu.bits.GetBits(1);
+                            general_intra_constraint_flag = (byte)nu.bits.GetBits(1);
+                            general_one_picture_only_constraint_flag = (byte)nu.bits.GetBits(1);
+                            general_lower_bit_rate_constraint_flag = (byte)nu.bits.GetBits(1);
+                            general_reserved_zero_34bits = nu.bits.GetBits(34);
                         }
                         else
                         {
-                            IPU2YH06B = (byte)nu.bits.GetBits(1);
+                            general_reserved_zero_43bits = nu.bits.GetBits(43);
+                        }
+                        if ((general_profile_idc >= 1 && general_profile_idc <= 5) ||
+                            (general_profile_compatibility_flag[1] != 0 || general_profile_compatibility_flag[2] != 0 ||
+                             general_profile_compatibility_flag[3] != 0 || general_profile_compatibility_flag[4] != 0 ||
+                             general_profile_compatibility_flag[5] != 0))
+                        {
+                            general_inbld_flag = (byte)nu.bits.GetBits(1);
+                        }
+                        else
+                        {
+                            general_reserved_zero_bit = (byte)nu.bits.GetBits(1);
                         }
                     }
-                    subkUoFuv = (byte)nu.bits.GetBits(8);
-                    icS5gIqGb = new byte[MaxNumSubLayersMinus1];
-                    u1qfwMEFr = new byte[MaxNumSubLayersMinus1];
+                    general_level_idc = (byte)nu.bits.GetBits(8);
+                    sub_layer_profile_present_flag = new byte[MaxNumSubLayersMinus1];
+                    sub_layer_level_present_flag = new byte[MaxNumSubLayersMinus1];
                     for (int i = 0; i < MaxNumSubLayersMinus1; i++)
                     {
-                        icS5gIqGb[i] = (byte)nu.bits.GetBits(1);
-                        u1qfwMEFr[i] = (byte)nu.bits.GetBits(1);
+                        sub_layer_profile_present_flag[i] = (byte)nu.bits.GetBits(1);
+                        sub_layer_level_present_flag[i] = (byte)nu.bits.GetBits(1);
                     }
                     if (MaxNumSubLayersMinus1 > 0)
                     {
@@ -75,77 +75,77 @@ namespace Dorvirel.Mom
                     }
                     if (MaxNumSubLayersMinus1 > 0)
                     {
-                        ds = new byte[(int)MaxNumSubLayersMinus1];
-                        nCjL6VyKw = new byte[(int)MaxNumSubLayersMinus1];
-                        tgW9CSfU3 = new byte[(int)MaxNumSubLayersMinus1];
-                        CpZEBYRt5 = new byte[(int)MaxNumSubLayersMinus1, 32];
-                        fYZNN5K6u = new byte[(int)MaxNumSubLayersMinus1];
-                        dt = new byte[(int)MaxNumSubLayersMinus1];
-                        yPrZssvmF = new byte[(int)MaxNumSubLayersMinus1];
-                        FbVy6V7r6 = new byte[(int)MaxNumSubLayersMinus1];
-                        I4M44yisd = new byte[(int)MaxNumSubLayersMinus1];
-                        xK97IlHGa = new byte[(int)MaxNumSubLayersMinus1];
-                        mByayyjKT = new byte[(int)MaxNumSubLayersMinus1];
-                        ZwrTgb5pL = new byte[(int)MaxNumSubLayersMinus1];
-                        du = new byte[(int)MaxNumSubLayersMinus1];
-                        rRphd97gF = new byte[(int)MaxNumSubLayersMinus1];
-                        dv = new byte[(int)MaxNumSubLayersMinus1];
-                        QbcVnZuqb = new byte[(int)MaxNumSubLayersMinus1];
-                        ibBlfnkc8 = new byte[(int)MaxNumSubLayersMinus1];
-                        csUK96alU = new byte[(int)MaxNumSubLayersMinus1];
-                        ZkuskTYyi = new byte[(int)MaxNumSubLayersMinus1];
-                        IpWHY3XRK = new byte[(int)MaxNumSubLayersMinus1];
+                        sub_layer_profile_space = new byte[(int)MaxNumSubLayersMinus1];
+                        sub_layer_tier_flag = new byte[(int)MaxNumSubLayersMinus1];
+                        sub_layer_profile_idc = new byte[(int)MaxNumSubLayersMinus1];
+                        sub_layer_profile_compatibility_flag = new byte[(int)MaxNumSubLayersMinus1, 32];
+                        sub_layer_progressive_source_flag = new byte[(int)MaxNumSubLayersMinus1];
+                        sub_layer_interlaced_source_flag = new byte[(int)MaxNumSubLayersMinus1];
+                        sub_layer_non_packed_constraint_flag = new byte[(int)MaxNumSubLayersMinus1];
+                        sub_layer_frame_only_constraint_flag = new byte[(int)MaxNumSubLayersMinus1];
+                        sub_layer_max_12bit_constraint_flag = new byte[(int)MaxNumSubLayersMinus1];
+                        sub_layer_max_10bit_constraint_flag = new byte[(int)MaxNumSubLayersMinus1];
+                        sub_layer_max_8bit_constraint_flag = new byte[(int)MaxNumSubLayersMinus1];
+                        sub_layer_max_422chroma_constraint_flag = new byte[(int)MaxNumSubLayersMinus1];
+                        sub_layer_max_420chroma_constraint_flag = new byte[(int)MaxNumSubLayersMinus1];
+                        sub_layer_max_monochrome_constraint_flag = new byte[(int)MaxNumSubLayersMinus1];
+                        sub_layer_intra_constraint_flag = new byte[(int)MaxNumSubLayersMinus1];
+                        sub_layer_one_picture_only_constraint_flag = new byte[(int)MaxNumSubLayersMinus1];
+                        sub_layer_lower_bit_rate_constraint_flag = new byte[(int)MaxNumSubLayersMinus1];
+                        sub_layer_inbld_flag = new byte[(int)MaxNumSubLayersMinus1];
+                        sub_layer_reserved_zero_bit = new byte[(int)MaxNumSubLayersMinus1];
+                        sub_layer_level_idc = new byte[(int)MaxNumSubLayersMinus1];
                     }
                     for (int i = 0; i < MaxNumSubLayersMinus1; i++)
                     {
-                        if (icS5gIqGb[i] != 0)
+                        if (sub_layer_profile_present_flag[i] != 0)
                         {
-                            ds[i] = (byte)nu.bits.GetBits(2);
-                            nCjL6VyKw[i] = (byte)nu.bits.GetBits(1);
-                            tgW9CSfU3[i] = (byte)nu.bits.GetBits(5);
+                            sub_layer_profile_space[i] = (byte)nu.bits.GetBits(2);
+                            sub_layer_tier_flag[i] = (byte)nu.bits.GetBits(1);
+                            sub_layer_profile_idc[i] = (byte)nu.bits.GetBits(5);
                             for (int j = 0; j < 32; j++)
                             {
-                                CpZEBYRt5[i, j] = (byte)nu.bits.GetBits(1);
+                                sub_layer_profile_compatibility_flag[i, j] = (byte)nu.bits.GetBits(1);
                             }
-                            fYZNN5K6u[i] = (byte)nu.bits.GetBits(1);
-                            dt[i] = (byte)nu.bits.GetBits(1);
-                            yPrZssvmF[i] = (byte)nu.bits.GetBits(1);
-                            FbVy6V7r6[i] = (byte)nu.bits.GetBits(1);
-                            if ((tgW9CSfU3[i] == 4) || (CpZEBYRt5[i, 4] != 0) ||
-                                (tgW9CSfU3[i] == 5) || (CpZEBYRt5[i, 5] != 0) ||
-                                (tgW9CSfU3[i] == 6) || (CpZEBYRt5[i, 6] != 0) ||
-                                (tgW9CSfU3[i] == 7) || (CpZEBYRt5[i, 7] != 0))
+                            sub_layer_progressive_source_flag[i] = (byte)nu.bits.GetBits(1);
+                            sub_layer_interlaced_source_flag[i] = (byte)nu.bits.GetBits(1);
+                            sub_layer_non_packed_constraint_flag[i] = (byte)nu.bits.GetBits(1);
+                            sub_layer_frame_only_constraint_flag[i] = (byte)nu.bits.GetBits(1);
+                            if ((sub_layer_profile_idc[i] == 4) || (sub_layer_profile_compatibility_flag[i, 4] != 0) ||
+                                (sub_layer_profile_idc[i] == 5) || (sub_layer_profile_compatibility_flag[i, 5] != 0) ||
+                                (sub_layer_profile_idc[i] == 6) || (sub_layer_profile_compatibility_flag[i, 6] != 0) ||
+                                (sub_layer_profile_idc[i] == 7) || (sub_layer_profile_compatibility_flag[i, 7] != 0))
                             {
-                                I4M44yisd[i] = (byte)nu.bits.GetBits(1);
-                                xK97IlHGa[i] = (byte)nu.bits.GetBits(1);
-                                mByayyjKT[i] = (byte)nu.bits.GetBits(1);
-                                ZwrTgb5pL[i] = (byte)nu.bits.GetBits(1);
-                                du[i] = (byte)nu.bits.GetBits(1);
-                                rRphd97gF[i] = (byte)nu.bits.GetBits(1);
-                                dv[i] = (byte)nu.bits.GetBits(1);
-                                QbcVnZuqb[i] = (byte)nu.bits.GetBits(1);
-                                ibBlfnkc8[i] = (byte)nu.bits.GetBits(1);
+                                sub_layer_max_12bit_constraint_flag[i] = (byte)nu.bits.GetBits(1);
+                                sub_layer_max_10bit_constraint_flag[i] = (byte)nu.bits.GetBits(1);
+                                sub_layer_max_8bit_constraint_flag[i] = (byte)nu.bits.GetBits(1);
+                                sub_layer_max_422chroma_constraint_flag[i] = (byte)nu.bits.GetBits(1);
+                                sub_layer_max_420chroma_constraint_flag[i] = (byte)nu.bits.GetBits(1);
+                                sub_layer_max_monochrome_constraint_flag[i] = (byte)nu.bits.GetBits(1);
+                                sub_layer_intra_constraint_flag[i] = (byte)nu.bits.GetBits(1);
+                                sub_layer_one_picture_only_constraint_flag[i] = (byte)nu.bits.GetBits(1);
+                                sub_layer_lower_bit_rate_constraint_flag[i] = (byte)nu.bits.GetBits(1);
                                 nu.bits.GetBits(34);
                             }
                             else
                             {
                                 nu.bits.GetBits(43);
                             }
-                            if ((tgW9CSfU3[i] >= 1 && tgW9CSfU3[i] <= 5) ||
-                                (CpZEBYRt5[i, 1] != 0 || CpZEBYRt5[i, 2] != 0 ||
-                                 CpZEBYRt5[i, 3] != 0 || CpZEBYRt5[i, 4] != 0 ||
-                                 CpZEBYRt5[i, 5] != 0))
+                            if ((sub_layer_profile_idc[i] >= 1 && sub_layer_profile_idc[i] <= 5) ||
+                                (sub_layer_profile_compatibility_flag[i, 1] != 0 || sub_layer_profile_compatibility_flag[i, 2] != 0 ||
+                                 sub_layer_profile_compatibility_flag[i, 3] != 0 || sub_layer_profile_compatibility_flag[i, 4] != 0 ||
+                                 sub_layer_profile_compatibility_flag[i, 5] != 0))
                             {
-                                csUK96alU[i] = (byte)nu.bits.GetBits(1);
+                                sub_layer_inbld_flag[i] = (byte)nu.bits.GetBits(1);
                             }
                             else
                             {
-                                ZkuskTYyi[i] = (byte)nu.bits.GetBits(1);
+                                sub_layer_reserved_zero_bit[i] = (byte)nu.bits.GetBits(1);
                             }
                         }
-                        if (u1qfwMEFr[i] != 0)
+                        if (sub_layer_level_present_flag[i] != 0)
                         {
-                            IpWHY3XRK[i] = (byte)nu.bits.GetBits(8);
+                            sub_layer_level_idc[i] = (byte)nu.bits.GetBits(8);
                         }
                     }
                 }

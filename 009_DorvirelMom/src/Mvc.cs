@@ -3,7 +3,6 @@ namespace Dorvirel.Mom
     using System;
     using System.IO;
     using System.Windows.Forms;
-    using System.Runtime.CompilerServices;
 
     public partial class Mvc : MediaFile
     {
@@ -17,7 +16,6 @@ namespace Dorvirel.Mom
             /// the end time. Exceptions are logged, not rethrown. The stream is always closed, and
             /// Progress gets the remaining log once more at the end.
             /// </summary>
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public void Analyze(BufferedStream stream, BinaryWriter indexWriter, StreamWriter textWriter, Options options, string outputPath, SpiReader spiReader)
             {
                 // FileShare.Read lets other readers open the GOP file while it is still being

@@ -12,15 +12,14 @@ namespace Dorvirel.Mom
 
             private partial class GOPsMaker
             {
-                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                public frame_info[] wyo6OMnUr(out bool e)
+                public frame_info[] ReadGOP(out bool hasNext)
                 {
-                    slHmOISyL = new List<FrameNals>();
-                    e = false;
-                    List<frame_info> frames = new List<frame_info>();
-                    if (dgAcCp9fO != null)
+                    frames = new List<FrameNals>();
+                    hasNext = false;
+                    List<frame_info> frameInfos = new List<frame_info>();
+                    if (currentFrame != null)
                     {
-                        slHmOISyL.Add(dgAcCp9fO);
+                        frames.Add(currentFrame);
                     }
                     bool hasSplitGop = false;
                     bool intraOnlySingleGop = false;
@@ -31,73 +30,73 @@ namespace Dorvirel.Mom
                         do
                         {
                             FrameNals nals = new FrameNals();
-                            e = Oof0AoKdX(X6pSvFfOy, out nals.gs, out nals.gt, out nals.wyo6OMnUr);
+                            hasNext = ReadFrameNals(stream, out nals.nals, out nals.start, out nals.size);
                             // For type 0x23 NALs, the top three bits of the first payload byte are
                             // stored.
-                            if (nals.gs[0].hAFuFOgrJ == 0x23 && nals.gs[0].XA2ZoyhMD.buffer.Length > 0)
+                            if (nals.nals[0].nal_unit_type == 0x23 && nals.nals[0].reader.buffer.Length > 0)
                             {
-                                nals.HBHJs6bAS = (byte)(nals.gs[0].XA2ZoyhMD.buffer[0] >> 5);
+                                nals.picType = (byte)(nals.nals[0].reader.buffer[0] >> 5);
                             }
-                            nals.xcfh3QcBU = gq(nals);
-                            if (nals.xcfh3QcBU)
+                            nals.hasSps = ContainsSps(nals);
+                            if (nals.hasSps)
                             {
-                                nYyNeoktq++;
+                                gopCount++;
                             }
-                            if (nals.HBHJs6bAS == 0)
+                            if (nals.picType == 0)
                             {
-                                go++;
+                                intraFrameCount++;
                             }
                             // A frame is terminal when its last NAL is type 0x24 or 0x25.
-                            nals.gu = nals.gs[nals.gs.Count - 1].hAFuFOgrJ == 0x24 || nals.gs[nals.gs.Count - 1].hAFuFOgrJ == 0x25;
+                            nals.endsSequence = nals.nals[nals.nals.Count - 1].nal_unit_type == 0x24 || nals.nals[nals.nals.Count - 1].nal_unit_type == 0x25;
                             // When a boundary frame is already pending, it is carried into the
                             // next call instead of being added here.
-                            if (dgAcCp9fO == null || !nals.xcfh3QcBU)
+                            if (currentFrame == null || !nals.hasSps)
                             {
-                                slHmOISyL.Add(nals);
+                                frames.Add(nals);
                             }
-                            bool liraGOP = true;
-                            for (int j = 0; j < nals.gs.Count; j++)
+                            bool beforeFirstSlice = true;
+                            for (int j = 0; j < nals.nals.Count; j++)
                             {
                                 // A matching NAL that appears after an earlier match in the same
                                 // frame starts a new frame. The new frame takes every NAL from
                                 // that point to the end. The previous frame's size is cut to end
                                 // at that NAL's position.
-                                if (nals.gs[j].i5LPnOCOj() && !nals.gs[j].gf && !liraGOP && nals.gs[j].xcfh3QcBU())
+                                if (nals.nals[j].IsSlice() && !nals.nals[j].parsed && !beforeFirstSlice && nals.nals[j].IsFirstSliceSegment())
                                 {
-                                    FrameNals liraNal = new FrameNals();
-                                    liraNal.gs = nals.gs.GetRange(j, nals.gs.Count - j);
-                                    liraNal.HBHJs6bAS = (byte)nals.gs[j].gh(nals.gs[j].gg());
-                                    liraNal.gt = nals.gs[j].X6pSvFfOy;
+                                    FrameNals splitFrame = new FrameNals();
+                                    splitFrame.nals = nals.nals.GetRange(j, nals.nals.Count - j);
+                                    splitFrame.picType = (byte)nals.nals[j].ConvertSliceType(nals.nals[j].GetSliceType());
+                                    splitFrame.start = nals.nals[j].offset;
                                     // Math.Max guards the subtraction against a negative start
                                     // offset on the previous frame.
-                                    slHmOISyL[slHmOISyL.Count - 1].wyo6OMnUr = liraNal.gt - Math.Max(0L, slHmOISyL[slHmOISyL.Count - 1].gt);
-                                    slHmOISyL.Add(liraNal);
+                                    frames[frames.Count - 1].size = splitFrame.start - Math.Max(0L, frames[frames.Count - 1].start);
+                                    frames.Add(splitFrame);
                                     hasSplitGop = true;
                                 }
-                                if (nals.gs[j].i5LPnOCOj() && !nals.gs[j].gf && nals.gs[j].xcfh3QcBU())
+                                if (nals.nals[j].IsSlice() && !nals.nals[j].parsed && nals.nals[j].IsFirstSliceSegment())
                                 {
-                                    liraGOP = false;
+                                    beforeFirstSlice = false;
                                 }
                                 // This applies only to frames with at least three NALs whose size
                                 // is still unset. Their size runs up to the current stream
                                 // position.
-                                if (j == nals.gs.Count - 1 && slHmOISyL[slHmOISyL.Count - 1].wyo6OMnUr == 0 && j > 1)
+                                if (j == nals.nals.Count - 1 && frames[frames.Count - 1].size == 0 && j > 1)
                                 {
-                                    slHmOISyL[slHmOISyL.Count - 1].wyo6OMnUr = X6pSvFfOy.Position - slHmOISyL[slHmOISyL.Count - 1].gt;
+                                    frames[frames.Count - 1].size = stream.Position - frames[frames.Count - 1].start;
                                 }
                             }
                             // Progress is reported once every 200 collected frames. The callback
                             // receives the stream position in MiB.
-                            if (slHmOISyL.Count / 200 > progressStep && hqcH8y8Va.cj != null)
+                            if (frames.Count / 200 > progressStep && sequence.OnProgress != null)
                             {
-                                progressStep = slHmOISyL.Count / 200;
+                                progressStep = frames.Count / 200;
                                 bool disableAnalyses;
                                 ErrorWarningList P; P = new ErrorWarningList();
-                                hqcH8y8Va.cj((int)(X6pSvFfOy.Position >> 20), out disableAnalyses, P);
+                                sequence.OnProgress((int)(stream.Position >> 20), out disableAnalyses, P);
                                 if (disableAnalyses)
                                 {
-                                    // Cancelling returns null while e keeps its last value. The
-                                    // catch path clears e.
+                                    // Cancelling returns null while hasNext keeps its last value. The
+                                    // catch path clears hasNext.
                                     return null;
                                 }
                                 // The message loop is pumped here so the UI stays responsive and
@@ -106,178 +105,178 @@ namespace Dorvirel.Mom
                             }
                             // Past 1,200,000 frames, the current frame is forced to be a final
                             // group boundary. This makes the loop stop at the next break check.
-                            if (slHmOISyL.Count > 1200000)
+                            if (frames.Count > 1200000)
                             {
-                                nals.xcfh3QcBU = true;
-                                nals.gu = true;
+                                nals.hasSps = true;
+                                nals.endsSequence = true;
                             }
                             // The first boundary, or the first end of stream, is stored in
-                            // dgAcCp9fO. The next boundary is stored as well and ends the loop.
+                            // currentFrame. The next boundary is stored as well and ends the loop.
                             // That stored frame is carried into the next call and added at its
                             // start.
-                            if (nals.xcfh3QcBU || !e)
+                            if (nals.hasSps || !hasNext)
                             {
-                                if (dgAcCp9fO == null)
+                                if (currentFrame == null)
                                 {
                                     // A boundary frame marked as terminal when nothing is pending
                                     // ends the loop without carrying it over.
-                                    if (nals.gu)
+                                    if (nals.endsSequence)
                                     {
                                         break;
                                     }
-                                    dgAcCp9fO = nals;
+                                    currentFrame = nals;
                                 }
                                 else
                                 {
-                                    dgAcCp9fO = nals;
+                                    currentFrame = nals;
                                     break;
                                 }
                             }
                         }
-                        while (e);
+                        while (hasNext);
                         // The whole stream was read and held a single group. If it also had more
                         // than one frame with a zero leading value, it is flagged as intra-only.
-                        if (X6pSvFfOy.Position == X6pSvFfOy.Length && nYyNeoktq == 1 && slHmOISyL.Count > 0)
+                        if (stream.Position == stream.Length && gopCount == 1 && frames.Count > 0)
                         {
-                            if (go > 1)
+                            if (intraFrameCount > 1)
                             {
                                 intraOnlySingleGop = true;
                             }
                         }
                         // Each group head gets the number of frames that follow it in the group.
-                        // Non-head frames are set to -1. A frame whose Oof0AoKdX() is below 2
+                        // Non-head frames are set to -1. A frame whose FirstSliceType() is below 2
                         // starts a new group. Index 0 is always treated as a head.
                         int gopStart = 0;
                         int gopLength = 0;
                         int index = 1;
-                        while (index < slHmOISyL.Count)
+                        while (index < frames.Count)
                         {
-                            if (slHmOISyL[index].Oof0AoKdX() < 2)
+                            if (frames[index].FirstSliceType() < 2)
                             {
-                                slHmOISyL[gopStart].hAFuFOgrJ = gopLength;
+                                frames[gopStart].gopFrames = gopLength;
                                 gopStart = index;
                                 gopLength = 0;
                             }
                             else
                             {
-                                slHmOISyL[index].hAFuFOgrJ = -1;
+                                frames[index].gopFrames = -1;
                                 gopLength++;
                             }
                             index++;
                         }
                         // This closes the last group, which no later head could close.
-                        slHmOISyL[gopStart].hAFuFOgrJ = gopLength;
+                        frames[gopStart].gopFrames = gopLength;
                         int gopStartFrame = 0;
                         double gopDuration = 0.0;
                         int frameIndex = 0;
-                        while (frameIndex < slHmOISyL.Count)
+                        while (frameIndex < frames.Count)
                         {
-                            FrameNals frameNals = slHmOISyL[frameIndex];
+                            FrameNals frameNals = frames[frameIndex];
                             seq_parameter_set_rbsp sps = null;
                             pic_parameter_set_rbsp pps = null;
                             // Frames after the first reuse the first frame's parameter sets and
-                            // its fjK2GnMFb, so those apply to the whole call.
-                            if (frames.Count > 0)
+                            // its VUI, so those apply to the whole call.
+                            if (frameInfos.Count > 0)
                             {
-                                if (frames[0].gi != null)
+                                if (frameInfos[0].sps != null)
                                 {
-                                    sps = frames[0].gi;
-                                    if (frames[0].gi.fjK2GnMFb != null)
+                                    sps = frameInfos[0].sps;
+                                    if (frameInfos[0].sps.vui != null)
                                     {
-                                        IIN8bqs3C = frames[0].gi.fjK2GnMFb;
+                                        vui = frameInfos[0].sps.vui;
                                     }
                                 }
-                                if (frames[0].hqcH8y8Va != null)
+                                if (frameInfos[0].pps != null)
                                 {
-                                    pps = frames[0].hqcH8y8Va;
+                                    pps = frameInfos[0].pps;
                                 }
                             }
-                            // XA2ZoyhMD is advanced by gp and then by the frame's own increment.
+                            // fieldCount is advanced by BuildFrameInfo and then by the frame's own increment.
                             // The frame's base time is taken from the count as it stood before
                             // this frame.
-                            int previousCount = XA2ZoyhMD;
-                            fn = gp(frameNals.gs, IIN8bqs3C, sps, pps, ref XA2ZoyhMD, frameNals.xcfh3QcBU);
-                            fn.IIN8bqs3C = frameNals.wyo6OMnUr;
-                            fn.nYyNeoktq = frameNals.gt;
-                            fn.hUZkZhEip = frameNals.gu;
-                            fn.Ohqv9Pt8x = hasSplitGop;
-                            fn.T8xihDSZJ = intraOnlySingleGop;
-                            byte increment = fn.xcfh3QcBU();
-                            XA2ZoyhMD += increment;
-                            fn.gj = gm + previousCount;
-                            fn.QhnExrLyw = frameNals.hAFuFOgrJ;
-                            // The first frame also moves gm forward, so later calls start after
+                            int previousCount = fieldCount;
+                            fn = BuildFrameInfo(frameNals.nals, vui, sps, pps, ref fieldCount, frameNals.hasSps);
+                            fn.length = frameNals.size;
+                            fn.offset = frameNals.start;
+                            fn.is_end_of_gop = frameNals.endsSequence;
+                            fn.has_split_gop = hasSplitGop;
+                            fn.intra_only_single_gop = intraOnlySingleGop;
+                            byte increment = fn.GetFieldCount();
+                            fieldCount += increment;
+                            fn.dts = fieldCountBase + previousCount;
+                            fn.reorder_count = frameNals.gopFrames;
+                            // The first frame also moves fieldCountBase forward, so later calls start after
                             // this one's first count.
                             if (frameIndex == 0)
                             {
-                                gm += previousCount;
+                                fieldCountBase += previousCount;
                             }
-                            frames.Add(fn);
+                            frameInfos.Add(fn);
                             // The group duration counts type-1 and type-2 frames as half a frame
                             // and all others as one. It is stored on the group's first frame.
                             // Every other frame in the group gets -1.
-                            if (fn.XA2ZoyhMD.rWyP4Nubs < 2)
+                            if (fn.aud.pic_type < 2)
                             {
-                                frames[gopStartFrame].db1BGa7Zw = gopDuration;
+                                frameInfos[gopStartFrame].duration = gopDuration;
                                 gopStartFrame = frameIndex;
                                 gopDuration = 0.0;
                             }
                             else
                             {
-                                fn.db1BGa7Zw = -1.0;
-                                gopDuration += fn.Oof0AoKdX() == 1 || fn.Oof0AoKdX() == 2 ? 0.5 : 1.0;
+                                fn.duration = -1.0;
+                                gopDuration += fn.GetPicStruct() == 1 || fn.GetPicStruct() == 2 ? 0.5 : 1.0;
                             }
                             frameIndex++;
                         }
                         // This closes the last group's duration.
-                        frames[gopStartFrame].db1BGa7Zw = gopDuration;
-                        frame_info[] frameArray = frames.ToArray();
+                        frameInfos[gopStartFrame].duration = gopDuration;
+                        frame_info[] frameArray = frameInfos.ToArray();
                         // Frames are taken two at a time. When both frames of a pair are of type 1
                         // or 2 and only the second one carries a reorder count, that count is
                         // split between them. For example, a count of 5 becomes 2 on the first
                         // frame and 3 on the second.
                         for (int pair = 0; pair < frameArray.Length / 2; pair++)
                         {
-                            if ((frameArray[pair * 2].Oof0AoKdX() == 1 || frameArray[pair * 2].Oof0AoKdX() == 2) && (frameArray[pair * 2 + 1].Oof0AoKdX() == 1 || frameArray[pair * 2 + 1].Oof0AoKdX() == 2) && frameArray[pair * 2 + 1].QhnExrLyw > 0 && frameArray[pair * 2].QhnExrLyw == 0)
+                            if ((frameArray[pair * 2].GetPicStruct() == 1 || frameArray[pair * 2].GetPicStruct() == 2) && (frameArray[pair * 2 + 1].GetPicStruct() == 1 || frameArray[pair * 2 + 1].GetPicStruct() == 2) && frameArray[pair * 2 + 1].reorder_count > 0 && frameArray[pair * 2].reorder_count == 0)
                             {
-                                frameArray[pair * 2].QhnExrLyw = frameArray[pair * 2 + 1].QhnExrLyw / 2;
-                                frameArray[pair * 2 + 1].QhnExrLyw -= frameArray[pair * 2].QhnExrLyw;
+                                frameArray[pair * 2].reorder_count = frameArray[pair * 2 + 1].reorder_count / 2;
+                                frameArray[pair * 2 + 1].reorder_count -= frameArray[pair * 2].reorder_count;
                             }
                         }
                         for (int k = 0; k < frameArray.Length; k++)
                         {
                             frame_info info = frameArray[k];
-                            long baseTime = info.gj;
-                            int reorder = info.QhnExrLyw;
+                            long baseTime = info.dts;
+                            int reorder = info.reorder_count;
                             // Frame types below 7 and frames marked -1 inside a group use factor
                             // 1. Any other type triples its reorder offset.
-                            int factor = info.Oof0AoKdX() < 7 || info.QhnExrLyw == -1 ? 1 : 3;
+                            int factor = info.GetPicStruct() < 7 || info.reorder_count == -1 ? 1 : 3;
                             // The display time is the decode base plus (reorder * factor + 1) * 2.
                             // For example, base 10 with reorder 2 and factor 1 gives 10 + 6 = 16.
                             // With factor 3 it gives 10 + 14 = 24.
-                            info.f9RUBC0uo = baseTime + (reorder * factor + 1) * 2;
+                            info.pts = baseTime + (reorder * factor + 1) * 2;
                         }
                         bool flag = false;
                         // This pass looks at frames in consecutive pairs after each frame whose
-                        // rWyP4Nubs is 0 or 1. If the second frame of a pair has a smaller gk()
+                        // pic_type is 0 or 1. If the second frame of a pair has a smaller GetFieldOrder()
                         // than the first, the two display times are swapped. Any swap sets
-                        // uywrW66xN on frame 0.
+                        // order_swapped on frame 0.
                         for (int k = 0; k < frameArray.Length; k++)
                         {
-                            if (frameArray[k].XA2ZoyhMD.rWyP4Nubs == 0 || frameArray[k].XA2ZoyhMD.rWyP4Nubs == 1)
+                            if (frameArray[k].aud.pic_type == 0 || frameArray[k].aud.pic_type == 1)
                             {
                                 flag = false;
                             }
                             else if (flag)
                             {
-                                if (frameArray[k - 1].gk() > frameArray[k].gk())
+                                if (frameArray[k - 1].GetFieldOrder() > frameArray[k].GetFieldOrder())
                                 {
-                                    long temp = frameArray[k - 1].f9RUBC0uo;
-                                    frameArray[k - 1].f9RUBC0uo = frameArray[k].f9RUBC0uo;
-                                    frameArray[k].f9RUBC0uo = temp;
+                                    long temp = frameArray[k - 1].pts;
+                                    frameArray[k - 1].pts = frameArray[k].pts;
+                                    frameArray[k].pts = temp;
                                     // The swap flag is always set on the first frame, whichever
                                     // pair was swapped.
-                                    frameArray[0].uywrW66xN = true;
+                                    frameArray[0].order_swapped = true;
                                 }
                                 flag = false;
                             }
@@ -294,49 +293,46 @@ namespace Dorvirel.Mom
                     catch (UeofException)
                     {
                     }
-                    // A defective last group or a truncated stream ends the analysis with e false
+                    // A defective last group or a truncated stream ends the analysis with hasNext false
                     // and no frames.
-                    e = false;
+                    hasNext = false;
                     return null;
                 }
 
                 private class FrameNals
                 {
-                    public List<nal_unit> gs;
-                    public long gt;
-                    public long wyo6OMnUr;
-                    public bool xcfh3QcBU;
-                    public byte HBHJs6bAS;
-                    public int hAFuFOgrJ;
-                    public bool gu;
+                    public List<nal_unit> nals;
+                    public long start;
+                    public long size;
+                    public bool hasSps;
+                    public byte picType;
+                    public int gopFrames;
+                    public bool endsSequence;
 
-                    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                    public long i5LPnOCOj(int e)
+                    public long NalsLength(int count)
                     {
                         long result = 0L;
-                        for (int j = 0; j < e; j++)
+                        for (int j = 0; j < count; j++)
                         {
-                            result += gs[j].XA2ZoyhMD.buffer.Length;
+                            result += nals[j].reader.buffer.Length;
                         }
                         return result;
                     }
 
-                    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                    public int Oof0AoKdX()
+                    public int FirstSliceType()
                     {
                         int result = -1;
-                        for (int j = 0; j < Math.Min(gs.Count, 7); j++)
+                        for (int j = 0; j < Math.Min(nals.Count, 7); j++)
                         {
-                            if (gs[j].i5LPnOCOj() && gs[j].xcfh3QcBU())
+                            if (nals[j].IsSlice() && nals[j].IsFirstSliceSegment())
                             {
-                                result = gs[j].gh(gs[j].gg());
+                                result = nals[j].ConvertSliceType(nals[j].GetSliceType());
                                 return result;
                             }
                         }
                         return result;
                     }
 
-                    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                     public FrameNals()
                     {
                     }
@@ -349,7 +345,6 @@ namespace Dorvirel.Mom
                 public long Oof0AoKdX;
                 public long gv;
 
-                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                 public BPyrDetection()
                 {
                     // gv starts at 1. The other fields start at zero.

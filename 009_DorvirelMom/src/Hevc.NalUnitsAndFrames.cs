@@ -28,7 +28,6 @@ namespace Dorvirel.Mom
 
 				public long offset;
 
-				[MethodImpl(MethodImplOptions.NoInlining)]
 				public bool IsSlice()
 				{
 					if (this.nal_unit_type == 0 || this.nal_unit_type == 1 || this.nal_unit_type == 2 || this.nal_unit_type == 3 || this.nal_unit_type == 4 || this.nal_unit_type == 5 || this.nal_unit_type == 6 || this.nal_unit_type == 7 || this.nal_unit_type == 8)
@@ -42,20 +41,16 @@ namespace Dorvirel.Mom
 					return true;
 				}
 
-				[MethodImpl(MethodImplOptions.NoInlining)]
-				[SpecialName]
 				public bool IsFirstSliceSegment()
 				{
 					return this.reader.buffer != null && this.reader.buffer.Length > 0 && this.reader.buffer[0] >> 7 != 0;
 				}
 
-				[MethodImpl(MethodImplOptions.NoInlining)]
 				private int Log2Ceil(int value)
 				{
 					return (int)Math.Ceiling(Math.Log(value, 2.0));
 				}
 
-				[MethodImpl(MethodImplOptions.NoInlining)]
 				public int GetSliceType()
 				{
 					int sliceType = 0;
@@ -70,7 +65,6 @@ namespace Dorvirel.Mom
 					return sliceType;
 				}
 
-				[MethodImpl(MethodImplOptions.NoInlining)]
 				public int ConvertSliceType(int sliceType)
 				{
 					int result = 0;
@@ -90,7 +84,6 @@ namespace Dorvirel.Mom
 					return result;
 				}
 
-				[MethodImpl(MethodImplOptions.NoInlining)]
 				private byte[] RemoveEmulationPrevention(byte[] data, int start)
 				{
 					byte[] array = new byte[data.Length];
@@ -113,15 +106,14 @@ namespace Dorvirel.Mom
 				{
 					public partial class buffering_period : rbsp_with_vui
 					{
-						[MethodImpl(MethodImplOptions.NoInlining)]
 						public override void Parse(nal_unit nal)
 						{
 							byte cpbDelayLength = 0;
 							byte dpbDelayLength = 0;
-							this.i5LPnOCOj = nal.reader.GetUe();
+							this.seq_parameter_set_id = nal.reader.GetUe();
 							if (this.vui.hrd == null || this.vui.hrd.sub_pic_hrd_params_present_flag == 0)
 							{
-								this.Oof0AoKdX = (byte)nal.reader.GetBits(1);
+								this.irap_cpb_params_present_flag = (byte)nal.reader.GetBits(1);
 							}
 							// The removal delay length also sizes the delta read after the IRAP
 							// parameters, so it is taken whether or not they are present.
@@ -129,17 +121,17 @@ namespace Dorvirel.Mom
 							{
 								cpbDelayLength = (byte)(this.vui.hrd.au_cpb_removal_delay_length_minus1 + 1);
 							}
-							if (this.Oof0AoKdX != 0)
+							if (this.irap_cpb_params_present_flag != 0)
 							{
-								this.fo = nal.reader.GetBits((int)cpbDelayLength);
+								this.cpb_delay_offset = nal.reader.GetBits((int)cpbDelayLength);
 								if (this.vui.hrd != null)
 								{
 									dpbDelayLength = (byte)(this.vui.hrd.dpb_output_delay_length_minus1 + 1);
 								}
-								this.fp = nal.reader.GetBits((int)dpbDelayLength);
+								this.dpb_delay_offset = nal.reader.GetBits((int)dpbDelayLength);
 							}
-							this.wyo6OMnUr = (byte)nal.reader.GetBits(1);
-							this.xcfh3QcBU = nal.reader.GetBits((int)cpbDelayLength);
+							this.concatenation_flag = (byte)nal.reader.GetBits(1);
+							this.au_cpb_removal_delay_delta_minus1 = nal.reader.GetBits((int)cpbDelayLength);
 							// Without HRD parameters no initial delays follow.
 							if (this.vui.hrd == null)
 							{
@@ -149,35 +141,35 @@ namespace Dorvirel.Mom
 							int cpbCount = (int)this.vui.hrd.cpb_cnt_minus1[0];
 							if (this.vui.hrd.nal_hrd_parameters_present_flag != 0)
 							{
-								this.HBHJs6bAS = new ulong[cpbCount + 1];
-								this.hAFuFOgrJ = new ulong[cpbCount + 1];
-								this.fq = new ulong[cpbCount + 1];
-								this.r5cev7iXX = new ulong[cpbCount + 1];
+								this.initial_cpb_removal_delay = new ulong[cpbCount + 1];
+								this.initial_cpb_removal_delay_offset = new ulong[cpbCount + 1];
+								this.initial_alt_cpb_removal_delay = new ulong[cpbCount + 1];
+								this.initial_alt_cpb_removal_delay_offset = new ulong[cpbCount + 1];
 								for (int i = 0; i <= cpbCount; i++)
 								{
-									this.HBHJs6bAS[i] = nal.reader.GetBits((int)initialDelayLength);
-									this.hAFuFOgrJ[i] = nal.reader.GetBits((int)initialDelayLength);
-									if (this.vui.hrd.sub_pic_hrd_params_present_flag != 0 || this.Oof0AoKdX != 0)
+									this.initial_cpb_removal_delay[i] = nal.reader.GetBits((int)initialDelayLength);
+									this.initial_cpb_removal_delay_offset[i] = nal.reader.GetBits((int)initialDelayLength);
+									if (this.vui.hrd.sub_pic_hrd_params_present_flag != 0 || this.irap_cpb_params_present_flag != 0)
 									{
-										this.fq[i] = nal.reader.GetBits((int)initialDelayLength);
-										this.r5cev7iXX[i] = nal.reader.GetBits((int)initialDelayLength);
+										this.initial_alt_cpb_removal_delay[i] = nal.reader.GetBits((int)initialDelayLength);
+										this.initial_alt_cpb_removal_delay_offset[i] = nal.reader.GetBits((int)initialDelayLength);
 									}
 								}
 							}
 							if (this.vui.hrd.vcl_hrd_parameters_present_flag != 0)
 							{
-								this.fr = new ulong[cpbCount + 1];
-								this.XA2ZoyhMD = new ulong[cpbCount + 1];
-								this.fs = new ulong[cpbCount + 1];
-								this.X6pSvFfOy = new ulong[cpbCount + 1];
+								this.vcl_initial_cpb_removal_delay = new ulong[cpbCount + 1];
+								this.vcl_initial_cpb_removal_offset = new ulong[cpbCount + 1];
+								this.vcl_initial_alt_cpb_removal_delay = new ulong[cpbCount + 1];
+								this.vcl_initial_alt_cpb_removal_offset = new ulong[cpbCount + 1];
 								for (int j = 0; j <= cpbCount; j++)
 								{
-									this.fr[j] = nal.reader.GetBits((int)initialDelayLength);
-									this.XA2ZoyhMD[j] = nal.reader.GetBits((int)initialDelayLength);
-									if (this.vui.hrd.sub_pic_hrd_params_present_flag != 0 || this.Oof0AoKdX != 0)
+									this.vcl_initial_cpb_removal_delay[j] = nal.reader.GetBits((int)initialDelayLength);
+									this.vcl_initial_cpb_removal_offset[j] = nal.reader.GetBits((int)initialDelayLength);
+									if (this.vui.hrd.sub_pic_hrd_params_present_flag != 0 || this.irap_cpb_params_present_flag != 0)
 									{
-										this.fs[j] = nal.reader.GetBits((int)initialDelayLength);
-										this.X6pSvFfOy[j] = nal.reader.GetBits((int)initialDelayLength);
+										this.vcl_initial_alt_cpb_removal_delay[j] = nal.reader.GetBits((int)initialDelayLength);
+										this.vcl_initial_alt_cpb_removal_offset[j] = nal.reader.GetBits((int)initialDelayLength);
 									}
 								}
 							}
@@ -215,7 +207,6 @@ namespace Dorvirel.Mom
 
 						public pic_timing_loop[] timing_loops;
 
-						[MethodImpl(MethodImplOptions.NoInlining)]
 						public video_sequence.TimeWithFrames GetTime()
 						{
 							byte hours = 0;
@@ -240,7 +231,6 @@ namespace Dorvirel.Mom
 							this.vui = vui;
 						}
 
-						[MethodImpl(MethodImplOptions.NoInlining)]
 						public override void Parse(video_sequence.nal_unit nal)
 						{
 							if (this.vui.frame_field_info_present_flag != 0)
@@ -332,7 +322,6 @@ namespace Dorvirel.Mom
 								this.vui = vui;
 							}
 
-							[MethodImpl(MethodImplOptions.NoInlining)]
 							public override void Parse(video_sequence.nal_unit nal)
 							{
 							}
@@ -384,7 +373,6 @@ namespace Dorvirel.Mom
 
 				public bool is_processed;
 
-				[MethodImpl(MethodImplOptions.NoInlining)]
 				public bool IsIntra()
 				{
 					if (this.slice == null)
@@ -394,8 +382,6 @@ namespace Dorvirel.Mom
 					return this.slice.IsIntra();
 				}
 
-				[MethodImpl(MethodImplOptions.NoInlining)]
-				[SpecialName]
 				public byte GetPicStruct()
 				{
 					byte result;
@@ -432,15 +418,11 @@ namespace Dorvirel.Mom
 					return result;
 				}
 
-				[MethodImpl(MethodImplOptions.NoInlining)]
-				[SpecialName]
 				public ulong GetTimeOffset()
 				{
 					return 0uL;
 				}
 
-				[MethodImpl(MethodImplOptions.NoInlining)]
-				[SpecialName]
 				public byte GetFieldCount()
 				{
 					byte picStruct = this.GetPicStruct();
@@ -465,8 +447,6 @@ namespace Dorvirel.Mom
 					}
 				}
 
-				[MethodImpl(MethodImplOptions.NoInlining)]
-				[SpecialName]
 				public byte GetFieldOrder()
 				{
 					if (this.GetPicStruct() == 1 || this.GetPicStruct() == 2)
@@ -476,8 +456,6 @@ namespace Dorvirel.Mom
 					return (byte)(this.aud.pic_order_cnt + 1);
 				}
 
-				[MethodImpl(MethodImplOptions.NoInlining)]
-				[SpecialName]
 				public video_sequence.TimeWithFrames GetTime()
 				{
 					return new video_sequence.TimeWithFrames();
@@ -523,7 +501,6 @@ namespace Dorvirel.Mom
 
 				private int frameIndex;
 
-				[MethodImpl(MethodImplOptions.NoInlining)]
 				private bool ReadAccessUnit(BufferedStream input, out long start, out long size, out int prefix)
 				{
 					prefix = 0;
@@ -627,7 +604,6 @@ namespace Dorvirel.Mom
 					return false;
 				}
 
-				[MethodImpl(MethodImplOptions.NoInlining)]
 				private bool ReadFrameNals(BufferedStream input, out List<video_sequence.nal_unit> nals, out long start, out long size)
 				{
 					long position = input.Position;
@@ -677,7 +653,6 @@ namespace Dorvirel.Mom
 					return result;
 				}
 
-				[MethodImpl(MethodImplOptions.NoInlining)]
 				private video_sequence.frame_info BuildFrameInfo(List<video_sequence.nal_unit> inList, video_sequence.vui_parameters vuiParameters, video_sequence.seq_parameter_set_rbsp sps, video_sequence.pic_parameter_set_rbsp pps, ref int skipCount, bool resetSkip)
 				{
 					video_sequence.frame_info frame_info = new video_sequence.frame_info();
@@ -796,7 +771,6 @@ namespace Dorvirel.Mom
 					this.sequence = sequence;
 				}
 
-				[MethodImpl(MethodImplOptions.NoInlining)]
 				private bool ContainsSps(GOPsMaker.FrameNals frame)
 				{
 					using (List<video_sequence.nal_unit>.Enumerator enumerator = frame.nals.GetEnumerator())

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 namespace Dorvirel.Mom
 {
     public partial class Hevc : MediaFile
@@ -12,29 +11,26 @@ namespace Dorvirel.Mom
                 /// The nine flags are read one bit each, in a fixed bitstream order. Reordering
                 /// these lines would misassign every flag after the change.
                 /// </summary>
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 public override void parse(nal_unit n)
                 {
-                    i5LPnOCOj = (byte)n.reader.GetBits(1);
-                    Oof0AoKdX = (byte)n.reader.GetBits(1);
-                    em = (byte)n.reader.GetBits(1);
-                    en = (byte)n.reader.GetBits(1);
-                    wyo6OMnUr = (byte)n.reader.GetBits(1);
-                    xcfh3QcBU = (byte)n.reader.GetBits(1);
-                    HBHJs6bAS = (byte)n.reader.GetBits(1);
-                    hAFuFOgrJ = (byte)n.reader.GetBits(1);
-                    eo = (byte)n.reader.GetBits(1);
+                    transform_skip_rotation_enabled_flag = (byte)n.reader.GetBits(1);
+                    transform_skip_context_enabled_flag = (byte)n.reader.GetBits(1);
+                    implicit_rdpcm_enabled_flag = (byte)n.reader.GetBits(1);
+                    explicit_rdpcm_enabled_flag = (byte)n.reader.GetBits(1);
+                    extended_precision_processing_flag = (byte)n.reader.GetBits(1);
+                    intra_smoothing_disabled_flag = (byte)n.reader.GetBits(1);
+                    high_precision_offsets_enabled_flag = (byte)n.reader.GetBits(1);
+                    persistent_rice_adaptation_enabled_flag = (byte)n.reader.GetBits(1);
+                    cabac_bypass_alignment_enabled_flag = (byte)n.reader.GetBits(1);
                 }
             }
             public class sps_multilayer_extension : rbsp
             {
                 public byte inter_view_mv_vert_constraint_flag;
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 public sps_multilayer_extension(nal_unit n)
                     : base(n)
                 {
                 }
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 public override void parse(nal_unit n)
                 {
                     inter_view_mv_vert_constraint_flag = (byte)n.reader.GetBits(1);
@@ -61,7 +57,6 @@ namespace Dorvirel.Mom
                 public byte[] cqt_cu_part_pred_enabled_flag = new byte[2];
                 public byte[] inter_dc_only_enabled_flag = new byte[2];
                 public byte[] skip_intra_enabled_flag = new byte[2];
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 public override void parse(nal_unit n)
                 {
                     // Index 0 carries the texture-layer fields and index 1 carries the depth-layer
@@ -157,7 +152,6 @@ namespace Dorvirel.Mom
                 public int PicHeightInCtbs;
                 public int PicSizeInCtbs;
                 public int Log2MinCuQpDeltaSize;
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 public void get_framerate(out ulong num_units_in_tick, out ulong time_scale, out byte ptl_level, out byte sub_pic_cpb)
                 {
                     ulong num_units = 0;
@@ -182,7 +176,6 @@ namespace Dorvirel.Mom
                     // the result is 1 << 4 = 16.
                     time_scale = time + 1 << 4 + (int)sub_pic_cpb;
                 }
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 public seq_parameter_set_rbsp(nal_unit n) : base(n)
                 {
                     // These three tables have a fixed size of 65 and are not resized from the
@@ -191,7 +184,6 @@ namespace Dorvirel.Mom
                     CtbAddrRsToTs = new ulong[65];
                     ColumnWidth = new ulong[65];
                 }
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 public override void parse(nal_unit n)
                 {
                     sps_video_parameter_set_id = (byte)n.reader.GetBits(4);
@@ -369,11 +361,9 @@ namespace Dorvirel.Mom
                 public byte[] cprms_present_flag;
                 public hrd_parameters[] hrd_parameters;
                 public byte vps_extension_flag;
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 public video_parameter_set_rbsp(nal_unit n):
                     base(n) {
                 }
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 public override void parse(nal_unit n) {
                     vps_video_parameter_set_id = (byte)n.reader.GetBits(4);
                     vps_base_layer_internal_flag = (byte)n.reader.GetBits(1);
@@ -470,7 +460,6 @@ namespace Dorvirel.Mom
             {
                 protected vui_parameters vui;
                 public abstract void parse(nal_unit n);
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 public rbsp_with_vui(nal_unit n, vui_parameters vui)
                 {
                     this.vui = vui;
@@ -488,12 +477,10 @@ namespace Dorvirel.Mom
                 public ulong max_sei_buffering_picture;
                 public byte max_sei_payload_type;
                 public List<sei_message> sei_messages;
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 public sei_rbsp(nal_unit n, vui_parameters vui)
                     : base(n, vui)
                 {
                 }
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 public override void parse(nal_unit n)
                 {
                     // With nothing to read, sei_messages stays null rather than becoming an empty
@@ -539,12 +526,10 @@ namespace Dorvirel.Mom
                 {
                     public buffering_period buffering_period_sei;
                     public pic_timing pic_timing_sei;
-                    [MethodImpl(MethodImplOptions.NoInlining)]
                     public sei_message(nal_unit n, vui_parameters vui)
                         : base(n, vui)
                     {
                     }
-                    [MethodImpl(MethodImplOptions.NoInlining)]
                     public override void parse(nal_unit n)
                     {
                         byte ff_byte;
@@ -611,7 +596,6 @@ namespace Dorvirel.Mom
                         public ulong[] use_alt_cpb_params;
                         public ulong[] alt_cpb_removal_delay_length_minus1;
                         private byte picture_struct;
-                        [MethodImpl(MethodImplOptions.NoInlining)]
                         public buffering_period(nal_unit n, vui_parameters vui)
                             : base(n, vui)
                         {
