@@ -31,7 +31,7 @@ namespace SoundBdmvEditor {
         count = 8;
       // Clear bits after count
       value &= (byte)(0xFF >> (8 - count));
-      byte totalFullBits = (byte)bufferByteFullBits;
+      byte totalFullBits = bufferByteFullBits;
       byte availableBits = (byte)(8 - totalFullBits);
       // The value fits with room left over, so it is placed just below the bits already used.
       if (count < availableBits)
@@ -68,7 +68,7 @@ namespace SoundBdmvEditor {
 
     public void Compensate() {
       if (bufferByteFullBits > 0) {
-        memStream.WriteByte((byte)bufferByte);
+        memStream.WriteByte(bufferByte);
         bitCount += (8 - bufferByteFullBits);
         bufferByte = 0;
       }

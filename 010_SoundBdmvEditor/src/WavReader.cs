@@ -8,18 +8,16 @@ namespace SoundBdmvEditor {
       /// Fields are read big-endian; this reverses them to WAV's little-endian value.
       /// </summary>
       public static void Change(ref uint Value) {
-        uint value = (uint)(
+        Value = (uint)(
             ((Value << 24) & 0xFF000000) |
             ((Value << 8) & 0x00FF0000) |
             ((Value >> 8) & 0x0000FF00) |
             ((Value >> 24) & 0x000000FF));
-        Value = value;
       }
       public static void Change(ref ushort Value) {
-        int value = (ushort)
+        Value = (ushort)
             (((Value << 8) & 0xFF00) |
             ((Value >> 8) & 0x00FF));
-        Value = (ushort)value;
       }
     }
     public class WavException : Exception {
@@ -56,13 +54,13 @@ namespace SoundBdmvEditor {
       /// </summary>
       public byte NumberOfChannels {
         get {
-          if (this.XChanelPresent)
+          if (this.XChannelPresent)
             return (byte)(FormatCommon.wChannels + 1);
           else
             return (byte)(FormatCommon.wChannels);
         }
       }
-      public bool XChanelPresent {
+      public bool XChannelPresent {
         get {
           return FormatCommon.wChannels % 2 == 1;
         }
@@ -72,34 +70,34 @@ namespace SoundBdmvEditor {
           // Extension data too short to hold a channel mask counts as none.
           if (ExtData == null || ExtData.Length < 6) {
             if (FormatCommon.wChannels == 1)
-              return (byte)(0x1);
+              return 0x1;
             else
-              return (byte)(0x3);
+              return 0x3;
           }
           // Bytes 4 and 5 of the extension data are mapped to a channel assignment code, with 0
           // for any unknown pattern.
           if (ExtData[4] == 0x03 && ExtData[5] == 0x00)
-            return (byte)(0x03);
+            return 0x03;
           else if (ExtData[4] == 0x07 && ExtData[5] == 0x00)
-            return (byte)(0x04);
+            return 0x04;
           else if (ExtData[4] == 0x03 && ExtData[5] == 0x01)
-            return (byte)(0x05);
+            return 0x05;
           else if (ExtData[4] == 0x0B && ExtData[5] == 0x00)
-            return (byte)(0x05);
+            return 0x05;
           else if (ExtData[4] == 0x07 && ExtData[5] == 0x01)
-            return (byte)(0x06);
+            return 0x06;
           else if (ExtData[4] == 0x33 && ExtData[5] == 0x00)
-            return (byte)(0x07);
+            return 0x07;
           else if (ExtData[4] == 0x37 && ExtData[5] == 0x00)
-            return (byte)(0x08);
+            return 0x08;
           else if (ExtData[4] == 0x3F && ExtData[5] == 0x00)
-            return (byte)(0x09);
+            return 0x09;
           else if (ExtData[4] == 0xF7 && ExtData[5] == 0x00)
-            return (byte)(0x0A);
+            return 0x0A;
           else if (ExtData[4] == 0xFF && ExtData[5] == 0x00)
-            return (byte)(0x0B);
+            return 0x0B;
           else
-            return (byte)(0x00);
+            return 0x00;
         }
       }
       /// <summary>
@@ -207,7 +205,7 @@ namespace SoundBdmvEditor {
       }
       public int GetSourceAudioDataPayloadSize() {
         int Result = GetAudioDataPayloadSize();
-        if (this.XChanelPresent)
+        if (this.XChannelPresent)
           Result = Result * (NumberOfChannels - 1) / NumberOfChannels;
         return Result;
       }
