@@ -127,10 +127,10 @@ namespace BDEditor.UndoRedo
 	{
 		private Clip clip;
 
-		public AddClipAction(mainForm form, Clip folder, TreeNode node, int projectIndex)
-			: base(form, folder, node, projectIndex)
+		public AddClipAction(mainForm form, Clip clip, TreeNode node, int projectIndex)
+			: base(form, clip, node, projectIndex)
 		{
-			clip = folder;
+			this.clip = clip;
 		}
 
 		protected override bool DoUndo(mainForm form)
