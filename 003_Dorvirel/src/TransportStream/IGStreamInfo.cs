@@ -53,8 +53,7 @@ namespace Dorvirel.TransportStream
         {
             // An empty array, never null, so callers can iterate without a check: this stream adds
             // no HDMV descriptors.
-            HDMV_descriptor[] _descriptorArray = new HDMV_descriptor[0];
-            return _descriptorArray;
+            return new HDMV_descriptor[0];
         }
 
         public override int GetRxMb()
