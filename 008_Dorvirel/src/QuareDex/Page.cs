@@ -157,8 +157,7 @@ namespace QuareDex
 			nameSpaces.Add(string.Empty, string.Empty);
 			serializer.Serialize(xmlWriter, this, nameSpaces);
 			xmlWriter.Close();
-			string xml=builder.ToString();
-			return xml;
+			return builder.ToString();
 		}
 
 		public bool CanPaste(string text)

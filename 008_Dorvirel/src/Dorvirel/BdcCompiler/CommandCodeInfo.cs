@@ -16,8 +16,7 @@ namespace Dorvirel.BdcCompiler
             {
                 // A wrapped command object takes precedence, so changes to that object show up
                 // here; the raw value is only used when no object was given.
-                uint num = (this.m_CommandObj == null) ? this.m_MyCommand : this.m_CommandObj.GetCommandCode();
-                return num;
+                return (this.m_CommandObj == null) ? this.m_MyCommand : this.m_CommandObj.GetCommandCode();
             }
         }
 
@@ -44,8 +43,7 @@ namespace Dorvirel.BdcCompiler
             {
                 // Same bit test as CommandInfo.Immediate_Right, but read through CommandCode so a
                 // wrapped object is honoured.
-                bool flag = !((this.CommandCode & 0x800000) == 0L);
-                return flag;
+                return (this.CommandCode & 0x800000) != 0L;
             }
         }
 
@@ -53,8 +51,7 @@ namespace Dorvirel.BdcCompiler
         {
             get
             {
-                bool flag = !((this.CommandCode & 0x400000) == 0L);
-                return flag;
+                return (this.CommandCode & 0x400000) != 0L;
             }
         }
 
@@ -62,8 +59,7 @@ namespace Dorvirel.BdcCompiler
         {
             get
             {
-                byte num = HDMVCommandsAndCodes.GetGroupCode(this.CommandCode);
-                return num;
+                return HDMVCommandsAndCodes.GetGroupCode(this.CommandCode);
             }
         }
     }

@@ -70,8 +70,7 @@ namespace Dorvirel.BdcCompiler
                     }
                 }
             }
-            HDMVCommand[] result = list.ToArray();
-            return result;
+            return list.ToArray();
         }
     }
 }

@@ -183,8 +183,7 @@ namespace Dorvirel.BdcCompiler
 
                 public CharTreeNode FindKeyWord(string value)
                 {
-                    CharTreeNode ctn = FindKeyWord(value, 0, value.Length);
-                    return ctn;
+                    return FindKeyWord(value, 0, value.Length);
                 }
             }
 

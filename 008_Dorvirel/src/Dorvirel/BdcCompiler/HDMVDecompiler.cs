@@ -55,8 +55,7 @@ namespace Dorvirel.BdcCompiler
 
         public static string Decompile(uint[] Codes)
         {
-            string text = HDMVDecompiler.Decompile(Codes, new DecompileOptions());
-            return text;
+            return HDMVDecompiler.Decompile(Codes, new DecompileOptions());
         }
     }
 }

@@ -88,8 +88,7 @@ namespace Dorvirel.BdcCompiler
                     flag = true;
                 }
             }
-            string result = stringBuilder.ToString();
-            return result;
+            return stringBuilder.ToString();
         }
 
         /// <summary>
@@ -100,22 +99,14 @@ namespace Dorvirel.BdcCompiler
         public StringToken FindTokenByText(string text)
         {
             string cmpVal = text.ToUpper();
-            StringToken result;
-            using (List<StringToken>.Enumerator enumerator = Comments().GetEnumerator())
+            foreach (StringToken t in Comments())
             {
-                while (enumerator.MoveNext())
+                if (t.Text.ToUpper() == cmpVal)
                 {
-                    StringToken t = enumerator.Current;
-                    bool flag = t.Text.ToUpper() == cmpVal;
-                    if (flag)
-                    {
-                        result = t;
-                        return result;
-                    }
+                    return t;
                 }
             }
-            result = null;
-            return result;
+            return null;
         }
 
         /// <summary>

@@ -94,8 +94,7 @@ namespace Dorvirel.BdcCompiler
         '\n',
         ' '
             };
-            string result = stringBuilder.ToString().TrimEnd(trimChars);
-            return result;
+            return stringBuilder.ToString().TrimEnd(trimChars);
         }
 
         /// <summary>
