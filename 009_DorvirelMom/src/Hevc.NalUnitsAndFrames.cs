@@ -387,16 +387,11 @@ namespace Dorvirel.Mom
 					byte result;
 					if (this.seis != null)
 					{
-						using (List<video_sequence.sei_rbsp>.Enumerator enumerator = this.seis.GetEnumerator())
+						foreach (video_sequence.sei_rbsp current in this.seis)
 						{
-							while (enumerator.MoveNext())
+							if (current.has_pic_timing)
 							{
-								video_sequence.sei_rbsp current = enumerator.Current;
-								if (current.has_pic_timing)
-								{
-									result = current.pic_struct;
-									return result;
-								}
+								return current.pic_struct;
 							}
 						}
 					}
@@ -773,15 +768,11 @@ namespace Dorvirel.Mom
 
 				private bool ContainsSps(GOPsMaker.FrameNals frame)
 				{
-					using (List<video_sequence.nal_unit>.Enumerator enumerator = frame.nals.GetEnumerator())
+					foreach (video_sequence.nal_unit current in frame.nals)
 					{
-						while (enumerator.MoveNext())
+						if (current.nal_unit_type == 33)
 						{
-							video_sequence.nal_unit current = enumerator.Current;
-							if (current.nal_unit_type == 33)
-							{
-								return true;
-							}
+							return true;
 						}
 					}
 					return false;
