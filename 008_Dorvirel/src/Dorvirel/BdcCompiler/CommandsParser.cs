@@ -20,8 +20,7 @@ namespace Dorvirel.BdcCompiler
             foreach (LineTokens lineTokens in Lines)
             {
                 HDMVCommand hDMVCommand;
-                bool flag = lineTokens.Label() == null;
-                if (flag)
+                if (lineTokens.Label() == null)
                 {
                     list.Add(null);
                 }
@@ -31,22 +30,19 @@ namespace Dorvirel.BdcCompiler
                     // table. Result 1 means the compare form handled by ncCompare. Any other value
                     // is an unknown command.
                     int num = HDMVCompiler.Syntax.ResolveCommandName(lineTokens.Label().Text, out string text);
-                    bool flag2 = num == 0;
-                    if (flag2)
+                    if (num == 0)
                     {
                         Type type = HDMVCommandsAndCodes.GetCommandType(text);
-                        bool flag3 = type == null;
                         // A resolved name with no matching type adds a null and an unknown command
                         // error.
-                        if (flag3)
+                        if (type == null)
                         {
                             errors.Add(new HDMVCompiler.CompileError(string.Format(HDMVCompiler.CompileError.ceUnknownCommand, lineTokens.Label().Text), lineTokens.Label()));
                             list.Add(null);
                             continue;
                         }
                         hDMVCommand = (HDMVCommand)Activator.CreateInstance(type);
-                        bool flag4 = hDMVCommand.Parse(lineTokens.Label(), lineTokens.Tokens(), errors, Labels);
-                        if (flag4)
+                        if (hDMVCommand.Parse(lineTokens.Label(), lineTokens.Tokens(), errors, Labels))
                         {
                             list.Add(hDMVCommand);
                         }
@@ -57,8 +53,7 @@ namespace Dorvirel.BdcCompiler
                     }
                     else
                     {
-                        bool flag5 = num == 1;
-                        if (flag5)
+                        if (num == 1)
                         {
                             list.Add(ncCompare.Parse(lineTokens.Label(), lineTokens.Tokens(), errors, Labels));
                         }

@@ -13,8 +13,7 @@ namespace Dorvirel.BdcCompiler
             HDMVCommand[] mycmds = null;
             // Each command is exactly three words, so a leftover word has no command to belong to
             // and is rejected.
-            bool flag = Codes.Length % 3 != 0;
-            if (flag)
+            if (Codes.Length % 3 != 0)
             {
                 throw new Exception("cannot decompile, number of codes must be a multiple of 3 (" + 3.ToString() + ")");
             }
@@ -28,8 +27,7 @@ namespace Dorvirel.BdcCompiler
                 cmd_list.Add(HDMVCommand.InstanceFromCodes(Codes[3 * i], Codes[3 * i + 1], Codes[3 * i + 2], mydata));
             }
             mycmds = cmd_list.ToArray();
-            bool flag2 = Options.MakeLabels;
-            if (flag2)
+            if (Options.MakeLabels)
             {
                 // Labels need the whole command array, so they are built only after every command
                 // exists.

@@ -38,28 +38,28 @@ namespace Dorvirel.BdcCompiler
         public override string ToString()
         {
             StringBuilder stringBuilder = new StringBuilder();
-            bool flag = false;
+            bool separatorNeeded = false;
             if (Comments().Count > 0)
             {
-                foreach (StringToken current in Comments())
+                foreach (StringToken comment in Comments())
                 {
-                    if (flag)
+                    if (separatorNeeded)
                     {
                         stringBuilder.Append(EncryptedStrings.Get(24884));
                     }
-                    stringBuilder.Append(current.Text);
+                    stringBuilder.Append(comment.Text);
                     stringBuilder.Append(EncryptedStrings.Get(24890));
                     stringBuilder.Append(EncryptedStrings.Get(24896));
-                    stringBuilder.Append(current.Line + 1);
+                    stringBuilder.Append(comment.Line + 1);
                     stringBuilder.Append(EncryptedStrings.Get(24904));
-                    stringBuilder.Append(current.Column + 1);
+                    stringBuilder.Append(comment.Column + 1);
                     stringBuilder.Append(EncryptedStrings.Get(24910));
-                    flag = true;
+                    separatorNeeded = true;
                 }
             }
             if (Label() != null)
             {
-                if (flag)
+                if (separatorNeeded)
                 {
                     stringBuilder.Append(EncryptedStrings.Get(24918));
                 }
@@ -69,23 +69,23 @@ namespace Dorvirel.BdcCompiler
                 stringBuilder.Append(EncryptedStrings.Get(24932));
                 stringBuilder.Append(Label().Column + 1);
                 stringBuilder.Append(EncryptedStrings.Get(24938));
-                flag = true;
+                separatorNeeded = true;
             }
             if (Tokens().Count > 0)
             {
-                foreach (StringToken current2 in Tokens())
+                foreach (StringToken token in Tokens())
                 {
-                    if (flag)
+                    if (separatorNeeded)
                     {
                         stringBuilder.Append(EncryptedStrings.Get(24946));
                     }
-                    stringBuilder.Append(current2.Text);
+                    stringBuilder.Append(token.Text);
                     stringBuilder.Append(EncryptedStrings.Get(24952));
-                    stringBuilder.Append(current2.Line + 1);
+                    stringBuilder.Append(token.Line + 1);
                     stringBuilder.Append(EncryptedStrings.Get(24960));
-                    stringBuilder.Append(current2.Column + 1);
+                    stringBuilder.Append(token.Column + 1);
                     stringBuilder.Append(EncryptedStrings.Get(24966));
-                    flag = true;
+                    separatorNeeded = true;
                 }
             }
             return stringBuilder.ToString();

@@ -35,11 +35,9 @@ namespace Dorvirel.BdcCompiler
                     string template = array2[j];
                     // An argument can match more than one template when one template is a prefix
                     // of another. Each match is recorded separately.
-                    bool flag2 = Arguments[i].Text.ToUpper().StartsWith(template);
-                    if (flag2)
+                    if (Arguments[i].Text.ToUpper().StartsWith(template))
                     {
-                        bool flag3 = dictionary.TryGetValue(template, out int num);
-                        if (flag3)
+                        if (dictionary.TryGetValue(template, out int num))
                         {
                             errors.Add(new HDMVCompiler.CompileError(string.Format(HDMVCompiler.CompileError.ceRepeatingParameter, Arguments[i].Text, Arguments[num].Line + 1, Arguments[num].Column + 1), Arguments[i]));
                             result = null;
@@ -51,13 +49,11 @@ namespace Dorvirel.BdcCompiler
             }
             // Arguments that match no template are reported, but parsing continues and the matched
             // ones are still returned.
-            bool flag4 = Arguments.Count != dictionary.Count;
-            if (flag4)
+            if (Arguments.Count != dictionary.Count)
             {
                 for (int i = 0; i < Arguments.Count; i++)
                 {
-                    bool flag5 = !dictionary.ContainsValue(i);
-                    if (flag5)
+                    if (!dictionary.ContainsValue(i))
                     {
                         errors.Add(new HDMVCompiler.CompileError(string.Format(HDMVCompiler.CompileError.ceUnnecessaryParameter, Arguments[i].Text), Arguments[i]));
                     }
@@ -66,8 +62,7 @@ namespace Dorvirel.BdcCompiler
             string[] array3 = templates;
             foreach (string text in array3)
             {
-                bool flag6 = dictionary.ContainsKey(text.ToUpper());
-                if (flag6)
+                if (dictionary.ContainsKey(text.ToUpper()))
                 {
                     // For example, template "X=" and argument "x=5" at Position 40 give Value("5",
                     // 42).
@@ -98,11 +93,9 @@ namespace Dorvirel.BdcCompiler
                 isPsrIdx = false;
                 val = 0u;
                 string text = values[key].Text();
-                bool flag = HDMVCommand.IsOperand(text);
-                if (flag)
+                if (HDMVCommand.IsOperand(text))
                 {
-                    bool flag2 = HDMVCommand.IsSprOperand(text);
-                    if (flag2)
+                    if (HDMVCommand.IsSprOperand(text))
                     {
                         errors.Add(new HDMVCompiler.CompileError(string.Format(HDMVCompiler.CompileError.ceMustNotBeSPR, no), values[key].Position()));
                         result = false;

@@ -48,8 +48,7 @@ namespace Dorvirel.BdcCompiler
                         if (labels.TryGetValue(upper, out int num))
                         {
                             StringToken stringToken = tokensList[num].FindTokenByText(text);
-                            bool flag = stringToken != null;
-                            if (flag)
+                            if (stringToken != null)
                             {
                                 errors.Add(new HDMVCompiler.CompileError(string.Format(HDMVCompiler.CompileError.ceRepeatingLabels, text, stringToken.Line + 1, stringToken.Column + 1), at));
                             }
@@ -126,8 +125,7 @@ namespace Dorvirel.BdcCompiler
                     case '\n':
                     case ' ':
                         {
-                            bool flag = at != i;
-                            if (flag)
+                            if (at != i)
                             {
                                 TokenAdd(source, at, i - at, lineIndex, lineStartIndex, list, lineTokens, ref isLabel, errors, labels);
                                 // After the first token of a line, even a label, later tokens are
@@ -135,18 +133,15 @@ namespace Dorvirel.BdcCompiler
                                 // The ':' case below catches labels that come later.
                                 isLabel = false;
                             }
-                            bool flag2 = source[i] == '\n';
-                            if (flag2)
+                            if (source[i] == '\n')
                             {
                                 // If the line is still in the label phase (nothing yet, or only
                                 // labels), it is not closed. It stays open so that its labels
                                 // attach to the next command. lineIndex counts only closed lines
                                 // and matches positions in the list.
-                                bool flag3 = !isLabel;
-                                if (flag3)
+                                if (!isLabel)
                                 {
-                                    bool flag4 = lineTokens.IsEmpty();
-                                    if (flag4)
+                                    if (lineTokens.IsEmpty())
                                     {
                                         // A line with no content is replaced instead of kept, so
                                         // lineIndex can get ahead of list positions here. Label
@@ -169,8 +164,7 @@ namespace Dorvirel.BdcCompiler
                     // inside the token.
                     case ':':
                         {
-                            bool flag9 = isLabel;
-                            if (flag9)
+                            if (isLabel)
                             {
                                 TokenAdd(source, at, i - at + 1, lineIndex, lineStartIndex, list, lineTokens, ref isLabel, errors, labels);
                                 i++;
@@ -186,8 +180,7 @@ namespace Dorvirel.BdcCompiler
                         {
                             // A '/' in the last position cannot start a comment and is treated as
                             // part of a token.
-                            bool flag10 = i >= source.Length - 1;
-                            if (flag10)
+                            if (i >= source.Length - 1)
                             {
                                 i++;
                             }
@@ -197,23 +190,20 @@ namespace Dorvirel.BdcCompiler
                                 {
                                     case '*':
                                         {
-                                            bool flag11 = at != i;
-                                            if (flag11)
+                                            if (at != i)
                                             {
                                                 TokenAdd(source, at, i - at, lineIndex, lineStartIndex, list, lineTokens, ref isLabel, errors, labels);
                                                 at = i;
                                                 isLabel = false;
                                             }
-                                            bool flag12 = i >= source.Length - 3;
-                                            if (flag12)
+                                            if (i >= source.Length - 3)
                                             {
                                                 i = source.Length - 1;
                                             }
                                             else
                                             {
                                                 i = source.IndexOf(EncryptedStrings.Get(24974), i + 2);
-                                                bool flag13 = i == -1;
-                                                if (flag13)
+                                                if (i == -1)
                                                 {
                                                     i = source.Length - 1;
                                                 }
@@ -231,15 +221,13 @@ namespace Dorvirel.BdcCompiler
                                         }
                                     case '/':
                                         {
-                                            bool flag14 = at != i;
-                                            if (flag14)
+                                            if (at != i)
                                             {
                                                 TokenAdd(source, at, i - at, lineIndex, lineStartIndex, list, lineTokens, ref isLabel, errors, labels);
                                                 at = i;
                                                 isLabel = false;
                                             }
-                                            bool flag15 = i >= source.Length - 2;
-                                            if (flag15)
+                                            if (i >= source.Length - 2)
                                             {
                                                 i = source.Length - 1;
                                             }
@@ -249,8 +237,7 @@ namespace Dorvirel.BdcCompiler
                                                 // then i++), so the newline case still runs and
                                                 // closes the line.
                                                 i = source.IndexOf('\n', i + 2);
-                                                bool flag16 = i == -1;
-                                                if (flag16)
+                                                if (i == -1)
                                                 {
                                                     i = source.Length - 1;
                                                 }
@@ -276,22 +263,19 @@ namespace Dorvirel.BdcCompiler
                 }
             }
             // Flushes the last token when the source does not end with a space or newline.
-            bool flag17 = at != i;
-            if (flag17)
+            if (at != i)
             {
                 TokenAdd(source, at, i - at, lineIndex, lineStartIndex, list, lineTokens, ref isLabel, errors, labels);
                 isLabel = false;
             }
-            bool flag18 = lineTokens.IsEmpty();
-            if (flag18)
+            if (lineTokens.IsEmpty())
             {
                 list.Remove(lineTokens);
             }
             LineTokens[] array = list.ToArray();
             // A final line that has labels but no command word means those labels have nothing to
             // point at. The error is reported at the first such label.
-            bool flag19 = array.Length != 0 && array[array.Length - 1].Label() == null && array[array.Length - 1].Comments().Count > 0;
-            if (flag19)
+            if (array.Length != 0 && array[array.Length - 1].Label() == null && array[array.Length - 1].Comments().Count > 0)
             {
                 StringToken at2 = array[array.Length - 1].Comments()[0];
                 errors.Add(new HDMVCompiler.CompileError(HDMVCompiler.CompileError.ceLabelsAfterEnd, at2));
