@@ -57,39 +57,39 @@ namespace Dorvirel.TransportStream
 			// Only the main stream reports a PTS. Audio does not wait for a GOP start.
 			PTS = ((!isMain) ? (-1) : (nextMomItem.pts + PTS_DTS_offset));
 			// Audio packets carry pts only, with dts 0, under stream id 253.
-			PES_packet pES_packet = new PES_packet((byte)253, (uint)(nextMomItem.pts + PTS_DTS_offset), 0u, continue_picture: false, (int)size, (byte)113);
-			byte[] array = pES_packet.ToArray();
-			int num = array.Length;
-			PES_data_size = array.Length;
-			byte[] array2 = new byte[num + size];
-			Array.Copy(array, array2, num);
+			PES_packet pesPacket = new PES_packet((byte)253, (uint)(nextMomItem.pts + PTS_DTS_offset), 0u, continue_picture: false, (int)size, (byte)113);
+			byte[] header = pesPacket.ToArray();
+			int headerSize = header.Length;
+			PES_data_size = header.Length;
+			byte[] buffer = new byte[headerSize + size];
+			Array.Copy(header, buffer, headerSize);
 			// Any gap between the current read position and this item's offset is read into a
 			// scratch buffer and thrown away, so the payload starts at offset. The gap must fit in
 			// an int.
 			if (base.m_InFilePosition < nextMomItem.offset)
 			{
-				int num2 = (int)(nextMomItem.offset - base.m_InFilePosition);
+				int gapSize = (int)(nextMomItem.offset - base.m_InFilePosition);
 				// The scratch buffer only ever grows and is reused across calls.
-				if (garbage_buffer.Length < num2)
+				if (garbage_buffer.Length < gapSize)
 				{
-					garbage_buffer = new byte[num2];
+					garbage_buffer = new byte[gapSize];
 				}
-				mms.Read(garbage_buffer, 0, num2);
+				mms.Read(garbage_buffer, 0, gapSize);
 				// The position is set to offset directly rather than from the count Read returned.
 				base.m_InFilePosition = nextMomItem.offset;
 			}
-			base.m_InFilePosition += mms.Read(array2, num, (int)size);
-			return array2;
+			base.m_InFilePosition += mms.Read(buffer, headerSize, (int)size);
+			return buffer;
 		}
 
 		public override streams_in_ps GetClipInfo_streams_in_ps()
 		{
-			return ((AudioStreamInfo)(object)mediaStreamInfo).GetClipInfo_streams_in_ps(GetPID(), ((AudioClipItem)(object)clipItem).language);
+			return ((AudioStreamInfo)mediaStreamInfo).GetClipInfo_streams_in_ps(GetPID(), ((AudioClipItem)clipItem).language);
 		}
 
 		public override MoviePlayListFileMPLSPlayListPlayItemSTN_tableStream_attributes GetPlayListStreamAttributes()
 		{
-			return ((AudioStreamInfo)(object)mediaStreamInfo).GetPlayListStreamAttributes(((AudioClipItem)(object)clipItem).language);
+			return ((AudioStreamInfo)mediaStreamInfo).GetPlayListStreamAttributes(((AudioClipItem)clipItem).language);
 		}
 	}
 }

@@ -55,25 +55,25 @@ namespace Dorvirel.TransportStream
 			// Only the main stream reports a PTS. Otherwise the value is -1.
 			PTS = ((!isMain) ? (-1) : (nextMomItem.pts + PTS_DTS_offset));
 			// Audio packets are sent under stream id 253 with dts 0 and 113 as the last argument.
-			PES_packet pES_packet = new PES_packet((byte)253, (uint)(nextMomItem.pts + PTS_DTS_offset), 0u, continue_picture: false, (int)size, (byte)113);
-			byte[] array = pES_packet.ToArray();
-			int num = (int)(PES_data_size = array.Length);
-			byte[] array2 = new byte[num + size];
-			Array.Copy(array, array2, num);
+			PES_packet pesPacket = new PES_packet((byte)253, (uint)(nextMomItem.pts + PTS_DTS_offset), 0u, continue_picture: false, (int)size, (byte)113);
+			byte[] header = pesPacket.ToArray();
+			int headerSize = (int)(PES_data_size = header.Length);
+			byte[] buffer = new byte[headerSize + size];
+			Array.Copy(header, buffer, headerSize);
 			// The read starts at the current stream position. No gap before the item's offset is
 			// skipped here, so items are read back to back.
-			base.m_InFilePosition += mms.Read(array2, num, (int)size);
-			return array2;
+			base.m_InFilePosition += mms.Read(buffer, headerSize, (int)size);
+			return buffer;
 		}
 
 		public override streams_in_ps GetClipInfo_streams_in_ps()
 		{
-			return ((AudioStreamInfo)(object)mediaStreamInfo).GetClipInfo_streams_in_ps(GetPID(), ((AudioClipItem)(object)clipItem).language);
+			return ((AudioStreamInfo)mediaStreamInfo).GetClipInfo_streams_in_ps(GetPID(), ((AudioClipItem)clipItem).language);
 		}
 
 		public override MoviePlayListFileMPLSPlayListPlayItemSTN_tableStream_attributes GetPlayListStreamAttributes()
 		{
-			return ((AudioStreamInfo)(object)mediaStreamInfo).GetPlayListStreamAttributes(((AudioClipItem)(object)clipItem).language);
+			return ((AudioStreamInfo)mediaStreamInfo).GetPlayListStreamAttributes(((AudioClipItem)clipItem).language);
 		}
 	}
 }

@@ -67,38 +67,38 @@ namespace Dorvirel.TransportStream
 			PTS = ((!isMain) ? (-1) : (nextMomItem.pts + PTS_DTS_offset));
 			// The last PES argument is 113 for items with stream_id 1 and 114 for all others.
 			// Items in one stream can therefore alternate.
-			PES_packet pES_packet = new PES_packet((byte)253, (uint)(nextMomItem.pts + PTS_DTS_offset), 0u, continue_picture: false, (int)size, ((nextMomItem.stream_id != 1) ? ((byte)114) : ((byte)113)));
-			byte[] array = pES_packet.ToArray();
-			int num = (int)(PES_data_size = array.Length);
-			byte[] array2 = new byte[num + size];
-			Array.Copy(array, array2, num);
+			PES_packet pesPacket = new PES_packet((byte)253, (uint)(nextMomItem.pts + PTS_DTS_offset), 0u, continue_picture: false, (int)size, ((nextMomItem.stream_id != 1) ? ((byte)114) : ((byte)113)));
+			byte[] header = pesPacket.ToArray();
+			int headerSize = (int)(PES_data_size = header.Length);
+			byte[] buffer = new byte[headerSize + size];
+			Array.Copy(header, buffer, headerSize);
 			// Bytes before the item's offset are discarded through the scratch buffer so the
 			// payload read starts at offset. The gap must fit in an int.
 			if (base.m_InFilePosition < nextMomItem.offset)
 			{
-				int num2 = (int)(nextMomItem.offset - base.m_InFilePosition);
+				int gapSize = (int)(nextMomItem.offset - base.m_InFilePosition);
 				// The scratch buffer is enlarged only when a gap is larger than any seen before.
-				if (garbage_buffer.Length < num2)
+				if (garbage_buffer.Length < gapSize)
 				{
-					garbage_buffer = new byte[num2];
+					garbage_buffer = new byte[gapSize];
 				}
-				mms.Read(garbage_buffer, 0, num2);
+				mms.Read(garbage_buffer, 0, gapSize);
 				base.m_InFilePosition = nextMomItem.offset;
 			}
-			base.m_InFilePosition += mms.Read(array2, num, (int)size);
-			return array2;
+			base.m_InFilePosition += mms.Read(buffer, headerSize, (int)size);
+			return buffer;
 		}
 
 		public override streams_in_ps GetClipInfo_streams_in_ps()
 		{
 			// The PID is recomputed here, so clip info matches the packets only while is_primary
 			// and stream_number stay unchanged.
-			return ((AudioStreamInfo)(object)mediaStreamInfo).GetClipInfo_streams_in_ps(GetPID(), ((AudioClipItem)(object)clipItem).language);
+			return ((AudioStreamInfo)mediaStreamInfo).GetClipInfo_streams_in_ps(GetPID(), ((AudioClipItem)clipItem).language);
 		}
 
 		public override MoviePlayListFileMPLSPlayListPlayItemSTN_tableStream_attributes GetPlayListStreamAttributes()
 		{
-			return ((AudioStreamInfo)(object)mediaStreamInfo).GetPlayListStreamAttributes(((AudioClipItem)(object)clipItem).language);
+			return ((AudioStreamInfo)mediaStreamInfo).GetPlayListStreamAttributes(((AudioClipItem)clipItem).language);
 		}
 	}
 }

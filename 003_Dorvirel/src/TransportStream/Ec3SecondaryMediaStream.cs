@@ -59,36 +59,36 @@ namespace Dorvirel.TransportStream
 			PTS = ((!isMain) ? (-1) : (nextMomItem.pts + PTS_DTS_offset));
 			// Every packet of this stream passes 114 as the last PES argument, regardless of the
 			// item's stream_id.
-			PES_packet pES_packet = new PES_packet((byte)253, (uint)(nextMomItem.pts + PTS_DTS_offset), 0u, continue_picture: false, (int)size, (byte)114);
-			byte[] array = pES_packet.ToArray();
-			int num = (int)(PES_data_size = array.Length);
-			byte[] array2 = new byte[num + size];
-			Array.Copy(array, array2, num);
+			PES_packet pesPacket = new PES_packet((byte)253, (uint)(nextMomItem.pts + PTS_DTS_offset), 0u, continue_picture: false, (int)size, (byte)114);
+			byte[] header = pesPacket.ToArray();
+			int headerSize = (int)(PES_data_size = header.Length);
+			byte[] buffer = new byte[headerSize + size];
+			Array.Copy(header, buffer, headerSize);
 			// Any bytes between the read position and the item's offset are consumed and discarded
 			// first. The position is then set to offset.
 			if (base.m_InFilePosition < nextMomItem.offset)
 			{
-				int num2 = (int)(nextMomItem.offset - base.m_InFilePosition);
+				int gapSize = (int)(nextMomItem.offset - base.m_InFilePosition);
 				// The scratch buffer is reused and only grows.
-				if (garbage_buffer.Length < num2)
+				if (garbage_buffer.Length < gapSize)
 				{
-					garbage_buffer = new byte[num2];
+					garbage_buffer = new byte[gapSize];
 				}
-				mms.Read(garbage_buffer, 0, num2);
+				mms.Read(garbage_buffer, 0, gapSize);
 				base.m_InFilePosition = nextMomItem.offset;
 			}
-			base.m_InFilePosition += mms.Read(array2, num, (int)size);
-			return array2;
+			base.m_InFilePosition += mms.Read(buffer, headerSize, (int)size);
+			return buffer;
 		}
 
 		public override streams_in_ps GetClipInfo_streams_in_ps()
 		{
-			return ((AudioStreamInfo)(object)mediaStreamInfo).GetClipInfo_streams_in_ps(GetPID(), ((AudioClipItem)(object)clipItem).language);
+			return ((AudioStreamInfo)mediaStreamInfo).GetClipInfo_streams_in_ps(GetPID(), ((AudioClipItem)clipItem).language);
 		}
 
 		public override MoviePlayListFileMPLSPlayListPlayItemSTN_tableStream_attributes GetPlayListStreamAttributes()
 		{
-			return ((AudioStreamInfo)(object)mediaStreamInfo).GetPlayListStreamAttributes(((AudioClipItem)(object)clipItem).language);
+			return ((AudioStreamInfo)mediaStreamInfo).GetPlayListStreamAttributes(((AudioClipItem)clipItem).language);
 		}
 	}
 }

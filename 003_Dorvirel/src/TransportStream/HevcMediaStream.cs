@@ -24,7 +24,7 @@ namespace Dorvirel.TransportStream
 	[LicenseProvider(typeof(Dorvirel.Forms.LicenseProviderKey))]
 	public class HevcMediaStream : MediaStream
 	{
-		private int br;
+		private int gopCount;
 
 		public override ushort GetPID()
 		{
@@ -44,8 +44,8 @@ namespace Dorvirel.TransportStream
 		{
 			// When this byte is 1 or 2, the next index item is merged into the same buffer as this
 			// one.
-			byte Flag = mediaStreamInfo.MesReader.GetByte(8086);
-			bool flag = Flag == 1 || Flag == 2;
+			byte mergeMode = mediaStreamInfo.MesReader.GetByte(8086);
+			bool mergeNextItem = mergeMode == 1 || mergeMode == 2;
 			PTS = -1L;
 			frameSize = 0L;
 			long size = 0L;
@@ -64,7 +64,7 @@ namespace Dorvirel.TransportStream
 			continue_picture = nextMomItem.need_dts;
 			// The extra item is consumed here, so the next call starts after it. Its bytes are
 			// read together with this item's in the single Read below.
-			if (flag)
+			if (mergeNextItem)
 			{
 				MomItem momItem = mom.GetNextMomItem();
 				size += momItem.size;
@@ -75,22 +75,22 @@ namespace Dorvirel.TransportStream
 			// The stream id keeps the 0xE0 top bits and takes the low 4 bits of stream_number,
 			// giving 0xE0 to 0xEF. Both pts and dts are shifted by PTS_DTS_offset, and the uint
 			// cast drops the upper bits.
-			PES_packet pES_packet = new PES_packet((byte)((stream_number & 0xF) | 0xE0), (uint)(nextMomItem.pts + PTS_DTS_offset), (uint)(nextMomItem.dts + PTS_DTS_offset), continue_picture, (int)size, (byte)0);
-			byte[] array = pES_packet.ToArray();
-			int num = array.Length;
-			PES_data_size = num;
+			PES_packet pesPacket = new PES_packet((byte)((stream_number & 0xF) | 0xE0), (uint)(nextMomItem.pts + PTS_DTS_offset), (uint)(nextMomItem.dts + PTS_DTS_offset), continue_picture, (int)size, (byte)0);
+			byte[] header = pesPacket.ToArray();
+			int headerSize = header.Length;
+			PES_data_size = headerSize;
 			// The buffer is the PES header followed directly by the payload. The payload is read
 			// in place after the header.
-			byte[] array2 = new byte[num + size];
-			Array.Copy(array, array2, num);
-			m_InFilePosition += mms.Read(array2, num, (int)size);
-			// Progress counts GOPs, not bytes. br increases by one per GOP start and only while a
+			byte[] buffer = new byte[headerSize + size];
+			Array.Copy(header, buffer, headerSize);
+			m_InFilePosition += mms.Read(buffer, headerSize, (int)size);
+			// Progress counts GOPs, not bytes. gopCount increases by one per GOP start and only while a
 			// callback is set.
 			if (progress != null && nextMomItem.IsGopStart)
 			{
-				progress(br++);
+				progress(gopCount++);
 			}
-			return array2;
+			return buffer;
 		}
 	}
 }
