@@ -30,10 +30,10 @@ namespace Dorvirel.Buffers
 
 		public override void Tick(ulong currArrival, ulong PTS2)
 		{
-			ulong num = 0UL;
+			ulong elapsed = 0UL;
 			if (currArrival > prevArrival)
 			{
-				num = currArrival - prevArrival;
+				elapsed = currArrival - prevArrival;
 				if (PTS2 >= START_PTS) FirstSampleOUTTime = (((double)currArrival * 90.0) / 27000.0 - (ulong)(PTS2 - START_PTS));
 				// Unlike video, the current time is taken from PTS2 rather than from the arrival
 				// clock.
@@ -41,27 +41,27 @@ namespace Dorvirel.Buffers
 			}
 			else prevArrival = currArrival;
 			prevArrival = currArrival;
-			double num2;
-			long num3, num4;
+			double exactBits;
+			long wholeBits, bitsTaken;
 			if (CB3.DecodedObject > 0)
 			{
 				// Fraction of the decode step is kept in decodeRemainderBits between ticks.
-				num2 = ((double)Rd3 / 27000000.0 * num + decodeRemainderBits);
-				num3 = (long)num2;
-				decodeRemainderBits = num2 - num3;
-				if (CB3.DecodedObject >= num3)
+				exactBits = ((double)Rd3 / 27000000.0 * elapsed + decodeRemainderBits);
+				wholeBits = (long)exactBits;
+				decodeRemainderBits = exactBits - wholeBits;
+				if (CB3.DecodedObject >= wholeBits)
 				{
-					num4 = num3;
+					bitsTaken = wholeBits;
 				}
 				else
 				{
-					num4 = CB3.DecodedObject;
+					bitsTaken = CB3.DecodedObject;
 					decodeRemainderBits = 0;
 				}
 				// Whatever this tick could decode beyond the object is saved in remainedEB3 and
 				// spent right after TickIG.
-				remainedEB3 += (num2 - num4);
-				CB3.DecodedObject -= num4;
+				remainedEB3 += (exactBits - bitsTaken);
+				CB3.DecodedObject -= bitsTaken;
 			}
 			CB3.TickIG(PTSCurrent);
 			if (remainedEB3 > 0 && CB3.DecodedObject > 0)
@@ -77,24 +77,24 @@ namespace Dorvirel.Buffers
 					CB3.DecodedObject = 0;
 				}
 			}
-			num2 = (Rx3 / 27000000.0 * num + prevBits);
-			num3 = (long)num2;
-			prevBits = num2 - num3;
-			num4 = 0;
-			if (TB3.GetSize() >= num3)
+			exactBits = (Rx3 / 27000000.0 * elapsed + prevBits);
+			wholeBits = (long)exactBits;
+			prevBits = exactBits - wholeBits;
+			bitsTaken = 0;
+			if (TB3.GetSize() >= wholeBits)
 			{
-				num4 = num3;
+				bitsTaken = wholeBits;
 			}
 			else
 			{
-				num4 = TB3.GetSize();
+				bitsTaken = TB3.GetSize();
 				prevBits = 0;
 			}
 			// Only type 0 entries are passed on to CB3, keeping their segment ID.
-			List<BFrame> list = TB3.RemoveDataIG((int)num4);
-			for (int i = 0; i < list.Count; i++)
+			List<BFrame> toCB = TB3.RemoveDataIG((int)bitsTaken);
+			for (int i = 0; i < toCB.Count; i++)
 			{
-				if (list[i].type == 0) CB3.AddIG(list[i].size, list[i].PTSOut, list[i].type, list[i].segmentID);
+				if (toCB[i].type == 0) CB3.AddIG(toCB[i].size, toCB[i].PTSOut, toCB[i].type, toCB[i].segmentID);
 			}
 		}
 		public TB4Buffer TB3;

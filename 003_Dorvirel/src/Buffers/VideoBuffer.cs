@@ -34,10 +34,10 @@ namespace Dorvirel.Buffers
 
 		public override void Tick(ulong currArrival, ulong PTS2)
 		{
-			ulong num = 0UL;
+			ulong elapsed = 0UL;
 			if (currArrival > prevArrival)
 			{
-				num = currArrival - prevArrival;
+				elapsed = currArrival - prevArrival;
 				// Converts 27 MHz arrival ticks to 90 kHz: 27,000,000 ticks become 90,000, so one
 				// second of arrival equals 90000 PTS units.
 				if (PTS2 >= START_PTS) FirstSampleOUTTime = (((double)currArrival * 90.0) / 27000.0 - (PTS2 - START_PTS));
@@ -52,55 +52,55 @@ namespace Dorvirel.Buffers
 				EB1.TickVideo(PTSCurrent);
 			}
 			// Bits allowed for this interval: at 40 Mbit/s, 27,000 ticks (1 ms) give 40,000 bits.
-			long num2 = (long)(Rbx1 / 27000000.0 * (double)num);
+			long bitsAllowed = (long)(Rbx1 / 27000000.0 * (double)elapsed);
 			// EB1.SIZE is in bytes and GetSize in bits, hence the multiply by 8.
-			long num3 = ((long)EB1.SIZE * 8) - EB1.GetSize();
-			if (num3 < 0)
+			long freeBits = ((long)EB1.SIZE * 8) - EB1.GetSize();
+			if (freeBits < 0)
 			{
-				num3 = 0;
+				freeBits = 0;
 			}
-			if (num3 > 0)
+			if (freeBits > 0)
 			{
-				num2 = Math.Min(num2, num3);
-				long num4 = 0;
-				if (MB1.GetSize() >= num2)
+				bitsAllowed = Math.Min(bitsAllowed, freeBits);
+				long bitsToEB = 0;
+				if (MB1.GetSize() >= bitsAllowed)
 				{
-					num4 = num2;
+					bitsToEB = bitsAllowed;
 				}
 				else
 				{
-					num4 = MB1.GetSize();
+					bitsToEB = MB1.GetSize();
 				}
-				if (num4 > 0)
+				if (bitsToEB > 0)
 				{
 					// Only type 0 entries reach EB1; other entries leave MB1 without being added.
-					List<BFrame> list = MB1.RemoveData((int)num4);
-					for (int i = 0; i < list.Count; i++)
+					List<BFrame> toEB = MB1.RemoveData((int)bitsToEB);
+					for (int i = 0; i < toEB.Count; i++)
 					{
-						if (list[i].type == 0) EB1.Add(list[i].size, list[i].PTSOut, list[i].type);
+						if (toEB[i].type == 0) EB1.Add(toEB[i].size, toEB[i].PTSOut, toEB[i].type);
 					}
 					if (MB1.GetSize() == 0) MB1.emptyArrival = currArrival;
 				}
 			}
 			// The fractional bit is carried in prevBits so repeated short intervals don't lose the
 			// rate; it is dropped when TB1 runs empty.
-			double num5 = Rx1 / 27000000.0 * (double)num + prevBits;
-			num2 = (long)num5;
-			prevBits = num5 - num2;
-			long num6 = 0;
-			if (TB1.GetSize() >= num2)
+			double exactBits = Rx1 / 27000000.0 * (double)elapsed + prevBits;
+			bitsAllowed = (long)exactBits;
+			prevBits = exactBits - bitsAllowed;
+			long bitsToMB = 0;
+			if (TB1.GetSize() >= bitsAllowed)
 			{
-				num6 = num2;
+				bitsToMB = bitsAllowed;
 			}
 			else
 			{
-				num6 = TB1.GetSize();
+				bitsToMB = TB1.GetSize();
 				prevBits = 0;
 			}
-			List<BFrame> list2 = TB1.RemoveData((int)num6);
-			for (int j = 0; j < list2.Count; j++)
+			List<BFrame> toMB = TB1.RemoveData((int)bitsToMB);
+			for (int j = 0; j < toMB.Count; j++)
 			{
-				if (list2[j].type == 0 || list2[j].type == 1) MB1.Add(list2[j].size, list2[j].PTSOut, list2[j].type);
+				if (toMB[j].type == 0 || toMB[j].type == 1) MB1.Add(toMB[j].size, toMB[j].PTSOut, toMB[j].type);
 			}
 		}
 		public TB4Buffer TB1;
